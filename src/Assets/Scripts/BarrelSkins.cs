@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class BarrelSkins : MonoBehaviour
+{
+	// ------------------------------
+	public GameObject[] m_arGoBarrelSkins;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class CollectableValues : MonoBehaviour
+{
+	// ------------------------------
+	public int[]	m_arIValue;
+	// ------------------------------
+}

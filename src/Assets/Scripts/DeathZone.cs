@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DeathZone : MonoBehaviour
+{
+	public enum Type
+	{
+		hit, die, offscreen, griffin
+	}
+	public Type m_eType;
+	public MiCommand m_cmdOnHit;
+	
+	
+	// ------------------------------
+	private void OnTriggerEnter (Collider _col)
+	// ------------------------------
+	{
+		if(_col.gameObject.layer == 8)
+		{
+			NoahPlayer.instance.damage(m_eType);
+			
+			if(m_cmdOnHit != null)
+				m_cmdOnHit.trigger();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+public class MenuOverlayMenu : MenuOverlayPopup
+{
+    public void onSelectBack()
+    {
+        if (CurrentOverlayState == MenuOverlayState.active)
+        {
+            MenuHandler.State overlayedMenu = MenuHandler.CurrentState;
+            MenuBase menu = MenuHandler.instance.getMenuBaseByState(overlayedMenu);
+            if (menu != null)
+            {
+                menu.onSelectBack();
+            }
+        }
+    }
+
+
+}

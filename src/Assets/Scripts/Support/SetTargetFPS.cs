@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SetTargetFPS : MonoBehaviour
+{
+    /// <summary>
+    /// target fps
+    /// </summary>
+    public int m_fTargetFPS = 60;
+
+	/// <summary>
+    /// on awake change the target fps
+    /// </summary>
+	void Awake()
+    {
+        Application.targetFrameRate = m_fTargetFPS;
+	}
+}

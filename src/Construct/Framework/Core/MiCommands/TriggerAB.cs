@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class TriggerAB : MiCommand
+{
+    public MiCommand m_miCommandA;
+    public MiCommand m_miCommandAB;
+
+    private bool m_bTriggerA = true;
+
+    public override void trigger(float _fOffset = 0.0f)
+    {
+        if (m_bTriggerA)
+        {
+            m_miCommandA.trigger(_fOffset);
+        }
+        else
+        {
+            m_miCommandAB.trigger(_fOffset);
+        }
+        m_bTriggerA = !m_bTriggerA;
+    }
+}
