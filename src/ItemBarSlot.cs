@@ -182,7 +182,7 @@ public class ItemBarSlot : MiBehaviour
                 m_uiSpriteThumbnail.color = m_ShopItem.m_colorThumbnailStandard;
                 m_uiSpriteActive.gameObject.SetActive(false);
                 
-                if (m_tweenScale.eState == MiTween.State.finished)
+                if (m_tweenScale.eState == MiTween.State.off)
                 {
                     m_tweenScale.play();
                 }
@@ -196,7 +196,7 @@ public class ItemBarSlot : MiBehaviour
                 m_uiSpriteThumbnail.color = m_ShopItem.m_colorThumbnailStandard;
                 m_uiSpriteActive.gameObject.SetActive(false);
                 
-                if (m_tweenScale.eState == MiTween.State.finished)
+                if (m_tweenScale.eState == MiTween.State.off)
                 {
                     m_tweenScale.play();
                 }
@@ -209,7 +209,7 @@ public class ItemBarSlot : MiBehaviour
                 m_uiSpriteThumbnail.color = m_ShopItem.m_colorThumbnailStandard;
                 m_uiSpriteActive.gameObject.SetActive(true);
 
-                if (m_tweenScale.eState == MiTween.State.finished)
+                if (m_tweenScale.eState == MiTween.State.off)
                 {
                     m_tweenScale.play();
                 }
@@ -220,7 +220,7 @@ public class ItemBarSlot : MiBehaviour
 
     public void activate()
     {
-        if(Tutorial.instance.teCurrent != null && Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_booster && Tutorial.instance.eState == Tutorial.State.Active)
+        if(Tutorial.instance.teCurrent != null && Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_booster && Tutorial.instance.eState == Tutorial.State.on)
         {
             Tutorial.instance.teCurrent.m_delegateAfterTutorial = activate;
             Tutorial.instance.Hide();
@@ -230,7 +230,7 @@ public class ItemBarSlot : MiBehaviour
         if (m_eCurrentState == State.available || m_eCurrentState == State.running || m_eCurrentState == State.blocked)
         {
 
-            if (MenuHandler.instance.getMenuBaseByState(MenuHandler.State.MenuMain).CurrentMenuState == MenuBase.Phase.Static
+            if (MenuHandler.instance.getMenuBaseByState(MenuHandler.State.MenuMain).CurrentMenuState == MenuBase.MenuState.Active
             && MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
                 if (MenuHandler.CurrentState != MenuHandler.State.MenuPopupItemBar)

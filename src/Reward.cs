@@ -191,7 +191,7 @@ public class Reward : MiBehaviour {
         Chest cReturn = new Chest();
 
         if (!m_GameState.m_bPremiumApp) {
-            if (m_GameState.m_iPlayerSkin == (int)GameState.PLAYER_SKINS.Monkey)
+            if (m_GameState.m_iPlayerSkin == (int)ShopItem.ItemID.CharacterMonkey)
                 m_fCurrMonkeyMultiplier = m_fMonkeyMultiplier;
             else
                 m_fCurrMonkeyMultiplier = 1.0f;

@@ -22,7 +22,7 @@ public class BarrelResetDeathZone
 	}
 	
 	
-	protected void Start()
+	public override void Start()
 	{
 		
 	}

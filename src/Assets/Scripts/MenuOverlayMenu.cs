@@ -2,7 +2,7 @@ public class MenuOverlayMenu : MenuOverlayPopup
 {
     public void onSelectBack()
     {
-        if (CurrentOverlayState == MenuOverlayState.active)
+        if (CurrentOverlayState == OverlayState.Active)
         {
             MenuHandler.State overlayedMenu = MenuHandler.CurrentState;
             MenuBase menu = MenuHandler.instance.getMenuBaseByState(overlayedMenu);

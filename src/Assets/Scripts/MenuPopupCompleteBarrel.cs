@@ -99,7 +99,7 @@ public class MenuPopupCompleteBarrel : MenuPopup
             m_MenuHandler = MenuHandler.instance;
         }
 
-        if (CurrentMenuState == CurrentMenuStateEnum.active && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             if (m_iCurrentPrice <= GameState.Instance.m_iPremium || (m_tutEleCompleteBarrel.m_bSeen && !GameState.Instance.m_bTutorialCompleteBarrel))
             {

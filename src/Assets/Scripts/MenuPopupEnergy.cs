@@ -55,7 +55,7 @@ public class MenuPopupEnergy : MenuPopupUpgrade {
 
     public override void onSelectPremium()
     {
-        if (CurrentMenuState == CurrentMenuStateEnum.active && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
 
             if (GameState.Instance.m_iPremium >= m_iPremiumPriceToRefill)

@@ -248,7 +248,7 @@ public class MenuPopupFBFriendSelector : MenuPopup
 
     public void sendToFriend(NoahUser _noahUser)
     {
-        if (CurrentMenuState == CurrentMenuStateEnum.active && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             m_currNoahUser = _noahUser;
 

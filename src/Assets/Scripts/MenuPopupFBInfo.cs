@@ -104,7 +104,7 @@ public class MenuPopupFBInfo : MenuPopup
     {
         m_fbResult = _fbResult;
 
-        if (CurrentMenuState == CurrentMenuStateEnum.active && MenuHandler.CurrentState != MenuHandler.State.Transition && MenuHandler.CurrentState == MenuHandler.State.MenuPopupFBInfo)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && MenuHandler.CurrentState == MenuHandler.State.MenuPopupFBInfo)
         {
             //  1. User canceled
             if (FBHandler.instance.bCheckIfDialogueCanceled(_fbResult))

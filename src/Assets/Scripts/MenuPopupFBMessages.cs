@@ -93,7 +93,7 @@ public class MenuPopupFBMessages : MenuPopup
         if (FB.IsLoggedIn)
         {
             m_FBRequest = null;
-            if (CurrentMenuState == MenuBase.MenuState.Visible
+            if (CurrentMenuState == MenuBase.MenuState.Active
             && MenuHandler.CurrentState != MenuHandler.State.Transition && MenuHandler.CurrentState != MenuHandler.State.MenuPopupFBInfo)
             {
                 m_FBRequest = _fbRequest;

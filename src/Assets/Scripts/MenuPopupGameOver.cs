@@ -118,7 +118,7 @@ public class MenuPopupGameOver : MenuPopup
             closePopup(new System.Action(GameHandler.instance.revive));
         }
 
-        if (CurrentMenuState == MenuBase.MenuState.Visible && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuBase.MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             if (GameState.Instance.m_iPremium >= m_iTradeCost)
             {

@@ -35,7 +35,7 @@ public class MenuPopupIAPInfo : MenuPopup
         m_actionOnYes = _actionOnYes;
         m_actionOnShow = _actionOnShow;
         showMenu(_eNextState, _eMenuTransition, _parentMenu);
-        MenuHandler.instance.m_menuOverlayPopup.showOverlay();
+        MenuHandler.instance.m_menuOverlayPopup.showOverlay(null, true);
         MenuHandler.instance.m_menuOverlayPopup.setDepth(m_iDepth + 1);
         
         if (m_uiLabelMessage != null)

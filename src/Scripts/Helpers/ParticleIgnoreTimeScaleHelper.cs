@@ -9,7 +9,7 @@ public class ParticleIgnoreTimeScaleHelper : MiBehaviour
 	float						m_fDeltaTime;
 	float						m_fLastTime;
 
-	void Awake()
+	protected override void Awake()
 	{
 		m_psParticleSystem = GetComponent<ParticleSystem>();
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SA.Common.Util;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -74,7 +74,7 @@ public class PlayerAnim : MiBehaviour
 		m_coroWaitTapReset = new CoroWait();
 		m_coroWaitSpecialBarrelIdleDelegate = new CoroWait.delegateCall( this.playSpecialBarrelIdle );
 		m_coroWaitSetToInitDelegate = new CoroWait.delegateCall( this.setStateToInit );
-		m_coroWaitPlayShopIdleDelegate = new CoroWait.delegateCall( this.playShopIdleAnim );
+		m_coroWaitPlayShopIdleDelegate = new CoroWait.delegateCall( () => this.playShopIdleAnim() );
 		m_coroWaitPlayShopIdleSpecialDelegate = new CoroWait.delegateCall( this.playSpecialShopIdle );
 		m_coroWaitTapFinished = new CoroWait.delegateCall( this.tapFinished );
 		m_coroWaitTapResetDelegate = new CoroWait.delegateCall( this.tapReset );

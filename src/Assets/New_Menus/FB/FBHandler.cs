@@ -424,7 +424,7 @@ public class FBHandler
                     break;
 
                 case FBAction.INVITE:
-                    FBRequest.sendRequest(FBRequest.FBRequestType.INVITE, _sendCallback: _fbCustomCallback);
+                    FBRequest.sendRequest(FBRequest.FBRequestType.INVITE, _fbAlternativeCallback: _fbCustomCallback);
                     break;
                 
                 case FBAction.GETREQUESTS:

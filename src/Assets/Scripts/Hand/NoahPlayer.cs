@@ -238,14 +238,14 @@ public class NoahPlayer : MiBehaviour
         
         if (GameState.Instance.m_bPremiumApp)
         {
-            if (GameState.Instance.m_iPlayerSkin == (int)ShopItem.ItemID.CharacterSkeleton)
+            if (GameState.Instance.m_iPlayerSkin == (int)ShopItem.ItemID.CharacterHippo)
             {
                 m_playerHealth.iHealth++;
             }
         }
         else
         {
-            if (GameState.Instance.m_iPlayerSkin == (int)ShopItem.ItemID.CharacterMrZombie)
+            if (GameState.Instance.m_iPlayerSkin == (int)ShopItem.ItemID.CharacterLeah)
             {
                 m_playerHealth.iHealth++;
             }

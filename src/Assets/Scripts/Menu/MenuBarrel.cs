@@ -386,7 +386,7 @@ public class MenuBarrel : MenuAnimatedNGUI {
 
     public void onSelectPremium() {
         if(MiSingleton<InApp>.instance.m_bReceivedProducts) {
-            if(CurrentMenuState == State.Activated &&
+            if(CurrentMenuState == MenuState.Active &&
                MenuHandler.CurrentState != MenuHandler.State.Transition &&
                m_eSpringPanelMovement != SpringPanelMovement.moving &&
                MenuHandler.CurrentState != MenuHandler.State.MenuPopupShopPremium) {
@@ -394,7 +394,7 @@ public class MenuBarrel : MenuAnimatedNGUI {
             }
         }
         else {
-            if(CurrentMenuState == State.Activated &&
+            if(CurrentMenuState == MenuState.Active &&
                MenuHandler.CurrentState != MenuHandler.State.Transition &&
                m_eSpringPanelMovement != SpringPanelMovement.moving &&
                MenuHandler.CurrentState != MenuHandler.State.MenuPopupMessage) {
@@ -408,7 +408,7 @@ public class MenuBarrel : MenuAnimatedNGUI {
     }
 
     public void onSelectShop() {
-        if(CurrentMenuState == State.Activated &&
+        if(CurrentMenuState == MenuState.Active &&
            MenuHandler.CurrentState != MenuHandler.State.Transition &&
            m_eSpringPanelMovement != SpringPanelMovement.moving) {
             if(MenuHandler.CurrentState != MenuHandler.State.MenuShop) {
@@ -426,13 +426,13 @@ public class MenuBarrel : MenuAnimatedNGUI {
     public void onSelectRefresh() {
         if(m_Tutorial.teCurrent != null &&
            m_Tutorial.teCurrent.m_eTutText == LocaText.Str.tut_barrel_refresh &&
-           m_Tutorial.eState == Tutorial.State.Animating) {
+           m_Tutorial.eState == Tutorial.State.on) {
             RefreshButtonParenting.instance.highlight(false);
             m_Tutorial.Hide();
             return;
         }
 
-        if(CurrentMenuState == State.Activated && MenuHandler.CurrentState != MenuHandler.State.Transition && m_eSpringPanelMovement != SpringPanelMovement.moving) {
+        if(CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && m_eSpringPanelMovement != SpringPanelMovement.moving) {
 
             MiSingleton<ParseCommunicator>.instance.uiClickOnRefreshBarrelBonus();
 

@@ -209,7 +209,7 @@ public class MenuHandler : MonoBehaviour {
 
     public void showMenuAfterLoad(State _eNextState, MenuBase.MenuTransition _eMenuTransition = MenuBase.MenuTransition.None) {
 
-        if(m_menuInGame.CurrentMenuState == MenuBase.State.Activated) {
+        if(m_menuInGame.CurrentMenuState == MenuBase.MenuState.Active) {
             m_menuInGame.hideMenu(MenuBase.MenuTransition.Forward);
         }
 

@@ -50,7 +50,7 @@ public class MenuPopup : MenuAnimatedNGUI
         base.disable();
     }
 
-    public void onSelectYes()
+    public virtual void onSelectYes()
     {
         if(CurrentMenuState == MenuState.Active)
             closePopup(m_actionOnYes);

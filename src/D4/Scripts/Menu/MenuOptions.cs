@@ -89,7 +89,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectStats()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
             switchMenu(MenuHandler.State.MenuStats, this, this, MenuBase.MenuTransition.Forward);
         }
@@ -97,7 +97,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectWorldMap()
     {
-        if (CurrentMenuState == MenuState.Normal && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             MenuHandler.instance.m_menuPopupMessage.showPopup(MenuHandler.State.MenuPopupMessage, MenuBase.MenuTransition.Forward, this, Localization.instance.Get("label_message_leave"), null, loadMainMenu, true);
         }
@@ -115,7 +115,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectRestore()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
             InApp.instance.restorePurchases(new InApp.delegateReturn(ShopItemHandler.instance.restoreShopItem), this);
         }
@@ -123,7 +123,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectReset()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
             MenuHandler.instance.m_menuPopupMessage.showPopup(MenuHandler.State.MenuPopupMessage, MenuTransition.Forward, this, Localization.instance.Get("label_message_reset"), null, resetProgress, true);
         }
@@ -308,7 +308,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectLogout()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
             if(FB.IsLoggedIn)
             {
@@ -323,7 +323,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void fbLogin()
     {
-        if (CurrentMenuState == MenuState.Normal && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             MenuHandler.instance.m_menuPopupFBInfo.showPopup(MenuHandler.State.MenuPopupFBInfo, MenuTransition.Forward, this,
                 FBHandler.instance.loginCallback, loginFailed, loginCanceled, login, Localization.instance.Get("label_fb_info_login"));
@@ -347,7 +347,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectCloud()
     {
-        if (CurrentMenuState == MenuState.Normal && MenuHandler.CurrentState != MenuHandler.State.Transition)
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
             MenuHandler.instance.m_menuPopupCloud.showPopup(MenuHandler.State.MenuPopupCloud, MenuTransition.Forward, this, string.Empty, null, null, true, null);
         }
@@ -367,14 +367,14 @@ public class MenuOptions : MenuAnimatedNGUI
 
     public void onSelectCredits()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
         }
     }
 
     public void onSelectHelp()
     {
-        if (CurrentMenuState == MenuState.Normal)
+        if (CurrentMenuState == MenuState.Active)
         {
         }
     }
@@ -407,7 +407,7 @@ public class MenuOptions : MenuAnimatedNGUI
             toggleMenu(MenuHandler.State.InGame, MenuTransition.Backward);
         }
 
-        if (MenuHandler.instance.m_menuOverlayMenu.CurrentOverlayState == OverlayState.isOn)
+        if (MenuHandler.instance.m_menuOverlayMenu.CurrentOverlayState == MenuOverlay.OverlayState.Active)
         {
             MenuHandler.instance.m_menuOverlayMenu.hideOverlay();
         }

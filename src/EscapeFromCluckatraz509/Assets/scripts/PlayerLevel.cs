@@ -31,12 +31,12 @@ if(GameState.Instance.m_Chest!=null)
 m_eCurrState=State.done;
 MenuHandler.instance.m_menuMain.onLevelUp();return;
 }
-else if(GameState.Instance.m_listShopItemAmountLists[(int)ShopItem.ItemID.Skycrane]>0)
+else if(GameState.Instance.m_listShopItemAmountLists[(int)ShopItem.ItemID.CharacterBundleHippoMonkeyChestReward]>0)
 {
 Chest chest=new Chest();
 chest.m_lShopItem=Reward.instance.randomBarrelPiecesUnique(2);
 GameState.Instance.m_Chest=chest;
-GameState.Instance.m_listShopItemAmountLists[(int)ShopItem.ItemID.Skycrane]=0;
+GameState.Instance.m_listShopItemAmountLists[(int)ShopItem.ItemID.CharacterBundleHippoMonkeyChestReward]=0;
 GameState.save(false);
 m_eCurrState=State.done;
 MenuHandler.instance.m_menuMain.onLevelUp();return;

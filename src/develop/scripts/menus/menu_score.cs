@@ -215,7 +215,7 @@ public class MenuScore : MenuAnimatedNGUI
     {
         if (MenuHandler.CurrentState != MenuHandler.State.Transition)
         {
-            if (CurrentMenuState == MenuBase.MenuStates.Idle)
+            if (CurrentMenuState == MenuBase.MenuState.Active)
             {
                 if (Input.GetMouseButtonUp(0))
                 {
@@ -309,7 +309,7 @@ public class MenuScore : MenuAnimatedNGUI
 
     public void onSelectContinue()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {

@@ -115,7 +115,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectStart()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition && MenuHandler.CurrentState != MenuHandler.State.MenuOptions)
             {
@@ -128,7 +128,7 @@ public class MenuStart : MenuAnimatedNGUI
                 {
                     if (MainMenuCameraMovement.instance)
                     {
-                        MainMenuCameraMovement.instance.triggerStartMenu();
+                        MainMenuCameraMovement.instance.triggerStartMenu(0f);
                     }
 
                     UI3DHandler.instance.activate3DMenus();
@@ -180,7 +180,7 @@ public class MenuStart : MenuAnimatedNGUI
     //call from button in main menu
 	public void onSelectOptions()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
@@ -222,7 +222,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectRating()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
@@ -233,7 +233,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectLanguage()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
@@ -254,7 +254,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectFB()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
@@ -288,7 +288,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectCredits()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {
@@ -322,7 +322,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectLogo()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             //play click animation only if it isnt already playing and if an animation is available
             if (MenuHandler.CurrentState != MenuHandler.State.Transition && m_animClipClick && !m_animLogo.IsPlaying(m_animClipClick.name))
@@ -344,7 +344,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     public void onSelectPrivacyPolicy()
     {
-        if (CurrentMenuState == MenuBase.MenuStates.Idle)
+        if (CurrentMenuState == MenuBase.MenuState.Active)
         {
             if (MenuHandler.CurrentState != MenuHandler.State.Transition)
             {

@@ -86,7 +86,7 @@ public class CmdGriffinGame : MiCommand {
 
       MiMusic.instance.duck(false, 0.2f, MiTime.TimeMode.deltaTimeIgnoreTimeScale);
 
-      PolaroidEffect.instance.show(false);
+      PolaroidEffect.instance.show(false, null);
 
       if(Score.instance != null)
          Score.instance.freeDog();

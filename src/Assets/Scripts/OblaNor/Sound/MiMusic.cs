@@ -27,7 +27,7 @@ public class MiMusic : MiCommand {
 		}
 	}
 	
-	protected virtual void Awake() {
+	protected override void Awake() {
 		m_instance = this;
 
 		m_MusicTrackMusic.changeTrackInstant( m_acMusik );

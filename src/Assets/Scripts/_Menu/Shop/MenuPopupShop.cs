@@ -219,7 +219,7 @@ public class MenuPopupShop : MenuPopup
 				GameState.Instance.m_listShopItemAmountLists[i] = shopItem.m_iStartAmount;
 			}
 		}
-		if (CurrentMenuState == MenuState.Normal)
+		if (CurrentMenuState == MenuState.Active)
 		{
 			MenuBase menuBaseByState = MenuHandler.instance.getMenuBaseByState(MenuHandler.CurrentState);
 			if (menuBaseByState != null)
@@ -317,7 +317,7 @@ public class MenuPopupShop : MenuPopup
 
 	public void onSelectClose()
 	{
-		if (CurrentMenuState == MenuState.Normal)
+		if (CurrentMenuState == MenuState.Active)
 		{
 			toggleMenu(MenuHandler.State.MenuMain, MenuTransition.Backward);
 		}
@@ -325,7 +325,7 @@ public class MenuPopupShop : MenuPopup
 
 	public void showRandomBarrelPieces(List<ShopItem> _lItems)
 	{
-		if (CurrentMenuState == MenuState.Normal && MenuHandler.CurrentState != MenuHandler.State.Transition)
+		if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition)
 		{
 			MenuHandler.instance.m_menuPopupItem.showPopupItemCollection(MenuHandler.State.MenuPopupItem, MenuTransition.Forward, this, _lItems, string.Empty, null, null, LevelUpItem.Mode.singleItem);
 		}

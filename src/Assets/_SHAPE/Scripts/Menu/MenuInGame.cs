@@ -83,13 +83,13 @@ public class MenuInGame : MenuTweenAlpha
     }
 
     public void onSelectPause() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition) {
             if (!GameHandler.bPaused) {
                 GameHandler.instance.pauseGame();
                 AudioListener.pause = true;
                 MenuHandler.instance.m_menuOptions.showMenu(MenuHandler.State.MenuPause, MenuBase.MenuTransition.Forward, this);
             } else if (MenuHandler.CurrentState == MenuHandler.State.MenuPause) {
-                if (MenuHandler.instance.m_menuOptions.CurrentMenuState == MenuBase.State.Running) {
+                if (MenuHandler.instance.m_menuOptions.CurrentMenuState == MenuBase.MenuState.Active) {
                     MenuHandler.instance.m_menuOptions.toggleMenu(MenuHandler.State.InGame, MenuBase.MenuTransition.Backward);
                 }
             } else {
@@ -102,13 +102,13 @@ public class MenuInGame : MenuTweenAlpha
     }
 
     public void showTutorail(string _strText) {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition) {
             MenuHandler.instance.m_menuPopupTutorial.showPopup(MenuHandler.State.MenuPopupDailyReward, MenuBase.MenuTransition.Forward, MenuHandler.instance.getMenuBaseByState(MenuHandler.CurrentState), _strText, null, null, true, null);
         }
     }
 
     public void onSelectStart() {
-        if (CurrentMenuState == State.Running && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
+        if (CurrentMenuState == MenuState.Active && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
             if (NoahPlayer.instance != null) {
                 NoahPlayer.instance.startLevel();
                 m_goButtonStart.SetActive(false);
@@ -119,14 +119,14 @@ public class MenuInGame : MenuTweenAlpha
     }
 
     public void onSelectConsumable01() {
-        if (CurrentMenuState == State.Running && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
+        if (CurrentMenuState == MenuState.Active && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
             NoahPlayer.instance.useComsumable(0);
             refreshConsumable();
         }
     }
 
     public void onSelectConsumable02() {
-        if (CurrentMenuState == State.Running && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
+        if (CurrentMenuState == MenuState.Active && LoadingHandler.CurrentLoadingState == LoadingHandler.LoadingState.Finished) {
         }
     }
 

@@ -300,7 +300,7 @@ public class MenuMain : MenuAnimatedNGUI
 	
 	public void onSelectPlay()
 	{
-		if(CurrentMenuState == State.Running && MenuHandler.CurrentState == MenuHandler.State.MenuMain && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+		if(CurrentMenuState == MenuState.Active && MenuHandler.CurrentState == MenuHandler.State.MenuMain && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             if(GameState.Instance.m_iEnergy > 0) {
                 m_bEnergyAllreadyReduced = false;
                 if(!GameState.Instance.m_bPremiumApp) {
@@ -366,7 +366,7 @@ public class MenuMain : MenuAnimatedNGUI
 	
 	protected override void backToParentMenu ()
 	{
-        if(CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if(CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             if (MainMenuCameraMovement.instance) {
                 MainMenuCameraMovement.instance.triggerStartMenu(0f);
             }
@@ -376,11 +376,11 @@ public class MenuMain : MenuAnimatedNGUI
 	}
 
     public void onSelectEnergie() {
-        if(m_Tutorial.teCurrent != null && m_Tutorial.teCurrent.m_eTutText == LocaText.Str.tut_energy_01 && m_Tutorial.eState == Tutorial.State.Activated) {
+        if(m_Tutorial.teCurrent != null && m_Tutorial.teCurrent.m_eTutText == LocaText.Str.tut_energy_01 && m_Tutorial.eState == Tutorial.State.on) {
             Tutorial.instance.Hide();
             return;
         }
-        if(CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if(CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             if(MenuHandler.CurrentState != MenuHandler.State.MenuPopupEnergie) {
                 m_menuHandler.m_menuPopupEnergie.showPopup(MenuHandler.State.MenuPopupEnergie, MenuBase.MenuTransition.Forward, this, string.Empty, null, null, true, null);
             } else {
@@ -417,13 +417,13 @@ public class MenuMain : MenuAnimatedNGUI
     }
 
     public void onSelectFBMessages() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
         }
     }
 
 	public void onSelectShop()
 	{
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
 			if(MenuHandler.CurrentState != MenuHandler.State.MenuShop)
 			{
                 m_menuHandler.m_menuShop.showShop(MenuHandler.State.MenuShop, MenuBase.MenuTransition.Forward, this, ShopItemHandler.Category.Barrels);
@@ -434,7 +434,7 @@ public class MenuMain : MenuAnimatedNGUI
 	}
 
     public void onSelectBarrels() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             if(MenuHandler.CurrentState != MenuHandler.State.MenuBarrel) {
                 if(MainMenuCameraMovement.instance != null) {
                     MainMenuCameraMovement.instance.triggerBarrelMenu(0);
@@ -457,7 +457,7 @@ public class MenuMain : MenuAnimatedNGUI
     }
 
     public void onSelectPremium() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             if(MiSingleton<InApp>.instance.m_bReceivedProducts) {
                 if(MenuHandler.CurrentState != MenuHandler.State.MenuPopupShopPremium) {
                     MiSingleton<ParseCommunicator>.instance.uiClickOnPremiumMenuMain();
@@ -470,7 +470,7 @@ public class MenuMain : MenuAnimatedNGUI
     }
 
     void selectShopCategory(ShopItemHandler.Category _eCategory) {
-		if(CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+		if(CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
 			if(MenuHandler.CurrentState != MenuHandler.State.MenuShop) {
                 m_menuHandler.m_menuShop.showShop(MenuHandler.State.MenuShop, MenuBase.MenuTransition.Forward, this, _eCategory);
 			} else {
@@ -480,13 +480,13 @@ public class MenuMain : MenuAnimatedNGUI
 	}
 
     public void onSelectDailyReward() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.Running) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition && PlayerLevel.m_eCurrState == PlayerLevel.State.done) {
             m_menuHandler.m_menuPopupDailyReward.showPopup(MenuHandler.State.MenuPopupDailyReward, MenuBase.MenuTransition.Forward, this, "Your Daily Reward", null, null, true, null);
         }
     }
 
     public void onLevelUp() {
-        if (CurrentMenuState == State.Running && MenuHandler.CurrentState != MenuHandler.State.Transition) {
+        if (CurrentMenuState == MenuState.Active && MenuHandler.CurrentState != MenuHandler.State.Transition) {
             Tutorial.instance.display(LocaText.Str.tut_levelup, true, showChest, null, showChest);
         }
     }

@@ -22,7 +22,7 @@ public class CmdAudioPlay : MiCommand
         base.Awake();
     }
 
-    void Start()
+    public override void Start()
     {
         base.Start();
         if (m_b2D)

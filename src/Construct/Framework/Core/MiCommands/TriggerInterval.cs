@@ -14,7 +14,7 @@ public class TriggerInterval : MiCommand
 
     private bool m_bRunningCoro = false;
 
-    void Start()
+    public override void Start()
     {
         if (m_bAtStart)
         {

@@ -215,7 +215,7 @@ public class ShopItemObject : ShopItemObjectBase
 	/// </summary>
 	public override void onSelectBuy()
 	{
-		if( m_parentMenu.CurrentMenuState == MenuBase.MenuState.on)
+		if( m_parentMenu.CurrentMenuState == MenuBase.MenuState.Active)
 		{
 			// item is bought and can be equipped
 			if( m_shopItem.CurrentState == ShopItem.State.purchased &&
@@ -229,7 +229,7 @@ public class ShopItemObject : ShopItemObjectBase
 				MenuHandler.instance.m_menuPopupItemBuyOverlay.showPopupItem( MenuHandler.State.MenuPopupItemBuyOverlay, MenuBase.MenuTransition.Forward, MenuHandler.instance.m_menuPopupShopPremium, m_shopItem, string.Empty, true);
 			}
 			// show buy item popup
-			else if( MiSingleton<Shadows.All.InApp.InApp>.instance.m_bReceivedProducts)
+			else if( MiSingleton<InApp>.instance.m_bReceivedProducts)
 			{
 				MenuHandler.instance.m_menuPopupItemBuy.showPopupItem( MenuHandler.State.MenuPopupItemBuy, MenuBase.MenuTransition.Forward, MenuHandler.instance.m_menuShop, m_shopItem, string.Empty, false);
 			}

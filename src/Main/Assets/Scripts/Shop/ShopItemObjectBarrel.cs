@@ -5,7 +5,6 @@
 
 using UnityEngine;
 using System.Collections;
-using Shadows.All.Social;
 
 // ################################################################################
 
@@ -323,7 +322,7 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 		{
 			if( ( Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_barrel_upgrade || 
 					Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_barrel_new) && 
-				(Tutorial.instance.eState == TutorialElement.State.show))
+				(Tutorial.instance.eState == Tutorial.State.on))
 			{
 				MenuHandler.instance.m_uiSounds.buttonPress();
 				m_Tutorial.Hide();
@@ -340,7 +339,7 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 		// barrel is still locked: offer to complete it
 		if( m_shopItem.CurrentState == ShopItem.State.locked)
 		{
-			if( m_MenuHandler.getMenuBaseByState( MenuHandler.State.MenuBarrel).CurrentMenuState == MenuBase.MenuState.on && 
+			if( m_MenuHandler.getMenuBaseByState( MenuHandler.State.MenuBarrel).CurrentMenuState == MenuBase.MenuState.Active && 
 				MenuHandler.CurrentState != MenuHandler.State.Transition &&
 				MenuBarrel.m_eSpringPanelMovement != MenuBarrel.SpringPanelMovement.moving &&
 				m_shopItem.iTilesUnlocked() > 0)
@@ -525,14 +524,14 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 	public void onSelectFB()
 	{
 		// complete on barrel which is showing it how to request
-		if( (Tutorial.instance.teCurrent != null) && (Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_barrel_trade) && (Tutorial.instance.eState == TutorialElement.State.show))
+		if( (Tutorial.instance.teCurrent != null) && (Tutorial.instance.teCurrent.m_eTutText == LocaText.Str.tut_barrel_trade) && (Tutorial.instance.eState == Tutorial.State.on))
 		{
 			m_Tutorial.Hide();
 			return;
 		}
 		
 		// only show the message while the barrel menu is active and not moving
-		if( m_MenuHandler.getMenuBaseByState( MenuHandler.State.MenuBarrel).CurrentMenuState == MenuBase.MenuState.on && 
+		if( m_MenuHandler.getMenuBaseByState( MenuHandler.State.MenuBarrel).CurrentMenuState == MenuBase.MenuState.Active && 
 			MenuHandler.CurrentState != MenuHandler.State.Transition &&
 			MenuBarrel.m_eSpringPanelMovement != MenuBarrel.SpringPanelMovement.moving)
 		{

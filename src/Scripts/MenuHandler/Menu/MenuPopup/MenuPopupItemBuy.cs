@@ -72,11 +72,11 @@ public class MenuPopupItemBuy : MenuPopup
 
     #region public
 
-    public void onSelectYes()
+    public override void onSelectYes()
     {
         if (CurrentMenuState == MenuState.Active)
         {
-            if (m_shopItem.CurrentState == ShopItem.State.purchasable || m_shopItem.CurrentState == ShopItem.State.purchased && m_shopItem.m_eType == ShopItem.ShopItemType.Unlimited)
+            if (m_shopItem.CurrentState == ShopItem.State.purchasable || m_shopItem.CurrentState == ShopItem.State.purchased && m_shopItem.m_eType == ShopItem.Type.Consumable)
             {
                 if (m_shopItem.m_eCategory == ShopItemHandler.Category.Characters || m_shopItem.m_eCategory == ShopItemHandler.Category.Premium)
                 {

@@ -1,0 +1,8 @@
+public class GraphicSegmentsType
+{
+	public enum AreaType
+	{
+		background,
+		inGame
+	}
+}

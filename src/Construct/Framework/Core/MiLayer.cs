@@ -1,0 +1,6 @@
+public enum MiLayer
+{
+	UI = 5,
+	UI3DMainMenu = 18,
+	Clickable = 24
+}

@@ -1,0 +1,4 @@
+public static class MiLayerMask
+{
+	public const int iPlayer = 8;
+}

@@ -1,0 +1,47 @@
+// Stand-in for Unity 4's QualitySettings (with the BlendWeights and AnisotropicFiltering enums): it holds the values
+// the game sets; the quality levels are Unity's default six.
+using System;
+
+namespace UnityEngine
+{
+	public enum BlendWeights
+	{
+		OneBone = 1,
+		TwoBones = 2,
+		FourBones = 4
+	}
+
+	public enum AnisotropicFiltering
+	{
+		Disable = 0,
+		Enable = 1,
+		ForceEnable = 2
+	}
+
+	public sealed class QualitySettings
+	{
+		private static int s_iLevel = 5;
+
+		public static string[] names { get { return new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+
+		public static float shadowDistance = 150f;
+		public static BlendWeights blendWeights = BlendWeights.FourBones;
+		public static int pixelLightCount = 4;
+		public static int particleRaycastBudget = 4096;
+		public static int maximumLODLevel;
+		public static int vSyncCount = 1;
+		public static int masterTextureLimit;
+		public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.ForceEnable;
+		public static float lodBias = 2f;
+
+		public static int GetQualityLevel()
+		{
+			return s_iLevel;
+		}
+
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+		{
+			s_iLevel = Math.Max(0, Math.Min(index, names.Length - 1));
+		}
+	}
+}

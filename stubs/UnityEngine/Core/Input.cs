@@ -1,0 +1,141 @@
+// Stand-in for Unity 4's Input and KeyCode. The host feeds it (EngineHost.SetMouse / SetKey): each change takes
+// effect at the start of the next frame, so GetMouseButtonDown / Up and GetKeyDown are true for exactly one frame.
+// Mouse button 0 follows the host's finger; "Fire1" is mouse button 0; axes read 0.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		Backspace = 8,
+		Q = 113,
+		F1 = 282,
+		F3 = 284
+	}
+
+	public static class Input
+	{
+		private struct MouseState
+		{
+			public Vector3 v3Position;
+			public bool bDown;
+		}
+
+		private static Queue<MouseState> s_queueMouse = new Queue<MouseState>();
+		private static List<KeyValuePair<KeyCode, bool>> s_listKeyEvents = new List<KeyValuePair<KeyCode, bool>>();
+
+		private static Vector3 s_v3MousePosition;
+		private static bool s_bMouse;
+		private static bool s_bMouseDown;
+		private static bool s_bMouseUp;
+
+		private static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
+		private static HashSet<KeyCode> s_setKeysDown = new HashSet<KeyCode>();
+
+		// ---- mouse ----
+
+		public static Vector3 mousePosition
+		{
+			get { return s_v3MousePosition; }
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && s_bMouse;
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && s_bMouseDown;
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return button == 0 && s_bMouseUp;
+		}
+
+		// ---- keys, buttons and axes ----
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return s_setKeysDown.Contains(key);
+		}
+
+		public static bool GetButton(string buttonName)
+		{
+			return buttonName == "Fire1" && s_bMouse;
+		}
+
+		public static bool GetButtonDown(string buttonName)
+		{
+			return buttonName == "Fire1" && s_bMouseDown;
+		}
+
+		public static float GetAxis(string axisName)
+		{
+			return 0f;
+		}
+
+		// ---- host side ----
+
+		internal static void setMouse(Vector3 screenPosition, bool down)
+		{
+			MouseState state = new MouseState();
+			state.v3Position = screenPosition;
+			state.bDown = down;
+			s_queueMouse.Enqueue(state);
+		}
+
+		internal static void setKey(KeyCode key, bool down)
+		{
+			s_listKeyEvents.Add(new KeyValuePair<KeyCode, bool>(key, down));
+		}
+
+		// the input of this frame: the next fed mouse state and, per key, the next fed key change
+		internal static void beginFrame()
+		{
+			bool bWas = s_bMouse;
+			if (s_queueMouse.Count > 0)
+			{
+				MouseState state = s_queueMouse.Dequeue();
+				s_v3MousePosition = state.v3Position;
+				s_bMouse = state.bDown;
+			}
+			s_bMouseDown = !bWas && s_bMouse;
+			s_bMouseUp = bWas && !s_bMouse;
+
+			s_setKeysDown.Clear();
+			HashSet<KeyCode> setChanged = new HashSet<KeyCode>();
+			for (int i = 0; i < s_listKeyEvents.Count; i++)
+			{
+				KeyCode key = s_listKeyEvents[i].Key;
+				if (setChanged.Contains(key))
+					continue;
+				setChanged.Add(key);
+				bool bDown = s_listKeyEvents[i].Value;
+				s_listKeyEvents.RemoveAt(i);
+				i--;
+				if (bDown && !s_setKeys.Contains(key))
+				{
+					s_setKeys.Add(key);
+					s_setKeysDown.Add(key);
+				}
+				else if (!bDown)
+					s_setKeys.Remove(key);
+			}
+		}
+
+		internal static void reset()
+		{
+			s_queueMouse.Clear();
+			s_listKeyEvents.Clear();
+			s_v3MousePosition = Vector3.zero;
+			s_bMouse = false;
+			s_bMouseDown = false;
+			s_bMouseUp = false;
+			s_setKeys.Clear();
+			s_setKeysDown.Clear();
+		}
+	}
+}
