@@ -11,6 +11,12 @@ namespace UnityEngine
 
 		// ---- engine side ----
 
+		internal static void reset()
+		{
+			s_strQueued = null;
+			s_strPending = null;
+		}
+
 		// the host clicks the button with this text during the next OnGUI pass
 		internal static void QueueClick(string label)
 		{

@@ -263,6 +263,12 @@ namespace UnityEngine
 
 		private static HashSet<Pair> s_setPairs = new HashSet<Pair>();
 
+		internal static void reset()
+		{
+			s_setPairs.Clear();
+			gravity = new Vector3(0f, -9.81f, 0f);
+		}
+
 		internal static List<Collider> liveColliders()
 		{
 			List<Collider> list = new List<Collider>();
@@ -324,10 +330,12 @@ namespace UnityEngine
 				}
 			}
 
+			// a collider switched off, deactivated or destroyed inside a trigger leaves it without OnTriggerExit, as in Unity
+			HashSet<Collider> setLive = new HashSet<Collider>(cols, ReferenceEqualityComparer.Instance);
 			List<Pair> listExit = new List<Pair>();
 			foreach (Pair p in s_setPairs)
 			{
-				if (!setNow.Contains(p))
+				if (!setNow.Contains(p) && setLive.Contains(p.a) && setLive.Contains(p.b))
 					listExit.Add(p);
 			}
 			List<Pair> listEnter = new List<Pair>();

@@ -104,6 +104,11 @@ namespace UnityEngine
 
 		private static HashSet<Renderer> s_setVisible = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
 
+		internal static void reset()
+		{
+			s_setVisible.Clear();
+		}
+
 		// called by the frame loop each frame
 		internal static void UpdateVisibility()
 		{
@@ -228,6 +233,11 @@ namespace UnityEngine
 				s_dictShaders[name] = shader;
 			}
 			return shader;
+		}
+
+		internal static void reset()
+		{
+			s_setKeywords.Clear();
 		}
 
 		public static void EnableKeyword(string keyword)

@@ -34,6 +34,20 @@ namespace UnityEngine
 		public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.ForceEnable;
 		public static float lodBias = 2f;
 
+		internal static void reset()
+		{
+			s_iLevel = 5;
+			shadowDistance = 150f;
+			blendWeights = BlendWeights.FourBones;
+			pixelLightCount = 4;
+			particleRaycastBudget = 4096;
+			maximumLODLevel = 0;
+			vSyncCount = 1;
+			masterTextureLimit = 0;
+			anisotropicFiltering = AnisotropicFiltering.ForceEnable;
+			lodBias = 2f;
+		}
+
 		public static int GetQualityLevel()
 		{
 			return s_iLevel;
