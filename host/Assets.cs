@@ -7,7 +7,7 @@ using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class Assets
+public static partial class Assets
 {
 	// the folder of each shop category's models (ShopItem.m_strModelPath = folder + item id)
 	private const string c_strModels = "Models/";

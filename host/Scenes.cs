@@ -6,7 +6,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string c_strFirstScene = "start_scene";
 
