@@ -22,11 +22,10 @@ public static partial class Assets
 			foreach (string strFile in Directory.GetFiles(strFolder, "*.txt"))
 				text("Localization/" + Path.GetFileNameWithoutExtension(strFile), File.ReadAllText(strFile));
 		}
-		text("credits", "Noah\n\nGame\nThe team\n\nMusic\nThe composer\n");
+		text("credits", "#Noah\n\n+Game\nThe team\n\n+Music\nThe composer\n\n-Thanks for playing\n");
 
 		registerBarrelSfx();
-		EngineHost.RegisterResource("ScenePrefabs/" + c_strSegment, segment(c_strSegment, 4));
-		EngineHost.RegisterResource("ScenePrefabs/" + c_strSegmentAreaEnd, segment(c_strSegmentAreaEnd, 2));
+		registerLevel();
 
 		// the models of the shop: characters carry PlayerVis / PlayerAnim, barrels BarrelVis
 		foreach (ShopItem.ItemID eItem in Enum.GetValues(typeof(ShopItem.ItemID)))
@@ -85,7 +84,8 @@ public static partial class Assets
 
 	// ---- gui ----
 
-	// the shop's catalogue: one offer per category, one item per item id (the standard skins owned from the start)
+	// the shop's catalogue: one offer per category, one item per item id (the standard skins owned from the start; the
+	// bundle's chest reward is only a count in the save, MenuPopupShop / PlayerLevel read it); prices and values: ScenesShop
 	public static void shop(GameObject _goParent)
 	{
 		ShopItemHandler handler = Scenes.add<ShopItemHandler>(_goParent, "ShopItemHandler");
@@ -101,7 +101,7 @@ public static partial class Assets
 		List<Texture> listThumbnails = new List<Texture>();
 		foreach (ShopItem.ItemID eItem in Enum.GetValues(typeof(ShopItem.ItemID)))
 		{
-			if (eItem == ShopItem.ItemID.COUNT)
+			if (eItem == ShopItem.ItemID.COUNT || eItem == ShopItem.ItemID.CharacterBundleHippoMonkeyChestReward)
 				continue;
 			ShopItemHandler.Category eCategory = category(eItem);
 			ShopItem item = Scenes.add<ShopItem>(handler.m_arShopOffers[(int)eCategory].gameObject, eItem.ToString());
@@ -131,6 +131,7 @@ public static partial class Assets
 		for (int i = 0; i < iCount; i++)
 			handler.m_arShopOffers[i].m_arShopItems = arItems[i].ToArray();
 		handler.m_arBarrelTextures = listThumbnails.ToArray();
+		Scenes.shopValues(handler);
 	}
 
 	// a category page of a shop menu: its object, its scroll panel and its grid
@@ -151,7 +152,7 @@ public static partial class Assets
 		string str = _eItem.ToString();
 		if (str.StartsWith("Consumable"))
 			return ShopItemHandler.Category.Consumables;
-		if (str.StartsWith("CharacterBundle") || str.StartsWith("Currency"))
+		if (str.StartsWith("Currency"))
 			return ShopItemHandler.Category.Premium;
 		if (str.StartsWith("Character"))
 			return ShopItemHandler.Category.Characters;
@@ -205,6 +206,7 @@ public static partial class Assets
 			element.m_arTransHighlight = new Transform[0];
 			element.m_arButtonDeactivate = new UIButton[0];
 			element.m_lDependentTutorials = new LocaText.Str[0];
+			tutorialLevel(element);
 			list.Add(element);
 		}
 		return list;
@@ -216,6 +218,7 @@ public static partial class Assets
 	{
 		MiMusicTrack track = Scenes.add<MiMusicTrack>(_goParent, "MusicTrack");
 		track.m_audioSource = track.gameObject.AddComponent<AudioSource>();
+		track.m_audioSource.loop = true;
 		return track;
 	}
 
@@ -228,6 +231,7 @@ public static partial class Assets
 			PlayerVis playerVis = go.AddComponent<PlayerVis>();
 			playerVis.m_playerAnim = go.AddComponent<PlayerAnim>();
 			playerVis.m_playerAnim.m_anim = go.AddComponent<Animation>();
+			playerVis.m_renderSkin = Scenes.characterSkin(go, _strName);
 			playerVis.m_goPlayerSounds = prefab("PlayerSounds", typeof(PlayerSounds));
 			PlayerSounds playerSounds = playerVis.m_goPlayerSounds.GetComponent<PlayerSounds>();
 			playerSounds.m_goAudioSource = audioSource();
@@ -248,112 +252,5 @@ public static partial class Assets
 			Filler.fill(go);
 			return go;
 		});
-	}
-
-	// the level segments, loaded by path "ScenePrefabs/<name>": the play segment (its scene id 0) and the area end
-	public const string c_strSegment = "Segment00";
-	public const string c_strSegmentAreaEnd = "SegmentAreaEnd";
-	public const float c_fBarrelStep = 10f;
-
-	// SegmentLoader's pools: every distance plays segment 0, an area ends with segment 1
-	public static SegmentLoader segmentLoader()
-	{
-		SegmentLoader loader = prefab("SegmentLoader", typeof(SegmentLoader)).GetComponent<SegmentLoader>();
-		loader.m_arSceneNameAndID = new SegmentLoader.SceneNameAndID[] {
-			new SegmentLoader.SceneNameAndID(c_strSegment, 0), new SegmentLoader.SceneNameAndID(c_strSegmentAreaEnd, 1) };
-		loader.m_arSegmentWidth = new float[] { 3 * c_fBarrelStep, c_fBarrelStep };
-		loader.m_arSegmentPool = new SegmentPool[] { pool(0) };
-		loader.m_arSegmentPoolTutorial = new SegmentPool[] { pool(0) };
-		loader.m_SpecialSegments = pool(0);
-		loader.m_spAreaEnd = pool(1);
-		return loader;
-	}
-
-	private static SegmentPool pool(int _iSegment)
-	{
-		SegmentPool segmentPool = new SegmentPool();
-		segmentPool.m_arSegments = new Object[0];
-		segmentPool.m_arIntSegments = new int[] { _iSegment };
-		return segmentPool;
-	}
-
-	// the smallest segment the code plays: barrels in a row c_fBarrelStep apart (each one's shot ends in the next
-	// one), a pearl between each two and a death zone below; its last barrel is the next segment's first
-	private static GameObject segment(string _strName, int _iBarrels)
-	{
-		return EngineHost.BuildAsset<GameObject>(delegate
-		{
-			GameObject go = new GameObject(_strName);
-			Segment seg = go.AddComponent<Segment>();
-			seg.m_goChild = new GameObject("Child");
-			seg.m_goChild.transform.parent = go.transform;
-			List<Collectable> listPearls = new List<Collectable>();
-			Barrel barLast = null;
-			for (int i = 0; i < _iBarrels; i++)
-			{
-				Barrel bar = barrel(go, "Barrel" + i, new Vector3(i * c_fBarrelStep, 0f, 0f));
-				if (i == 0)
-					seg.m_barStart = bar;
-				if (i > 0)
-					listPearls.Add(pearl(seg.m_goChild, new Vector3((i - 0.5f) * c_fBarrelStep, 0f, 0f)));
-				barLast = bar;
-			}
-			seg.m_barEnd = barLast;
-			seg.m_arCollectable = listPearls.ToArray();
-			DeathZone deathZone = Scenes.add<DeathZone>(seg.m_goChild, "DeathZone");
-			deathZone.m_eType = DeathZone.Type.die;
-			deathZone.transform.localPosition = new Vector3(_iBarrels * c_fBarrelStep * 0.5f, -8f, 0f);
-			BoxCollider boxCollider = deathZone.gameObject.AddComponent<BoxCollider>();
-			boxCollider.isTrigger = true;
-			boxCollider.size = new Vector3((_iBarrels + 1) * c_fBarrelStep, 2f, 10f);
-			Filler.fill(go);
-			return go;
-		});
-	}
-
-	// a barrel: its trigger, the player's place in it and the end of its shot (at the next barrel)
-	private static Barrel barrel(GameObject _goParent, string _strName, Vector3 _v3Pos)
-	{
-		Barrel bar = Scenes.add<Barrel>(_goParent, _strName);
-		bar.transform.localPosition = _v3Pos;
-		bar.m_sphereCol = bar.gameObject.AddComponent<SphereCollider>();
-		bar.m_sphereCol.isTrigger = true;
-		bar.gameObject.AddComponent<BarrelTrigger>().m_barrel = bar;
-		bar.m_barrelVis = Scenes.add<BarrelVis>(bar.gameObject, "BarrelVis");
-		bar.m_barrelVis.m_anim = bar.m_barrelVis.gameObject.AddComponent<Animation>();
-		bar.m_transPlayerPos = Scenes.child(bar.gameObject, "PlayerPos");
-		bar.m_transTargetPos = Scenes.child(bar.gameObject, "TargetPos");
-		bar.m_transTargetPos.localPosition = new Vector3(c_fBarrelStep, 0f, 0f);
-		bar.m_transCamPos = Scenes.child(bar.gameObject, "CamPos");
-		bar.m_transCamPos.localPosition = new Vector3(c_fBarrelStep * 0.5f, 0f, -30f);
-		return bar;
-	}
-
-	private static Collectable pearl(GameObject _goParent, Vector3 _v3Pos)
-	{
-		Collectable pearl = Scenes.add<Collectable>(_goParent, "Pearl");
-		pearl.transform.localPosition = _v3Pos;
-		SphereCollider col = pearl.gameObject.AddComponent<SphereCollider>();
-		col.isTrigger = true;
-		col.radius = 0.5f;
-		pearl.m_col = col;
-		pearl.m_eType = Collectable.Type.pearl;
-		return pearl;
-	}
-
-	// the player on the player layer, its capsule, its skin (the code puts the chosen one on at its start)
-	public static NoahPlayer player()
-	{
-		NoahPlayer player = Scenes.add<NoahPlayer>(null, "Player");
-		GameObject go = player.gameObject;
-		go.layer = MiLayerMask.iPlayer;
-		player.m_capsuleCollider = go.AddComponent<CapsuleCollider>();
-		player.m_capsuleCollider.isTrigger = true;
-		player.m_capsuleCollider.radius = 0.5f;
-		player.m_fSpeed = 30f;
-		GameObject goSkin = (GameObject)Object.Instantiate(Resources.Load(c_strModels + ShopItem.ItemID.CharacterFinny));
-		goSkin.transform.parent = go.transform;
-		player.m_playerVis = goSkin.GetComponent<PlayerVis>();
-		return player;
 	}
 }

@@ -8,7 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class Program
+public static partial class Program
 {
 	public static int Main(string[] args)
 	{
@@ -70,8 +70,23 @@ public static class Program
 			EngineHost.ClickGui(strArg);
 			EngineHost.Step(1);
 			break;
+		case "load":
+			Application.LoadLevelAdditive(strArg);
+			EngineHost.Step(1);
+			break;
+		case "button":
+			EngineHost.SetButton(strArg, true);
+			EngineHost.Step(1);
+			EngineHost.SetButton(strArg, false);
+			EngineHost.Step(1);
+			break;
 		case "state":
 			Console.WriteLine(state());
+			break;
+		case "friends":
+		case "labels":
+		case "popup":
+			social(parts[0], strArg);
 			break;
 		case "quit":
 			return false;
@@ -131,10 +146,10 @@ public static class Program
 	// the menu state, the player's state, the score, and the save's currencies, energy, level and skins
 	public static string state()
 	{
-		string str = "menu: " + MenuHandler.CurrentState;
+		string str = "menu: " + MenuHandler.CurrentState + Scenes.menusState() + Scenes.toolsState();
 		NoahPlayer player = NoahPlayer.instance;
 		object eState = player != null ? typeof(NoahPlayer).GetField("m_eState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player) : null;
-		str += " | player: " + (eState != null ? eState.ToString() : "none");
+		str += " | player: " + (eState != null ? eState.ToString() + Scenes.runState(player) : "none");
 		str += " | score: " + (Score.instance != null ? Score.instance.iScore + " (pearls " + Score.instance.iPearls + ")" : "none");
 		// reading the save makes it: only when it is there
 		if (!File.Exists(SaveLoad.strPathForFile(GameState.getFileName()))) {
@@ -145,7 +160,7 @@ public static class Program
 		str += " | save: pearls " + gs.m_iPearls + ", premium " + gs.m_iPremium + ", energy " + gs.m_iEnergy
 			+ ", level " + (gs.m_NoahUser.m_iLevel + 1) + " (xp " + gs.m_NoahUser.m_fExperience + ")"
 			+ ", highscore " + gs.m_iHighscore
-			+ ", skins " + (ShopItem.ItemID)gs.m_iPlayerSkin + "/" + (ShopItem.ItemID)gs.m_iBarrelSkin
+			+ ", skins " + (ShopItem.ItemID)gs.m_iPlayerSkin + "/" + (ShopItem.ItemID)gs.m_iBarrelSkin + Scenes.shopState(gs) + Scenes.progressState(gs)
 			+ ", device " + gs.m_eDeviceGroup + ", first run " + gs.m_bFirstRun;
 		return str;
 	}

@@ -17,7 +17,8 @@ public static partial class Scenes
 		EngineHost.RegisterScene(GameHandler.c_strGUIScene, buildGuiScene);
 		EngineHost.RegisterScene(GameHandler.c_strMainScene, buildMainScene);
 		EngineHost.RegisterScene(GameHandler.c_strGraphicScene, buildGraphicScene);
-		EngineHost.RegisterScene(GameHandler.c_strFirstLevel, buildLevel);
+		EngineHost.RegisterScene(GameHandler.c_strFirstLevel, buildLevelMusic);
+		registerTools();
 		Assets.register();
 	}
 
@@ -36,7 +37,7 @@ public static partial class Scenes
 		UserHandler userHandler = add<UserHandler>(goParent, "UserHandler");
 		userHandler.m_xpSettings = xpSettings(userHandler.gameObject, "XPSettings");
 		userHandler.m_xpSettingsPremiumApp = xpSettings(userHandler.gameObject, "XPSettingsPremiumApp");
-		add<Reward>(goParent, "Reward");
+		reward(rewardBarrels(add<Reward>(goParent, "Reward")));
 		add<LoadingHandlerNoah>(goParent, "LoadingHandler");
 		GameHandler gameHandler = add<GameHandler>(goParent, "GameHandler");
 		gameHandler.m_segmentPreLoader = Assets.segmentPreLoader();
@@ -83,7 +84,7 @@ public static partial class Scenes
 		add<CollectableUIHandler>(goRoot, "CollectableUIHandler");
 		add<SpecialBar>(goRoot, "SpecialBar");
 		add<GUIPosHelperAnchorBottomLeft>(goRoot, "GUIPosHelperAnchorBottomLeft");
-		add<Announcer>(goRoot, "Announcer");
+		announcer(add<Announcer>(goRoot, "Announcer"));
 		add<PolaroidEffect>(goRoot, "PolaroidEffect");
 
 		UI3DHandler ui3DHandler = add<UI3DHandler>(goRoot, "UI3D");
@@ -102,7 +103,7 @@ public static partial class Scenes
 		add<MenuMain>(goRoot, "MenuMain");
 		add<MenuInGame>(goRoot, "MenuInGame");
 		add<MenuOptions>(goRoot, "MenuOptions");
-		add<MenuScore>(goRoot, "MenuScore");
+		menuScore(add<MenuScore>(goRoot, "MenuScore"));
 		add<MenuStats>(goRoot, "MenuStats");
 		MenuPopupShop menuShop = add<MenuPopupShop>(goRoot, "MenuShop");
 		menuShop.m_lMenuShopCategory = new List<MenuShopObject>();
@@ -110,7 +111,7 @@ public static partial class Scenes
 			ShopItemHandler.Category.Characters, ShopItemHandler.Category.Consumables, ShopItemHandler.Category.RandomBarrelTile })
 			menuShop.m_lMenuShopCategory.Add(Assets.shopCategory(menuShop.gameObject, eCategory));
 		menuShop.m_goShopItem = Assets.prefab("ShopItem", typeof(ShopItemObject));
-		menuShop.m_goShopItemBarrel = Assets.prefab("ShopItemBarrel", typeof(ShopItemObjectBarrel));
+		menuShop.m_goShopItemBarrel = shopItemBarrel();
 		MenuBarrel menuBarrel = add<MenuBarrel>(goRoot, "MenuBarrel");
 		menuBarrel.m_BarrelShop = Assets.shopCategory(menuBarrel.gameObject, ShopItemHandler.Category.Barrels);
 		menuBarrel.m_goShopItemBarrel = menuShop.m_goShopItemBarrel;
@@ -144,6 +145,10 @@ public static partial class Scenes
 		add<MenuPopupIAPInfo>(goRoot, "MenuPopupIAPInfo");
 		add<MenuOverlayPopup>(goRoot, "MenuOverlayPopup");
 		add<MenuOverlayMenu>(goRoot, "MenuOverlayMenu");
+		progress(goRoot);
+		social(goRoot);
+		menus(goRoot);
+		shop(goRoot);
 		Filler.fill(goRoot);
 	}
 
@@ -159,12 +164,15 @@ public static partial class Scenes
 		anchorChar.m_eTransType = GUISetTransform.Type.charTrans;
 		camMove.m_transAnchorBarrel = anchorBarrel.transform;
 		camMove.m_transAnchorChar = anchorChar.transform;
+		camMove.m_gobjCamBarrelTut = add<Camera>(camMove.gameObject, "CamBarrelTut").gameObject;
 		GameObject goFacebook = add<FacebookParenting>(null, "FacebookParenting").gameObject;
+		socialMain(goFacebook.GetComponent<FacebookParenting>());
 		GameObject goRefresh = add<RefreshButtonParenting>(null, "RefreshButtonParenting").gameObject;
 		GameObject goBarrelShop = add<BarrelShopParenting>(null, "BarrelShopParenting").gameObject;
 		GameObject goFriendScores = add<FriendScoreParenting>(null, "FriendScoreParenting").gameObject;
 		MiMusic music = add<MiMusic>(null, "Music");
 		music.m_MusicTrackMusic = Assets.musicTrack(music.gameObject);
+		music.m_bAtStart = true;
 		Filler.fill(camMove.gameObject, anchorBarrel.gameObject, anchorChar.gameObject, goFacebook, goRefresh, goBarrelShop, goFriendScores, music.gameObject);
 	}
 
@@ -177,35 +185,6 @@ public static partial class Scenes
 		holder.m_gobjBackground = Assets.prefab("Background", typeof(GraphicSegmentsBackgroundType));
 		add<GraphicSegmentsBackgroundLayer>(goRoot, "BackgroundLayer");
 		Filler.fill(goRoot);
-	}
-
-	// a level: the segment preloader (the kept one makes a SegmentLoader, which builds the area from the segments),
-	// the player, the game camera, the score, the music, and the intro camera whose animation ends in CmdStartGame
-	// (it puts the player into the start barrel and starts the level)
-	private static void buildLevel()
-	{
-		SegmentPreLoader preLoader = add<SegmentPreLoader>(null, "SegmentPreLoader");
-		preLoader.m_segmentLoader = Assets.segmentLoader();
-		NoahPlayer player = Assets.player();
-		CameraGame cameraGame = add<CameraGame>(null, "CameraGame");
-		cameraGame.gameObject.AddComponent<Camera>();
-		cameraGame.gameObject.AddComponent<MiCamHandler>();
-		Score score = add<Score>(null, "Score");
-		score.m_collectableValues = score.gameObject.AddComponent<CollectableValues>();
-		score.m_collectableValues.m_arIValue = new int[] { 1 };
-		score.gameObject.AddComponent<DisplayScore>().m_gobjPerfectObject = Assets.prefab("PerfectObject", typeof(PerfectObject));
-		MiMusic music = add<MiMusic>(null, "Music");
-		music.m_MusicTrackMusic = Assets.musicTrack(music.gameObject);
-		CmdAnimationPlay intro = add<CmdAnimationPlay>(null, "IntroCamera");
-		intro.m_anim = intro.gameObject.AddComponent<Animation>();
-		intro.m_bAtStart = true;
-		intro.m_animClip = Resources.Load<AnimationClip>("Animations/Intro");
-		CmdStartGame startGame = add<CmdStartGame>(null, "StartGame");
-		startGame.m_animationCamera = intro;
-		startGame.m_transCamera = cameraGame.transform;
-		intro.m_miCommandAfterAnim = startGame;
-		Filler.fill(preLoader.gameObject, player.gameObject, cameraGame.gameObject, score.gameObject, music.gameObject,
-			intro.gameObject, startGame.gameObject);
 	}
 
 	// ---- helpers ----

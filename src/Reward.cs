@@ -126,12 +126,6 @@ public class Reward : MiBehaviour {
             ShopItem.ItemID eRandomTile = siBarrel.m_arDependentItems[Random.Range(0, siBarrel.m_arDependentItems.Length)];
             ShopItem siTile = ShopItemHandler.instance.siGetShopItem(eRandomTile);
 
-            if (i == _iAmount - 1) {
-                MenuPopupShop.instance.buyItem(siTile, 1, true);
-            } else {
-                MenuPopupShop.instance.buyItem(siTile, 1, false);
-            }
-
             lReturnItems.Add(siTile);
 
         }

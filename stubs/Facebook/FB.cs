@@ -8,7 +8,9 @@
 // The data file:
 // {
 //   "app_id": "100200300",                        optional: FB.AppId (else "0")
-//   "user": { "id": "1001", "name": "Anna" },     the user who signs in
+//   "user": { "id": "1001", "name": "Anna" },     the user who signs in (and, as each friend, optionally "picture":
+//                                                 the address GET /ID/picture answers, e.g. "file:///tmp/anna.png";
+//                                                 without it the address is Facebook's, which has no network here)
 //   "score": 1200,                                optional: the user's score; POST /me/scores writes it
 //   "friends": [                                  the user's friends (GET /me/friends lists them all)
 //     { "id": "1002", "name": "Ben", "score": 3400 },   with "score": plays the game (GET /APP_ID/scores lists them)
@@ -66,6 +68,8 @@ public static class FB
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
 	{
+		// the SDK's object, which the game moves under its own kept object
+		new GameObject("UnityFacebookSDKPlugin");
 		if (onInitComplete != null)
 		{
 			onInitComplete();
@@ -150,7 +154,8 @@ public static class FB
 		}
 		else if (method == HttpMethod.GET && arPath.Length == 2 && arPath[1] == "picture")
 		{
-			Dictionary<string, object> picture = new Dictionary<string, object> { { "url", "https://graph.facebook.com/" + arPath[0] + "/picture" }, { "is_silhouette", false } };
+			string strUrl = str(person(arPath[0]), "picture") ?? "https://graph.facebook.com/" + arPath[0] + "/picture";
+			Dictionary<string, object> picture = new Dictionary<string, object> { { "url", strUrl }, { "is_silhouette", false } };
 			answerObject(callback, new Dictionary<string, object> { { "data", picture } });
 		}
 		else if (method == HttpMethod.GET && arPath.Length == 2 && arPath[0] == AppId && arPath[1] == "scores")
@@ -276,6 +281,23 @@ public static class FB
 			object obj;
 			return content.TryGetValue("user", out obj) ? obj as Dictionary<string, object> : null;
 		}
+	}
+
+	// the user or the friend with that id
+	private static Dictionary<string, object> person(string id)
+	{
+		if (str(user, "id") == id)
+		{
+			return user;
+		}
+		foreach (Dictionary<string, object> friend in list("friends"))
+		{
+			if (str(friend, "id") == id)
+			{
+				return friend;
+			}
+		}
+		return null;
 	}
 
 	// a list of the data file, made when missing

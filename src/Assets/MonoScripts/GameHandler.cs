@@ -55,6 +55,7 @@ public class GameHandler
 		}
 		
 		restoreOptions();
+		FBHandler.init(transform);
 	}
 	
 	void Start()

@@ -22,6 +22,7 @@ namespace UnityEngine
 			Input.reset();
 			Resources.reset();
 			Screen.reset();
+			ComponentState.reset();
 		}
 
 		// Application.persistentDataPath; setting it creates the folder
@@ -97,6 +98,12 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down)
 		{
 			Input.setKey(key, down);
+		}
+
+		// a virtual button of the input manager (Input.GetButton / GetButtonDown by name), like a key
+		public static void SetButton(string name, bool down)
+		{
+			Input.setButton(name, down);
 		}
 
 		// clicks the GUI.Button / GUILayout.Button with this text during the next OnGUI

@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's Input and KeyCode. The host feeds it (EngineHost.SetMouse / SetKey): each change takes
 // effect at the start of the next frame, so GetMouseButtonDown / Up and GetKeyDown are true for exactly one frame.
-// Mouse button 0 follows the host's finger; "Fire1" is mouse button 0; axes read 0.
+// Mouse button 0 follows the host's finger; "Fire1" is mouse button 0; any other virtual button (e.g. "Jump") is fed
+// by name (EngineHost.SetButton) like a key; axes read 0.
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +34,10 @@ namespace UnityEngine
 		private static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_setKeysDown = new HashSet<KeyCode>();
 
+		private static List<KeyValuePair<string, bool>> s_listButtonEvents = new List<KeyValuePair<string, bool>>();
+		private static HashSet<string> s_setButtons = new HashSet<string>();
+		private static HashSet<string> s_setButtonsDown = new HashSet<string>();
+
 		// ---- mouse ----
 
 		public static Vector3 mousePosition
@@ -64,12 +69,12 @@ namespace UnityEngine
 
 		public static bool GetButton(string buttonName)
 		{
-			return buttonName == "Fire1" && s_bMouse;
+			return buttonName == "Fire1" ? s_bMouse : s_setButtons.Contains(buttonName);
 		}
 
 		public static bool GetButtonDown(string buttonName)
 		{
-			return buttonName == "Fire1" && s_bMouseDown;
+			return buttonName == "Fire1" ? s_bMouseDown : s_setButtonsDown.Contains(buttonName);
 		}
 
 		public static float GetAxis(string axisName)
@@ -90,6 +95,11 @@ namespace UnityEngine
 		internal static void setKey(KeyCode key, bool down)
 		{
 			s_listKeyEvents.Add(new KeyValuePair<KeyCode, bool>(key, down));
+		}
+
+		internal static void setButton(string buttonName, bool down)
+		{
+			s_listButtonEvents.Add(new KeyValuePair<string, bool>(buttonName, down));
 		}
 
 		// the input of this frame: the next fed mouse state and, per key, the next fed key change
@@ -124,6 +134,23 @@ namespace UnityEngine
 				else if (!bDown)
 					s_setKeys.Remove(key);
 			}
+
+			// the next fed change of each virtual button
+			s_setButtonsDown.Clear();
+			HashSet<string> setButtonsChanged = new HashSet<string>();
+			for (int i = 0; i < s_listButtonEvents.Count; i++)
+			{
+				string strButton = s_listButtonEvents[i].Key;
+				if (!setButtonsChanged.Add(strButton))
+					continue;
+				bool bDown = s_listButtonEvents[i].Value;
+				s_listButtonEvents.RemoveAt(i);
+				i--;
+				if (bDown && s_setButtons.Add(strButton))
+					s_setButtonsDown.Add(strButton);
+				else if (!bDown)
+					s_setButtons.Remove(strButton);
+			}
 		}
 
 		internal static void reset()
@@ -136,6 +163,9 @@ namespace UnityEngine
 			s_bMouseUp = false;
 			s_setKeys.Clear();
 			s_setKeysDown.Clear();
+			s_listButtonEvents.Clear();
+			s_setButtons.Clear();
+			s_setButtonsDown.Clear();
 		}
 	}
 }

@@ -1,10 +1,10 @@
-// Stand-in for Unity 4's WWW and WWWForm. There is no network here: a file:// address reads the file (text, bytes;
-// its texture is a blank Texture2D), any other address ends at once with `error` set, as a device without a
-// connection would. A coroutine that yields a WWW resumes the next frame.
+// Stand-in for Unity 4's WWW and WWWForm. There is no network here: a file:// address reads the file (its texture is
+// a blank Texture2D of the size in the PNG / JPG header), any other address ends at once with `error` set, as a
+// device without a connection would; what is no image gives Unity's 8x8 question-mark texture (blank here).
+// A coroutine that yields a WWW resumes the next frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -23,7 +23,6 @@ namespace UnityEngine
 		private string m_strUrl;
 		private byte[] m_arBytes;
 		private string m_strError;
-		private Texture2D m_texture;
 
 		public WWW(string url)
 		{
@@ -74,12 +73,39 @@ namespace UnityEngine
 		{
 			get
 			{
-				if ((object)m_texture == null)
+				int iWidth = 8;
+				int iHeight = 8;
+				if (m_arBytes != null)
+					imageSize(m_arBytes, ref iWidth, ref iHeight);
+				Texture2D tex = new Texture2D(iWidth, iHeight);
+				tex.name = "";
+				return tex;
+			}
+		}
+
+		// the size in a PNG (IHDR) or JPG (start of frame) header
+		private static void imageSize(byte[] ar, ref int iWidth, ref int iHeight)
+		{
+			if (ar.Length >= 24 && ar[0] == 0x89 && ar[1] == 'P' && ar[2] == 'N' && ar[3] == 'G')
+			{
+				iWidth = (ar[16] << 24) | (ar[17] << 16) | (ar[18] << 8) | ar[19];
+				iHeight = (ar[20] << 24) | (ar[21] << 16) | (ar[22] << 8) | ar[23];
+				return;
+			}
+			if (ar.Length < 4 || ar[0] != 0xFF || ar[1] != 0xD8)
+				return;
+			int i = 2;
+			while (i + 9 < ar.Length && ar[i] == 0xFF)
+			{
+				byte bMarker = ar[i + 1];
+				int iLength = (ar[i + 2] << 8) | ar[i + 3];
+				if (bMarker >= 0xC0 && bMarker <= 0xC2)
 				{
-					m_texture = (Texture2D)Engine.createBlank(typeof(Texture2D));
-					m_texture.name = "";
+					iHeight = (ar[i + 5] << 8) | ar[i + 6];
+					iWidth = (ar[i + 7] << 8) | ar[i + 8];
+					return;
 				}
-				return m_texture;
+				i += 2 + iLength;
 			}
 		}
 	}

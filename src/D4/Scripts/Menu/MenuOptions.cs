@@ -183,7 +183,7 @@ public class MenuOptions : MenuAnimatedNGUI
         Communicator.close();
 
         trackingID++;
-        m_GameState.m_iTrackingID = trackingID;
+        GameState.Instance.m_iTrackingID = trackingID;
 
         Communicator.save(false);
 

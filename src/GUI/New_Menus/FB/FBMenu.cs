@@ -18,6 +18,7 @@ public class FBMenu : MonoBehaviour
     void Awake()
     {
         m_Instance = this;
+        FBRequest.s_delegateReceiveGiftAction = receiveGift;
     }
 
     void OnEnable()

@@ -18,7 +18,7 @@ public class EnemySounds : PlaySounds {
         init(1);
     }
 
-    private void Sart()
+    private void Start()
     {
         fly(true);   
     }

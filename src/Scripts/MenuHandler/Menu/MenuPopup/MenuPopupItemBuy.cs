@@ -182,15 +182,11 @@ public class MenuPopupItemBuy : MenuPopup
                 m_lRandomPieces = Reward.instance.randomBarrelPieces((int)m_shopItem.fValue);
                 MenuPopupShop.instance.buyItem(m_shopItem, true, 1, false, false);
                 MenuHandler.instance.m_menuMain.refreshPremium();
-                for (int i = 0; i < m_lRandomPieces.Count; ++i)
-                {
-                    MenuPopupShop.instance.buyItem(m_lRandomPieces[i], 1, false);
-                }
                 GameState.save(false);
             }
             else
             {
-                MenuPopupShop.instance.buyItem(m_shopItem, false, 1, false, true);
+                MenuPopupShop.instance.buyItem(m_shopItem, true, 1, false, m_shopItem.m_eCategory == ShopItemHandler.Category.Characters);
             }
             closePopup(randomBarrelTileClosed);
         }
