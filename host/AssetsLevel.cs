@@ -5,20 +5,21 @@
 // barrel's trigger catches it, so every TargetPos here is the next barrel (or the bounce wall) and a tap in time lands.
 // Colliders of the level are no triggers and the player's are (with a kinematic body, as Unity needs for trigger
 // messages): the level's objects only meet the player, never each other.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Assets
 {
 	// the segments: 0 the play segment, 1 the area end (the griffin game), 2 the play segment of the tutorial
-	public const string c_strSegment = "Segment00";
-	public const string c_strSegmentAreaEnd = "SegmentAreaEnd";
-	public const string c_strSegmentTutorial = "Segment00Tutorial";
-	public const float c_fBarrelStep = 10f;
-	// two play segments fill an area (SegmentLoader: 175 of 200), the area end the rest
-	public const float c_fSegmentWidth = 8 * c_fBarrelStep;
-	public const float c_fAreaEndWidth = 200f - 2 * c_fSegmentWidth;
-	public const float c_fPlayerSpeed = 30f;
+	private const string c_strSegment = "Segment00";
+	private const string c_strSegmentAreaEnd = "SegmentAreaEnd";
+	private const string c_strSegmentTutorial = "Segment00Tutorial";
+	private const float c_fBarrelStep = 10f;
+	// an area is 200 long (SegmentLoader: play segments up to 175, the area end the rest): two play segments of eight
+	// steps and an area end of four
+	private const int c_iAreaWidth = 200;
+	private const float c_fSegmentWidth = 8 * c_fBarrelStep;
+	private const float c_fAreaEndWidth = c_iAreaWidth - 2 * c_fSegmentWidth;
+	private const float c_fPlayerSpeed = 30f;
 	private const float c_fCamZ = -30f;
 
 	private static GameObject s_goBarrelRespawn;
@@ -56,7 +57,7 @@ public static partial class Assets
 			new SegmentLoader.SceneNameAndID(c_strSegmentAreaEnd, 1), new SegmentLoader.SceneNameAndID(c_strSegmentTutorial, 2) };
 		loader.m_arSegmentWidth = new float[] { c_fSegmentWidth, c_fAreaEndWidth, c_fSegmentWidth };
 		loader.m_arSegmentPool = new SegmentPool[] { pool(0, 0) };
-		loader.m_arSegmentPoolTutorial = new SegmentPool[] { pool(2, 0), pool(0, (int)c_fSegmentWidth), pool(0, 200) };
+		loader.m_arSegmentPoolTutorial = new SegmentPool[] { pool(2, 0), pool(0, (int)c_fSegmentWidth), pool(0, c_iAreaWidth) };
 		loader.m_SpecialSegments = pool(0, 0);
 		loader.m_spAreaEnd = pool(1, 0);
 		return loader;

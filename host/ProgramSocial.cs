@@ -4,7 +4,7 @@
 // - `labels TYPE`: the texts of the active labels under the active object with that component (a popup's message,
 //   its rows);
 // - `popup TYPE [ITEM]`: shows a popup whose opener is not in the first commit, as that opener would, over the current
-//   menu: MenuPopupFBMessages (MenuMain.onSelectFBMessages is empty), MenuPopupNoFBLogin (nothing shows it),
+//   menu: MenuPopupNoFBLogin (nothing shows it),
 //   MenuPopupSendBarrelTile with a barrel ITEM (its tiles to send; ShopItemObjectBarrel.onSelectFB shows "soon").
 using System;
 using System.Collections.Generic;
@@ -74,9 +74,6 @@ public static partial class Program
 		MenuHandler menuHandler = MenuHandler.instance;
 		MenuBase menuCurrent = menuHandler.getMenuBaseByState(MenuHandler.CurrentState);
 		switch (parts.Length > 0 ? parts[0] : "") {
-		case "MenuPopupFBMessages":
-			menuHandler.m_menuPopupFBMessages.showPopup(MenuHandler.State.MenuPopupFBMessages, MenuBase.MenuTransition.Forward, menuCurrent);
-			break;
 		case "MenuPopupNoFBLogin":
 			menuHandler.m_menuPopupNoFBLogin.showPopup(MenuHandler.State.MenuPopupNoFBLogin, MenuBase.MenuTransition.Forward, menuCurrent);
 			break;
@@ -87,7 +84,7 @@ public static partial class Program
 				shopItem, ShopItemHandler.instance.getBarrelTileTex(shopItem.m_arDependentItems[0], ref v4Tile));
 			break;
 		default:
-			Console.WriteLine("usage: popup MenuPopupFBMessages | MenuPopupNoFBLogin | MenuPopupSendBarrelTile BARREL");
+			Console.WriteLine("usage: popup MenuPopupNoFBLogin | MenuPopupSendBarrelTile BARREL");
 			break;
 		}
 	}

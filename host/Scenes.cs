@@ -86,6 +86,7 @@ public static partial class Scenes
 		add<GUIPosHelperAnchorBottomLeft>(goRoot, "GUIPosHelperAnchorBottomLeft");
 		announcer(add<Announcer>(goRoot, "Announcer"));
 		add<PolaroidEffect>(goRoot, "PolaroidEffect");
+		add<MenuTopBar>(goRoot, "MenuTopBar").m_bActiveOnStart = true;
 
 		UI3DHandler ui3DHandler = add<UI3DHandler>(goRoot, "UI3D");
 		FriendScores friendScores = add<FriendScores>(ui3DHandler.gameObject, "FriendScores");

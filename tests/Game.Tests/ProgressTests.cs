@@ -13,9 +13,10 @@ public class ProgressTests : IDisposable
 	private readonly List<string> m_listExceptions = new List<string>();
 	private string m_strData;
 
-	// no test's game logs an exception
+	// no test's game logs an exception; the menu state is left as a new process has it
 	public void Dispose()
 	{
+		MenuHandler.CurrentState = MenuHandler.State.None;
 		Assert.Empty(m_listExceptions);
 	}
 
@@ -38,7 +39,11 @@ public class ProgressTests : IDisposable
 			GameState.save();
 			GameState.close();
 		}
+		// a new process: the game's statics as they start
 		EngineHost.Reset();
+		MenuHandler.CurrentState = MenuHandler.State.None;
+		MenuHandler.m_bRefreshTutorial = false;
+		PlayerLevel.m_eCurrState = PlayerLevel.State.done;
 		EngineHost.LogHandler = delegate (string _strLine) { if (_strLine.StartsWith("Exception:")) m_listExceptions.Add(_strLine); };
 		Program.start(m_strData);
 		run("frames 30");

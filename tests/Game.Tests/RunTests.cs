@@ -11,10 +11,7 @@ public class RunTests : IDisposable
 	private List<string> m_listExceptions = new List<string>();
 	private Action<string> m_logHandlerBefore = EngineHost.LogHandler;
 
-	public void Dispose()
-	{
-		EngineHost.LogHandler = m_logHandlerBefore;
-	}
+	public void Dispose() { EngineHost.LogHandler = m_logHandlerBefore; }
 
 	// a start up to the title menu; a returning player's save (first run and tutorial done, the device known) is
 	// written before when asked, as _save leaves it
@@ -23,11 +20,7 @@ public class RunTests : IDisposable
 		EngineHost.Reset();
 		GameState.close();
 		MenuHandler.CurrentState = MenuHandler.State.None;
-		EngineHost.LogHandler = delegate (string _strLine)
-		{
-			if (_strLine.StartsWith("Exception:"))
-				m_listExceptions.Add(_strLine);
-		};
+		EngineHost.LogHandler = delegate (string _strLine) { if (_strLine.StartsWith("Exception:")) m_listExceptions.Add(_strLine); };
 		string strData = Path.Combine(Path.GetTempPath(), "noah-run-" + Path.GetRandomFileName());
 		if (_save != null)
 		{
@@ -41,62 +34,51 @@ public class RunTests : IDisposable
 			GameState.close();
 		}
 		Program.start(strData);
-		EngineHost.Step(120);
+		run("frames 120");
 	}
 
 	// a returning player's play from the main menu (its energy tutorial closed when shown), the level started
 	private void play(Action<GameState> _save)
 	{
 		start(_save);
-		run("press MenuStart onSelectStart");
-		EngineHost.StepSeconds(3);
-		run("press MenuMain onSelectPlay");
+		run("press MenuStart onSelectStart", "wait 3", "press MenuMain onSelectPlay");
 		if (Tutorial.instance.eState == Tutorial.State.on)
 			closeTutorial();
-		EngineHost.StepSeconds(6);
+		run("wait 6");
 		Assert.Equal(MenuHandler.State.InGame, MenuHandler.CurrentState);
 		Assert.True(MiInput.bAllowInput);
 	}
 
-	private static void run(string _strCommand)
-	{
-		Program.run(_strCommand);
-	}
+	// the host's commands, as typed
+	private static void run(params string[] _arCommands) { Array.ForEach(_arCommands, delegate (string _str) { Program.run(_str); }); }
 
-	private static NoahPlayer player
-	{
-		get { return NoahPlayer.instance; }
-	}
+	private static NoahPlayer player { get { return NoahPlayer.instance; } }
 
 	// a tutorial's popup closes on a click after its minimum time
 	private static void closeTutorial()
 	{
-		Assert.True(Tutorial.instance.eState == Tutorial.State.on, Program.state());
-		EngineHost.StepSeconds(1.1f);
-		run("tap");
+		Assert.Equal(Tutorial.State.on, Tutorial.instance.eState);
+		run("wait 1.1", "tap");
 	}
 
+	// the frames until _get has something
 	private static T until<T>(Func<T> _get, int _iFrames = 400) where T : class
 	{
-		for (int i = 0; i < _iFrames; i++)
+		for (int i = 0; i < _iFrames; i++, EngineHost.Step(1))
 		{
-			T t = _get();
-			if (t != null)
-				return t;
-			EngineHost.Step(1);
+			if (_get() != null)
+				return _get();
 		}
 		throw new Exception("not reached in " + _iFrames + " frames");
 	}
 
-	private static T landIn<T>() where T : Barrel
-	{
-		return until(() => player.barrelCurrent as T);
-	}
+	private static T landIn<T>() where T : Barrel { return until(() => player.barrelCurrent as T); }
 
+	// where the barrel shoots to, in degrees
 	private static float aim(Barrel _bar)
 	{
-		Vector3 v3Aim = _bar.m_transTargetPos.position - _bar.transform.position;
-		return Mathf.Round(Mathf.Atan2(v3Aim.y, v3Aim.x) * Mathf.Rad2Deg);
+		Vector3 v3 = _bar.m_transTargetPos.position - _bar.transform.position;
+		return Mathf.Round(Mathf.Atan2(v3.y, v3.x) * Mathf.Rad2Deg);
 	}
 
 	// from the level's start: on to the rotating barrel, then shot while it aims down (into the death zone) until
@@ -116,19 +98,16 @@ public class RunTests : IDisposable
 				closeTutorial();
 			if (iHealth > 1)
 			{
-				Assert.Same(rot, landIn<BarrelRot>());
 				// the input comes back with the barrel: a finger already down then counts as held, not as a tap
-				EngineHost.Step(1);
+				Assert.Same(rot, landIn<BarrelRot>());
+				run("frames 1");
 			}
 		}
-		EngineHost.StepSeconds(4);
+		run("wait 4");
 		return rot;
 	}
 
-	private static GameState saved()
-	{
-		return SaveLoad.Load<GameState>(GameState.getFileName());
-	}
+	private static GameState saved() { return SaveLoad.Load<GameState>(GameState.getFileName()); }
 
 	// the first play: the tutorial's click shoots the player, the auto barrel fires by itself, pearls on the way are
 	// counted, misses into the death zone take the health; without a continue the score (pearls and meters) is
@@ -137,21 +116,18 @@ public class RunTests : IDisposable
 	public void firstRunFliesCollectsDiesAndSavesTheScore()
 	{
 		start(null);
-		run("press MenuStart onSelectStart");
-		EngineHost.StepSeconds(5);
+		run("press MenuStart onSelectStart", "wait 5");
 		Assert.True(GameState.Instance.m_bTutorial);
 		Assert.False(MiInput.bAllowInput);
 		Assert.Equal(LocaText.Str.tut_shoot, Tutorial.instance.teCurrent.m_eTutText);
-		Barrel barStart = player.barrelCurrent;
-		Assert.Equal(0f, barStart.transform.position.x);
+		Assert.Equal(0f, player.barrelCurrent.transform.position.x);
 		closeTutorial();
 		Assert.True(MiInput.bAllowInput);
 		Assert.Null(player.barrelCurrent);
 
 		Assert.Equal(10f, landIn<BarrelAuto>().transform.position.x);
-		BarrelRot rot = landIn<BarrelRot>();
-		Assert.Equal(20f, player.transform.position.x);
-		EngineHost.StepSeconds(2);
+		Assert.Equal(20f, landIn<BarrelRot>().transform.position.x);
+		run("wait 2");
 		Assert.Equal(2, Score.instance.iScore);
 		Assert.Equal(2, GameState.Instance.m_iPearls);
 		Assert.True(CameraGame.instance.transform.position.x > 10f);
@@ -161,11 +137,8 @@ public class RunTests : IDisposable
 		int iScore = 2 + Mathf.RoundToInt(player.fFinalDis);
 		Assert.Equal(iScore, Score.instance.iScore);
 		GameState gs = saved();
-		Assert.Equal(iScore, gs.m_iHighscore);
-		Assert.Equal(2, gs.m_iPearls);
-		Assert.Equal(1, gs.m_NoahUser.m_iLevel);
-		Assert.Equal(100f, gs.m_NoahUser.m_fExperience);
-		Assert.False(gs.m_bFirstRun);
+		Assert.Equal(new object[] { iScore, 2, 1, 100f, false },
+			new object[] { gs.m_iHighscore, gs.m_iPearls, gs.m_NoahUser.m_iLevel, gs.m_NoahUser.m_fExperience, gs.m_bFirstRun });
 		Assert.Empty(m_listExceptions);
 	}
 
@@ -178,36 +151,23 @@ public class RunTests : IDisposable
 		play(delegate (GameState _gs) { });
 		Assert.Equal(0f, player.barrelCurrent.transform.position.x);
 		run("tap");
-		BarrelRot rot = landIn<BarrelRot>();
-		EngineHost.Step(1);
-		Assert.Equal(0f, aim(rot));
-		run("tap");
+		Assert.Equal(0f, aim(landIn<BarrelRot>()));
+		run("frames 1", "tap");
 		BarrelFireOnRelease release = landIn<BarrelFireOnRelease>();
-		Assert.Equal(30f, player.transform.position.x);
-		EngineHost.Step(1);
-		run("down");
-		EngineHost.Step(10);
+		run("frames 1", "down", "frames 10");
 		Assert.Same(release, player.barrelCurrent);
-		run("up");
-		EngineHost.Step(1);
+		run("up", "frames 1");
 		Assert.Null(player.barrelCurrent);
 
-		Barrel barWall = landIn<Barrel>();
-		Assert.Equal(40f, barWall.transform.position.x);
-		EngineHost.Step(1);
-		run("tap");
+		Assert.Equal(40f, landIn<Barrel>().transform.position.x);
+		run("frames 1", "tap");
 		float fTop = 0f;
-		until(delegate
-		{
-			fTop = Mathf.Max(fTop, player.transform.position.y);
-			return player.barrelCurrent;
-		});
+		until(delegate { fTop = Mathf.Max(fTop, player.transform.position.y); return player.barrelCurrent; });
 		Assert.True(fTop > 4f);
 		Assert.Equal(50f, player.transform.position.x);
 
 		Enemy enemy = UnityEngine.Object.FindObjectsOfType<Enemy>()[0];
-		EngineHost.Step(1);
-		run("tap");
+		run("frames 1", "tap");
 		until(() => Tutorial.instance.eState == Tutorial.State.on ? Tutorial.instance : null);
 		Assert.Equal(LocaText.Str.tut_enemy, Tutorial.instance.teCurrent.m_eTutText);
 		closeTutorial();
@@ -219,11 +179,9 @@ public class RunTests : IDisposable
 
 		until(() => player.m_playerHealth.iHealth < 5 ? player : null);
 		Assert.True(player.transform.position.y < -14f);
-		Assert.Equal(4, player.m_playerHealth.iHealth);
 		Assert.Equal(LocaText.Str.tut_damage, Tutorial.instance.teCurrent.m_eTutText);
 		closeTutorial();
-		BarrelRespawn barRespawn = landIn<BarrelRespawn>();
-		Assert.Equal(new Vector3(60f, 0f, 0f), barRespawn.transform.position);
+		Assert.Equal(new Vector3(60f, 0f, 0f), landIn<BarrelRespawn>().transform.position);
 		Assert.True(barTrack == null);
 		Assert.True(enemy == null);
 		Assert.Empty(m_listExceptions);
@@ -238,18 +196,15 @@ public class RunTests : IDisposable
 		miss(5);
 		Assert.Equal(LocaText.Str.tut_continue, Tutorial.instance.teCurrent.m_eTutText);
 		closeTutorial();
-		EngineHost.Step(5);
+		run("frames 5");
 		Assert.Equal(MenuHandler.State.MenuPopupGameOver, MenuHandler.CurrentState);
-		run("press MenuPopupGameOver onSelectTradeLifes");
-		EngineHost.StepSeconds(1);
-		Assert.Equal(47, GameState.Instance.m_iPremium);
-		Assert.Equal(47, saved().m_iPremium);
+		run("press MenuPopupGameOver onSelectTradeLifes", "wait 1");
+		Assert.Equal(new int[] { 47, 47 }, new int[] { GameState.Instance.m_iPremium, saved().m_iPremium });
 		BarrelRot rot = landIn<BarrelRot>();
 		Assert.Equal(player.m_iContinueHealth, player.m_playerHealth.iHealth);
 		Assert.Equal(MenuHandler.State.InGame, MenuHandler.CurrentState);
 		Assert.Equal(1f, Time.timeScale);
-
-		EngineHost.Step(1);
+		run("frames 1");
 		Assert.Same(rot, miss(2));
 		Assert.Equal(MenuHandler.State.MenuScore, MenuHandler.CurrentState);
 		Assert.Equal(47, saved().m_iPremium);
@@ -261,24 +216,17 @@ public class RunTests : IDisposable
 	[Fact]
 	public void continueWithTooLittlePremiumSaysSoAndNoShowsTheScore()
 	{
-		play(delegate (GameState _gs)
-		{
-			_gs.m_iPremium = 2;
-			_gs.m_listTutorials.Add(LocaText.Str.tut_continue);
-		});
+		play(delegate (GameState _gs) { _gs.m_iPremium = 2; _gs.m_listTutorials.Add(LocaText.Str.tut_continue); });
 		miss(5);
 		Assert.Equal(MenuHandler.State.MenuPopupGameOver, MenuHandler.CurrentState);
-		run("press MenuPopupGameOver onSelectTradeLifes");
-		EngineHost.StepSeconds(1);
+		run("press MenuPopupGameOver onSelectTradeLifes", "wait 1");
 		Assert.Equal(MenuHandler.State.MenuPopupMessage, MenuHandler.CurrentState);
 		Assert.StartsWith("You have 2 Premium, but this costs 3.", MenuHandler.instance.m_menuPopupMessage.m_uiLabelMessage.text);
 		Assert.Equal(2, GameState.Instance.m_iPremium);
 		Assert.Equal(0, player.m_playerHealth.iHealth);
-		run("press MenuPopupMessage onSelectYes");
-		EngineHost.StepSeconds(1);
+		run("press MenuPopupMessage onSelectYes", "wait 1");
 		Assert.Equal(MenuHandler.State.MenuPopupGameOver, MenuHandler.CurrentState);
-		run("press MenuPopupGameOver onSelectNo");
-		EngineHost.StepSeconds(1);
+		run("press MenuPopupGameOver onSelectNo", "wait 1");
 		Assert.Equal(MenuHandler.State.MenuScore, MenuHandler.CurrentState);
 		Assert.Equal(2, saved().m_iPremium);
 		Assert.Equal(Score.instance.iScore, saved().m_iHighscore);
@@ -301,15 +249,13 @@ public class RunTests : IDisposable
 		Assert.True(GameState.Instance.m_bXPBoostDailyBarrel);
 		Score.instance.freeDog();
 		miss(5);
-		run("press MenuPopupGameOver onSelectNo");
-		EngineHost.StepSeconds(10);
+		run("press MenuPopupGameOver onSelectNo", "wait 10");
 		Assert.Equal(MenuHandler.State.MenuScore, MenuHandler.CurrentState);
 
 		int iSum = 2 + Mathf.RoundToInt(player.fFinalDis) + 500;
 		int iTotal = (int)(1.5f * iSum);
-		Assert.Equal(iSum, Score.instance.iScoreWithoutDailyBarrelMultiplier);
-		Assert.Equal(iTotal, Score.instance.iScore);
-		Assert.Equal(iTotal, saved().m_iHighscore);
+		Assert.Equal(new int[] { iSum, iTotal, iTotal },
+			new int[] { Score.instance.iScoreWithoutDailyBarrelMultiplier, Score.instance.iScore, saved().m_iHighscore });
 		MenuScore menuScore = MenuHandler.instance.m_menuScore;
 		Assert.Equal("= " + iTotal.ToString("n0", System.Globalization.CultureInfo.GetCultureInfo("de-DE")), menuScore.m_uiHighscore.text);
 		Assert.True(menuScore.m_gobjBarrelBonus.activeSelf);

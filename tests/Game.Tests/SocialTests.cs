@@ -144,7 +144,7 @@ public class SocialTests : IDisposable
 	public void acceptingAGiftDeletesTheRequestAndGrantsItsTile()
 	{
 		start(c_strFacebook);
-		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "wait 3", "popup MenuPopupFBMessages", "frames 30");
+		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "wait 3", "press MenuTopBar onSelectMessages", "frames 30");
 		Assert.Equal("Ben sent you a barrel piece!", MenuHandler.instance.m_menuPopupFBMessages.GetComponentInChildren<FBRequestObject>().m_uiMessage.text);
 		Assert.Equal(0, GameState.Instance.m_listShopItemAmountLists[(int)c_eTile]);
 
@@ -169,7 +169,7 @@ public class SocialTests : IDisposable
 		Assert.Equal(new List<string> { "REQUESTFORHELP Cleo" }, FBHandler.instance.m_fbRequests.ConvertAll(r => r.requestType + " " + r.strSenderName));
 		Assert.Equal(3, ((List<object>)facebook()["apprequests"]).Count);
 
-		run("popup MenuPopupFBMessages", "frames 30", "press FBRequestObject onSelectOk", "frames 30");
+		run("press MenuTopBar onSelectMessages", "frames 30", "press FBRequestObject onSelectOk", "frames 30");
 		Dictionary<string, object> sent = (Dictionary<string, object>)((List<object>)facebook()["sent_requests"])[0];
 		Assert.Equal(new List<object> { "1003" }, sent["to"]);
 		Assert.Equal("\"requesttype\":2,\"itemid\":144", sent["data"]);
@@ -194,7 +194,7 @@ public class SocialTests : IDisposable
 	public void anAcceptedInviteOpensAChestThatIsTracked()
 	{
 		start(c_strFacebook, delegate (GameState _gs) { _gs.m_lSendedFBInvites.Add("1004"); });
-		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "wait 3", "popup MenuPopupFBMessages", "frames 30");
+		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "wait 3", "press MenuTopBar onSelectMessages", "frames 30");
 		Assert.Equal("Dan accepted your invitation!", MenuHandler.instance.m_menuPopupFBMessages.GetComponentInChildren<FBInviteObject>().m_uiMessage.text);
 		Assert.Equal(new List<string> { "1004" }, GameState.Instance.m_lReceivedFBInvites);
 
