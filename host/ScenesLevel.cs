@@ -13,6 +13,7 @@ public static partial class Scenes
 		SegmentPreLoader preLoader = add<SegmentPreLoader>(null, "SegmentPreLoader");
 		preLoader.m_segmentLoader = Assets.segmentLoader();
 		NoahPlayer player = Assets.player();
+		kickstart(player);
 		CameraGame cameraGame = add<CameraGame>(null, "CameraGame");
 		cameraGame.gameObject.AddComponent<Camera>();
 		cameraGame.gameObject.AddComponent<MiCamHandler>();

@@ -31,12 +31,13 @@ public static partial class Scenes
 		_reward.m_fBoosterRareDropChanceBoosterActive = _reward.m_fExperienceRareDropChanceBoosterActive = 0.3f;
 		_reward.m_fPremiumRareDropChanceBoosterActive = _reward.m_fEnergieRareDropChanceBossterActive = 0.3f;
 
-		// the tutorial chests: a first barrel's tiles, a kickstart for the item bar, the premium that completes the
-		// barrel, a second barrel, a double tile
+		// the tutorial chests: a first barrel's tile (the barrel tutorial completes it) and a kickstart for the item bar;
+		// a second barrel's tile and a booster; its next tile and the premium (its tutorial shows that barrel); a
+		// double tile of the first barrel
 		List<Chest> listTutorial = new List<Chest> {
 			chest(1f, Chest.SlotTypes.TutorialBarrel00, Chest.SlotTypes.TutorialKickstart),
-			chest(1f, Chest.SlotTypes.TutorialBarrel00, Chest.SlotTypes.TutorialPremium),
 			chest(1f, Chest.SlotTypes.TutorialBarrel01, Chest.SlotTypes.TutorialBooster),
+			chest(1f, Chest.SlotTypes.TutorialBarrel01, Chest.SlotTypes.TutorialPremium),
 			chest(1f, Chest.SlotTypes.TutorialBarrel00Double, Chest.SlotTypes.MoneySlot) };
 		_reward.m_lTutorialChests = listTutorial;
 		_reward.m_lTutorialChestsPremium = listTutorial;
@@ -111,8 +112,8 @@ public static partial class Scenes
 		for (int i = 0; i < itemBar.m_arSlots.Length; i++)
 			itemBar.m_arSlots[i] = add<ItemBarSlot>(itemBar.gameObject, "Slot" + i);
 
-		// each barrel of the barrel menu scrolls by dragging its collider (MenuBarrel switches them on and off): its own
-		// barrel item, the shop's with that collider
+		// each barrel of the barrel menu scrolls by dragging its collider (MenuBarrel switches them on and off): the
+		// menu's own barrel item, ScenesShop's with that collider (the shop's items keep none)
 		MenuBarrel menuBarrel = _goRoot.GetComponentInChildren<MenuBarrel>();
 		menuBarrel.m_goShopItemBarrel = shopItemBarrel();
 		menuBarrel.m_goShopItemBarrel.GetComponent<ShopItemObjectBarrel>().m_uiDragScrollView.gameObject.AddComponent<BoxCollider>();
@@ -187,6 +188,20 @@ public static partial class Scenes
 	{
 		string str = _eItem.ToString();
 		shopItem(_handler, _eItem).m_iDurationInMinutes = str.EndsWith("Small") ? 15 : str.EndsWith("Medium") ? 30 : 60;
+	}
+
+	// ---- level ----
+
+	// an active kickstart's flight (NoahPlayer.v3kickstartMovement): at three times the player's speed, in an arc
+	// (out of the screen and up, back down) to the kickstart segment's start barrel, with its particles (stopped at
+	// the landing)
+	private static void kickstart(NoahPlayer _player)
+	{
+		_player.m_playerParticle = add<PlayerParticle>(_player.gameObject, "PlayerParticle");
+		_player.m_playerParticle.m_psKickstart = add<ParticleSystem>(_player.m_playerParticle.gameObject, "Kickstart");
+		_player.m_acKickStartSpeedMulti = AnimationCurve.Linear(0f, 3f, 1f, 3f);
+		_player.m_acKickStartZ = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 5f), new Keyframe(1f, 0f));
+		_player.m_acKickStartY = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 5f), new Keyframe(1f, 0f));
 	}
 
 	// ---- state ----

@@ -84,12 +84,7 @@ public class ProgressTests : IDisposable
 		foreach (ShopItem.ItemID e in _arItems)
 			_gs.m_listShopItemAmountLists[(int)e]++;
 		for (int i = 0; i < _iUsed; i++)
-		{
-			DailyActiveBarrel dab = new DailyActiveBarrel();
-			dab.m_eItemID = ShopItem.ItemID.BarrelForest + i;
-			dab.m_dtLastUsed = DateTime.UtcNow.AddHours(-1);
-			_gs.m_lDailyActiveBarrel.Add(dab);
-		}
+			_gs.m_lDailyActiveBarrel.Add(new DailyActiveBarrel { m_eItemID = ShopItem.ItemID.BarrelForest + i, m_dtLastUsed = DateTime.UtcNow.AddHours(-1) });
 	}
 
 	// a run's XP (as Score gives it) fills two levels; on the main menu the bar runs up, the level-up shows the first
@@ -139,9 +134,9 @@ public class ProgressTests : IDisposable
 		HashSet<int> setSizes = new HashSet<int>();
 		for (int i = 0; i < 60; i++)
 		{
-			List<ShopItem.ItemID> listItems = Reward.instance.reward().m_lShopItem;
-			setSizes.Add(listItems.Count);
-			Assert.DoesNotContain(listItems, delegate (ShopItem.ItemID _eItem) { return ShopItemHandler.instance.siGetShopItem(_eItem) == null; });
+			List<ShopItem.ItemID> list = Reward.instance.reward().m_lShopItem;
+			setSizes.Add(list.Count);
+			Assert.DoesNotContain(list, delegate (ShopItem.ItemID _eItem) { return ShopItemHandler.instance.siGetShopItem(_eItem) == null; });
 		}
 		Assert.Equal(new HashSet<int> { 2, 3, 4 }, setSizes);
 		GameState.save();
@@ -173,6 +168,21 @@ public class ProgressTests : IDisposable
 		Assert.False(gs.m_bXPBoosterActive);
 		Assert.Equal(ShopItem.ItemID.COUNT, gs.m_lItemBarItems[0]);
 		Assert.Equal(GameState.s_dtRefTime, gs.m_lItemBarItemsTime[0]);
+	}
+
+	// a kickstart started five minutes ago (as the save keeps it) is on: the next run's first tap fires it and the
+	// player flies on over the first segments' barrels
+	[Fact]
+	public void runningKickstartFiresTheNextRunsFirstShot()
+	{
+		start(delegate (GameState _gs) { allTutorialsSeen(_gs); _gs.m_lItemBarItems.Add(ShopItem.ItemID.ConsumableKickstartSmall); _gs.m_lItemBarItemsTime.Add(DateTime.UtcNow.AddMinutes(-5)); });
+		toMainMenu();
+		Assert.True(GameState.Instance.m_bKickstartActive);
+		run("press MenuMain onSelectPlay", "wait 6", "tap", "wait 0.2");
+		Assert.Contains("player: prepareKickstart at x 0", Program.state());
+		run("wait 1.5");
+		Assert.Contains("player: kickstart at x", Program.state());
+		Assert.True(NoahPlayer.instance.transform.position.x > 60f);
 	}
 
 	// completing a barrel costs premium by the tiles it misses (one tile owned: 500, three: 150), refreshing the daily

@@ -20,6 +20,7 @@ public class ShopTests
 		string strData = Path.Combine(Path.GetTempPath(), "noah-shop-" + Path.GetRandomFileName());
 		EngineHost.Reset();
 		EngineHost.DataPath = strData;
+		MenuHandler.CurrentState = MenuHandler.State.None;
 		GameState.close();
 		GameState gs = GameState.Instance;
 		gs.m_bFirstRun = false;

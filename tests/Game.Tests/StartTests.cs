@@ -31,6 +31,7 @@ public class StartTests
 	private static void run(List<string> listExceptions)
 	{
 		GameState.close();
+		MenuHandler.CurrentState = MenuHandler.State.None;
 		string strData = Path.Combine(Path.GetTempPath(), "noah-start-" + Path.GetRandomFileName());
 
 		Program.start(strData);
