@@ -1,18 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class LoadingAndCameraTests
 {
-	private static void freshEngineAndSave()
-	{
-		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "noah-save-" + Path.GetRandomFileName());
-		GameState.close();
-	}
-
 	// the menu scene with its loading screen (uncovered), and the level it loads
 	private static LoadingHandler buildScenes()
 	{
@@ -85,7 +77,7 @@ public class LoadingAndCameraTests
 	// the level's game camera, and the player (camera offset (2, 1)) standing at (10, 3)
 	private static CameraGame buildCamera(out NoahPlayer _player)
 	{
-		freshEngineAndSave();
+		GameRun.newEngineAndSave();
 		CameraGame cam = null;
 		NoahPlayer player = null;
 		EngineHost.RegisterScene("level_00", delegate
@@ -191,7 +183,7 @@ public class LoadingAndCameraTests
 	[Fact]
 	public void generatorsAreaIsFilledBySegmentLoaderUpToTheAreaEnd()
 	{
-		freshEngineAndSave();
+		GameRun.newEngineAndSave();
 		GameState.Instance.m_bTutorial = false;
 		GameObject goSegment = EngineHost.BuildAsset(delegate
 		{
@@ -259,8 +251,7 @@ public class LoadingAndCameraTests
 	[Fact]
 	public void backgroundsMoveOnWhenThePlayerPassesTheNextWidth()
 	{
-		EngineHost.Reset();
-		EngineHost.RegisterScene("graphic_scene", delegate
+		GameRun.loadScene("graphic_scene", delegate
 		{
 			new GameObject("generator").AddComponent<GraphicSegmentsGenerator>();
 			GraphicSegmentsHolder holder = new GameObject("holder").AddComponent<GraphicSegmentsHolder>();
@@ -269,7 +260,6 @@ public class LoadingAndCameraTests
 			holder.m_gobjBackground.SetActive(false);
 			new GameObject("layer").AddComponent<GraphicSegmentsBackgroundLayer>().m_fWidth = 100f;
 		});
-		EngineHost.LoadLevel("graphic_scene");
 		GraphicSegmentsGenerator generator = GraphicSegmentsGenerator.instance;
 		generator.createArea(true);
 		generator.updateSegments(0f);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,10 +9,7 @@ public class MenuSwitchTests
 	// process has it
 	private static MenuHandler startAtTitle()
 	{
-		EngineHost.Reset();
-		GameState.close();
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		Program.start(Path.Combine(Path.GetTempPath(), "noah-menus-" + Path.GetRandomFileName()));
+		GameRun.startHost(GameRun.newDataFolder("menus"), null);
 		EngineHost.Step(120);
 		Assert.Equal(MenuHandler.State.MenuStart, MenuHandler.CurrentState);
 		return MenuHandler.instance;

@@ -15,39 +15,19 @@ public class MenuTests : System.IDisposable
 	}
 
 	// a start up to the title menu; a returning player's save (a first run done) is in the data folder before
-	private string start(bool _bReturning)
+	private void start(bool _bReturning)
 	{
-		EngineHost.Reset();
-		GameState.close();
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		EngineHost.LogHandler = delegate (string _strLine)
-		{
-			if (_strLine.StartsWith("Exception:"))
-				m_listExceptions.Add(_strLine);
-		};
-		string strData = Path.Combine(Path.GetTempPath(), "noah-menus-" + Path.GetRandomFileName());
+		string strData = GameRun.newDataFolder("menus");
 		if (_bReturning)
-		{
-			EngineHost.DataPath = strData;
-			GameState.Instance.m_bFirstRun = false;
-			GameState.Instance.m_eDeviceGroup = DeviceTest.eDeviceGroup.High;
-			GameState.save();
-			GameState.close();
-		}
-		Program.start(strData);
+			GameRun.writeSave(strData, delegate { });
+		GameRun.startHost(strData, m_listExceptions);
 		EngineHost.Step(120);
 		Assert.Equal(MenuHandler.State.MenuStart, MenuHandler.CurrentState);
-		return strData;
 	}
 
 	private static void press(string _strButton)
 	{
 		Program.run("press " + _strButton);
-	}
-
-	private static GameState savedGameState()
-	{
-		return SaveLoad.Load<GameState>(GameState.getFileName());
 	}
 
 	// each press of the language button loads the next language: the texts, the title logo, the flag and the
@@ -120,7 +100,7 @@ public class MenuTests : System.IDisposable
 		Assert.Equal(MenuHandler.State.MenuOptions, MenuHandler.CurrentState);
 
 		press("MenuOptions onSelectCheat");
-		GameState gsSaved = savedGameState();
+		GameState gsSaved = GameRun.saved();
 		Assert.Equal(0f, gsSaved.m_fVolumeSfx);
 		Assert.Equal(0f, gsSaved.m_fVolumeMusic);
 		Assert.True(gsSaved.m_bQARun);
@@ -142,7 +122,7 @@ public class MenuTests : System.IDisposable
 		int iTrackingID = GameState.Instance.m_iTrackingID;
 		int iStartAmount = GameState.Instance.m_listShopItemAmountLists[GameState.c_iStandardPlayerSkin];
 		press("MenuOptions onSelectCheat");
-		Assert.Equal(iStartAmount + 1, savedGameState().m_listShopItemAmountLists[GameState.c_iStandardPlayerSkin]);
+		Assert.Equal(iStartAmount + 1, GameRun.saved().m_listShopItemAmountLists[GameState.c_iStandardPlayerSkin]);
 
 		press("MenuOptions onSelectReset");
 		EngineHost.Step(5);
@@ -151,7 +131,7 @@ public class MenuTests : System.IDisposable
 		EngineHost.Step(5);
 
 		Assert.Equal(iTrackingID + 1, GameState.Instance.m_iTrackingID);
-		GameState gsSaved = savedGameState();
+		GameState gsSaved = GameRun.saved();
 		Assert.Equal(iTrackingID + 1, gsSaved.m_iTrackingID);
 		Assert.Equal(iStartAmount, GameState.Instance.m_listShopItemAmountLists[GameState.c_iStandardPlayerSkin]);
 		Assert.True(File.Exists(SaveLoad.strPathForFile("tracking_noah_" + (iTrackingID + 1))));

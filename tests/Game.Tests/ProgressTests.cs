@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // The player's progress between runs through the host's scenes: the level-up and its chest, the item bar's boosters,
 // the barrel collection and the area upgrades. Each starts from a save past the first run (the premium app, as
@@ -23,33 +23,19 @@ public class ProgressTests : IDisposable
 	// a save changed by _prepare, then the host's start: the title menu
 	private void start(Action<GameState> _prepare)
 	{
-		m_strData = Path.Combine(Path.GetTempPath(), "noah-progress-" + Path.GetRandomFileName());
-		EngineHost.Reset();
-		EngineHost.DataPath = m_strData;
-		restart(delegate (GameState _gs) { _gs.m_bFirstRun = false; _gs.m_eDeviceGroup = DeviceTest.eDeviceGroup.High; _prepare(_gs); });
+		m_strData = newDataFolder("progress");
+		writeSave(m_strData, _prepare);
+		restart(null);
 	}
 
 	// the player quits, the save is changed by _change (if any), the game starts again
 	private void restart(Action<GameState> _change)
 	{
-		GameState.close();
 		if (_change != null)
-		{
-			_change(GameState.Instance);
-			GameState.save();
-			GameState.close();
-		}
-		// a new process: the game's statics as they start
-		EngineHost.Reset();
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		MenuHandler.m_bRefreshTutorial = false;
-		PlayerLevel.m_eCurrState = PlayerLevel.State.done;
-		EngineHost.LogHandler = delegate (string _strLine) { if (_strLine.StartsWith("Exception:")) m_listExceptions.Add(_strLine); };
-		Program.start(m_strData);
+			changeSave(_change);
+		startHost(m_strData, m_listExceptions);
 		run("frames 30");
 	}
-
-	private static void run(params string[] _arCommands) { Array.ForEach(_arCommands, delegate (string _str) { Program.run(_str); }); }
 
 	// the title menu's start button: the main menu
 	private static void toMainMenu() { run("press MenuStart onSelectStart", "frames 60"); }
@@ -65,9 +51,6 @@ public class ProgressTests : IDisposable
 		run("frames 35", "tap", "frames 5");
 	}
 
-	// what the save file holds now
-	private static GameState saved() { return SaveLoad.Load<GameState>(GameState.getFileName()); }
-
 	private static void allTutorialsSeen(GameState _gs)
 	{
 		foreach (LocaText.Str e in Enum.GetValues(typeof(LocaText.Str)))
@@ -79,8 +62,7 @@ public class ProgressTests : IDisposable
 	// daily active barrels of the shop's first _iUsed barrels used an hour ago (MenuBarrel adds the others)
 	private static void barrels(GameState _gs, int _iUsed, params ShopItem.ItemID[] _arItems)
 	{
-		for (int i = 0; i < (int)ShopItem.ItemID.COUNT; i++)
-			_gs.m_listShopItemAmountLists.Add(i == GameState.c_iStandardPlayerSkin || i == GameState.c_iStandardBarrelSkin ? 1 : 0);
+		firstShopAmounts(_gs);
 		foreach (ShopItem.ItemID e in _arItems)
 			_gs.m_listShopItemAmountLists[(int)e]++;
 		for (int i = 0; i < _iUsed; i++)

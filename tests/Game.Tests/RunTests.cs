@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // a run through the host's scenes, played with the host's commands: fire, fly, land, collect, die, score, saved;
 // then the rules it rests on: where a shot ends, the damage and continue branches, the final score
@@ -17,23 +17,10 @@ public class RunTests : IDisposable
 	// written before when asked, as _save leaves it
 	private void start(Action<GameState> _save)
 	{
-		EngineHost.Reset();
-		GameState.close();
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		EngineHost.LogHandler = delegate (string _strLine) { if (_strLine.StartsWith("Exception:")) m_listExceptions.Add(_strLine); };
-		string strData = Path.Combine(Path.GetTempPath(), "noah-run-" + Path.GetRandomFileName());
+		string strData = newDataFolder("run");
 		if (_save != null)
-		{
-			EngineHost.DataPath = strData;
-			GameState gs = GameState.Instance;
-			gs.m_bFirstRun = false;
-			gs.m_bTutorial = false;
-			gs.m_eDeviceGroup = DeviceTest.eDeviceGroup.High;
-			_save(gs);
-			GameState.save();
-			GameState.close();
-		}
-		Program.start(strData);
+			writeSave(strData, delegate (GameState _gs) { _gs.m_bTutorial = false; _save(_gs); });
+		startHost(strData, m_listExceptions);
 		run("frames 120");
 	}
 
@@ -48,9 +35,6 @@ public class RunTests : IDisposable
 		Assert.Equal(MenuHandler.State.InGame, MenuHandler.CurrentState);
 		Assert.True(MiInput.bAllowInput);
 	}
-
-	// the host's commands, as typed
-	private static void run(params string[] _arCommands) { Array.ForEach(_arCommands, delegate (string _str) { Program.run(_str); }); }
 
 	private static NoahPlayer player { get { return NoahPlayer.instance; } }
 
@@ -106,8 +90,6 @@ public class RunTests : IDisposable
 		run("wait 4");
 		return rot;
 	}
-
-	private static GameState saved() { return SaveLoad.Load<GameState>(GameState.getFileName()); }
 
 	// the first play: the tutorial's click shoots the player, the auto barrel fires by itself, pearls on the way are
 	// counted, misses into the death zone take the health; without a continue the score (pearls and meters) is

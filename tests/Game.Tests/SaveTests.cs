@@ -10,9 +10,7 @@ public class SaveTests
 	[Fact]
 	public void gameStateIsWrittenToTheDataFolderAndReadBack()
 	{
-		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "noah-save-" + Path.GetRandomFileName());
-		GameState.close();
+		GameRun.newEngineAndSave();
 		GameState.Instance.m_iPearls = 1234;
 		GameState.Instance.m_iHighscore = 77;
 		GameState.save();

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
+using static GameRun;
 
 // The shop, the premium shop and the energy through the host's scenes, from the main menu of a save past the first
 // run (GameState's own defaults otherwise: the premium app, in-app purchases on, 50 premium). The billing stand-in
@@ -17,41 +17,11 @@ public class ShopTests
 	// a save changed by _prepare, the host's start and the title's start button: the main menu
 	private void startAtMainMenu(Action<GameState> _prepare)
 	{
-		string strData = Path.Combine(Path.GetTempPath(), "noah-shop-" + Path.GetRandomFileName());
-		EngineHost.Reset();
-		EngineHost.DataPath = strData;
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		GameState.close();
-		GameState gs = GameState.Instance;
-		gs.m_bFirstRun = false;
-		gs.m_eDeviceGroup = DeviceTest.eDeviceGroup.High;
-		// the amounts as the shop first makes them: the standard skins owned
-		for (int i = 0; i < (int)ShopItem.ItemID.COUNT; i++)
-			gs.m_listShopItemAmountLists.Add(i == GameState.c_iStandardPlayerSkin || i == GameState.c_iStandardBarrelSkin ? 1 : 0);
-		_prepare(gs);
-		GameState.save();
-		GameState.close();
-		EngineHost.Reset();
-		EngineHost.LogHandler = delegate (string _strLine)
-		{
-			if (_strLine.StartsWith("Exception:"))
-				m_listExceptions.Add(_strLine);
-		};
-		Program.start(strData);
+		string strData = newDataFolder("shop");
+		writeSave(strData, delegate (GameState _gs) { firstShopAmounts(_gs); _prepare(_gs); });
+		startHost(strData, m_listExceptions);
 		run("frames 30", "press MenuStart onSelectStart", "frames 60");
 		Assert.Equal(MenuHandler.State.MenuMain, MenuHandler.CurrentState);
-	}
-
-	private static void run(params string[] _arCommands)
-	{
-		foreach (string str in _arCommands)
-			Program.run(str);
-	}
-
-	// what the save file holds now
-	private static GameState saved()
-	{
-		return SaveLoad.Load<GameState>(GameState.getFileName());
 	}
 
 	private static int amount(GameState _gs, ShopItem.ItemID _eItem) { return _gs.m_listShopItemAmountLists[(int)_eItem]; }

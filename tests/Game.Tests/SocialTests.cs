@@ -4,6 +4,7 @@ using System.IO;
 using Facebook.MiniJSON;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // Facebook friends, gifts and sent tiles, and the cloud save, through the host's scenes: each test writes a save past
 // the first run (highscore 2000) and the Facebook stand-in's data file (Anna with 3000, three friends who play, one
@@ -24,33 +25,28 @@ public class SocialTests : IDisposable
 	// the save (changed by _prepare) and the data file (null: none, nobody can sign in), then the host's start
 	private void start(string _strFacebook, Action<GameState> _prepare = null)
 	{
-		m_strData = Path.Combine(Path.GetTempPath(), "noah-social-" + Path.GetRandomFileName());
-		EngineHost.Reset();
-		EngineHost.DataPath = m_strData;
-		GameState.close();
-		GameState gs = GameState.Instance;
-		gs.m_bFirstRun = false;
-		gs.m_eDeviceGroup = DeviceTest.eDeviceGroup.High;
-		gs.m_iHighscore = 2000;
-		if (_prepare != null)
-			_prepare(gs);
-		GameState.save();
-		GameState.close();
-		// the statics as a new process has them
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		PlayerLevel.m_eCurrState = PlayerLevel.State.done;
+		m_strData = newDataFolder("social");
+		writeSave(m_strData, delegate (GameState _gs)
+		{
+			_gs.m_iHighscore = 2000;
+			if (_prepare != null)
+				_prepare(_gs);
+		});
+		// the Facebook statics as a new process has them
 		FBHandler.instance.m_fbRequests.Clear();
 		Communicator.close();
-		FB.DataFile = _strFacebook != null ? Path.Combine(m_strData, "facebook.json") : null;
+		FB.DataFile = null;
 		if (_strFacebook != null)
-			File.WriteAllText(FB.DataFile, _strFacebook);
-		EngineHost.LogHandler = delegate (string _strLine)
-		{
-			if (_strLine.StartsWith("Exception:"))
-				m_listExceptions.Add(_strLine);
-		};
-		Program.start(m_strData);
+			writeFacebook(_strFacebook);
+		startHost(m_strData, m_listExceptions);
 		run("frames 30");
+	}
+
+	// the Facebook stand-in's data file, in the data folder
+	private void writeFacebook(string _strFacebook)
+	{
+		FB.DataFile = Path.Combine(m_strData, "facebook.json");
+		File.WriteAllText(FB.DataFile, _strFacebook);
 	}
 
 	// nobody stays signed in for the next tests
@@ -58,12 +54,6 @@ public class SocialTests : IDisposable
 	{
 		FB.Logout();
 		FB.DataFile = null;
-	}
-
-	private static void run(params string[] _arCommands)
-	{
-		foreach (string str in _arCommands)
-			Program.run(str);
 	}
 
 	// the data file as the stand-in wrote it back
@@ -129,8 +119,7 @@ public class SocialTests : IDisposable
 		Assert.Equal(NoahUser.eType.normalPlayer, UserHandler.instance.playerUser.m_eUserType);
 		Assert.Single(UserHandler.instance.lUserList);
 
-		FB.DataFile = Path.Combine(m_strData, "facebook.json");
-		File.WriteAllText(FB.DataFile, c_strFacebook);
+		writeFacebook(c_strFacebook);
 		run("press MenuStart onSelectFB", "frames 30");
 		Assert.Equal(4000L, facebook()["score"]);
 		Assert.Equal(4000, UserHandler.instance.playerUser.m_iScore);

@@ -8,16 +8,8 @@ public class ToolsTests
 	// a new engine on a data folder (a copy of a save when given), started as the host starts, up to the title menu
 	private static void startGame(string _strData)
 	{
-		EngineHost.Reset();
-		GameState.close();
-		MenuHandler.CurrentState = MenuHandler.State.None;
-		Program.start(_strData);
+		GameRun.startHost(_strData, null);
 		EngineHost.Step(120);
-	}
-
-	private static string newDataFolder()
-	{
-		return Path.Combine(Path.GetTempPath(), "noah-tools-" + Path.GetRandomFileName());
 	}
 
 	// the simulator's scene, loaded into the running game: its runs are simulated at its start and saved as "simData";
@@ -26,7 +18,7 @@ public class ToolsTests
 	[Fact]
 	public void simulatorSavesItsRunsWithTheMoneySummedUp()
 	{
-		startGame(newDataFolder());
+		startGame(GameRun.newDataFolder("tools"));
 		Program.run("load " + Scenes.c_strSimulatorScene);
 		EngineHost.Step(2);
 
@@ -67,12 +59,12 @@ public class ToolsTests
 	[Fact]
 	public void rewardTesterGrantsTheChestRewardHandsOut()
 	{
-		string strData = newDataFolder();
+		string strData = GameRun.newDataFolder("tools");
 		startGame(strData);
 		// a player past the tutorial chests: the slot chests by chance
 		GameState.Instance.m_iChestTutIndex = 100;
 		GameState.save();
-		string strCopy = newDataFolder();
+		string strCopy = GameRun.newDataFolder("tools");
 		Directory.CreateDirectory(strCopy);
 		File.Copy(SaveLoad.strPathForFile(GameState.getFileName()), Path.Combine(strCopy, GameState.getFileName() + SaveLoad.c_strFileExtension));
 

@@ -42,11 +42,10 @@ public class TriggerAndTimeTests
 	[Fact]
 	public void playerFlyingIntoAVolumeRunsTheLevelsTriggerChain()
 	{
-		EngineHost.Reset();
 		GameObject goLamp = null, goDoor = null;
 		TriggerCounter counter = null;
 		Rigidbody rbPlayer = null;
-		EngineHost.RegisterScene("level", delegate
+		GameRun.loadScene("level", delegate
 		{
 			goLamp = new GameObject("lamp");
 			goLamp.SetActive(false);
@@ -65,7 +64,6 @@ public class TriggerAndTimeTests
 			group.m_arMiCommands = new MiCommand[] { newCmdSetActive(goLamp, true), delay };
 			rbPlayer = buildVolume(group, null, false);
 		});
-		EngineHost.LoadLevel("level");
 
 		flyIn(rbPlayer);
 		EngineHost.StepSeconds(0.5f);
@@ -90,16 +88,14 @@ public class TriggerAndTimeTests
 	[Fact]
 	public void volumeRunsItsLeaveCommandWhenThePlayerFliesOut()
 	{
-		EngineHost.Reset();
 		GameObject goLamp = null;
 		Rigidbody rbPlayer = null;
-		EngineHost.RegisterScene("level", delegate
+		GameRun.loadScene("level", delegate
 		{
 			goLamp = new GameObject("lamp");
 			goLamp.SetActive(false);
 			rbPlayer = buildVolume(newCmdSetActive(goLamp, true), newCmdSetActive(goLamp, false), false);
 		});
-		EngineHost.LoadLevel("level");
 
 		flyIn(rbPlayer);
 		EngineHost.StepSeconds(0.5f);
@@ -112,18 +108,16 @@ public class TriggerAndTimeTests
 	[Fact]
 	public void onceVolumeTakesOnlyTheFirstEntry()
 	{
-		EngineHost.Reset();
 		GameObject goLamp = null;
 		TriggerCounter counter = null;
 		Rigidbody rbPlayer = null;
-		EngineHost.RegisterScene("level", delegate
+		GameRun.loadScene("level", delegate
 		{
 			goLamp = new GameObject("lamp");
 			counter = new GameObject("counter").AddComponent<TriggerCounter>();
 			counter.m_iCountTarget = 5;
 			rbPlayer = buildVolume(counter, newCmdSetActive(goLamp, false), true);
 		});
-		EngineHost.LoadLevel("level");
 
 		flyIn(rbPlayer);
 		EngineHost.StepSeconds(1f);
@@ -136,15 +130,13 @@ public class TriggerAndTimeTests
 	[Fact]
 	public void commandMarkedAtStartRunsWhenTheSceneStarts()
 	{
-		EngineHost.Reset();
 		GameObject goDoor = null;
-		EngineHost.RegisterScene("level", delegate
+		GameRun.loadScene("level", delegate
 		{
 			goDoor = new GameObject("door");
 			goDoor.SetActive(false);
 			newCmdSetActive(goDoor, true).m_bAtStart = true;
 		});
-		EngineHost.LoadLevel("level");
 		Assert.False(goDoor.activeSelf);
 		EngineHost.Step();
 		Assert.True(goDoor.activeSelf);
