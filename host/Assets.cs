@@ -117,11 +117,7 @@ public static partial class Assets
 			item.m_arDependentItems = new ShopItem.ItemID[0];
 			if (eCategory == ShopItemHandler.Category.Barrels)
 			{
-				// a barrel is made of its four tiles
-				List<ShopItem.ItemID> listTiles = new List<ShopItem.ItemID>();
-				for (int j = 0; j < 4; j++)
-					listTiles.Add((ShopItem.ItemID)Enum.Parse(typeof(ShopItem.ItemID), eItem + "Tile0" + j));
-				item.m_arDependentItems = listTiles.ToArray();
+				item.m_arDependentItems = tiles(eItem);
 				Texture texThumbnail = new Texture2D(64, 64);
 				texThumbnail.name = item.m_strThumbnail;
 				listThumbnails.Add(texThumbnail);
@@ -139,8 +135,7 @@ public static partial class Assets
 	{
 		MenuShopObject shopObject = new MenuShopObject();
 		shopObject.m_eCategory = _eCategory;
-		shopObject.m_goCategory = new GameObject(_eCategory.ToString());
-		shopObject.m_goCategory.transform.parent = _goParent.transform;
+		shopObject.m_goCategory = Scenes.child(_goParent, _eCategory.ToString()).gameObject;
 		shopObject.m_uiPanel = Scenes.add<UIPanel>(shopObject.m_goCategory, "Panel");
 		shopObject.m_goGrid = Scenes.add<UIGrid>(shopObject.m_uiPanel.gameObject, "Grid").gameObject;
 		return shopObject;
@@ -165,6 +160,15 @@ public static partial class Assets
 		if (str.StartsWith("Drop"))
 			return ShopItemHandler.Category.Energie;
 		return ShopItemHandler.Category.RandomBarrelTile;
+	}
+
+	// a barrel is made of its four tiles, named after it (BarrelForestTile00..03)
+	public static ShopItem.ItemID[] tiles(ShopItem.ItemID _eBarrel)
+	{
+		ShopItem.ItemID[] arTiles = new ShopItem.ItemID[4];
+		for (int i = 0; i < arTiles.Length; i++)
+			arTiles[i] = (ShopItem.ItemID)Enum.Parse(typeof(ShopItem.ItemID), _eBarrel + "Tile0" + i);
+		return arTiles;
 	}
 
 	// each barrel's sound, loaded by path (BarrelSfxContainer.m_sfxBarrelX = "Sfx/BarrelX")
@@ -231,7 +235,8 @@ public static partial class Assets
 			PlayerVis playerVis = go.AddComponent<PlayerVis>();
 			playerVis.m_playerAnim = go.AddComponent<PlayerAnim>();
 			playerVis.m_playerAnim.m_anim = go.AddComponent<Animation>();
-			playerVis.m_renderSkin = Scenes.characterSkin(go, _strName);
+			// its skinned mesh, named as in its model ("CharacterFinny": "player_finny_00"), which FindingNoah looks for
+			playerVis.m_renderSkin = Scenes.add<SkinnedMeshRenderer>(go, "player_" + _strName.Substring("Character".Length).ToLowerInvariant() + "_00");
 			playerVis.m_goPlayerSounds = prefab("PlayerSounds", typeof(PlayerSounds));
 			PlayerSounds playerSounds = playerVis.m_goPlayerSounds.GetComponent<PlayerSounds>();
 			playerSounds.m_goAudioSource = audioSource();

@@ -48,30 +48,44 @@ public static class Filler
 
 	private static void fillObject(object _obj, Component _owner, int _iDepth, List<Component> _listScene, Queue<Item> _queue)
 	{
-		for (Type t = _obj.GetType(); t != null && t.Assembly == s_asmGame; t = t.BaseType)
+		FieldInfo[] arFields = fields(_obj.GetType());
+		for (int i = 0; i < arFields.Length; i++)
 		{
-			FieldInfo[] arFields = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			for (int i = 0; i < arFields.Length; i++)
+			FieldInfo fi = arFields[i];
+			if (!serialized(fi) || fi.GetValue(_obj) != null)
+				continue;
+			// the scene's object of a game type, which the scene file surely names
+			bool bHidden = fi.IsDefined(typeof(HideInInspector), true);
+			Component compScene = bHidden ? null : sceneObject(fi.FieldType, _listScene);
+			if (compScene != null)
 			{
-				FieldInfo fi = arFields[i];
-				if (!serialized(fi) || fi.GetValue(_obj) != null)
-					continue;
-				// the scene's object of a game type, which the scene file surely names
-				Component compScene = fi.IsDefined(typeof(HideInInspector), true) ? null : sceneObject(fi.FieldType, _listScene);
-				if (compScene != null)
-				{
-					fi.SetValue(_obj, compScene);
-					continue;
-				}
-				if (!readNotSet(fi))
-					continue;
-				bool bHidden = fi.IsDefined(typeof(HideInInspector), true);
-				object value = make(fi.FieldType, fi.Name, bHidden, _owner, _iDepth, _listScene, _queue);
-				if (value != null)
-					fi.SetValue(_obj, value);
+				fi.SetValue(_obj, compScene);
+				continue;
 			}
+			if (!readNotSet(fi))
+				continue;
+			object value = make(fi.FieldType, fi.Name, bHidden, _owner, _iDepth, _listScene, _queue);
+			if (value != null)
+				fi.SetValue(_obj, value);
 		}
 		addClips(_obj, _owner);
+	}
+
+	// the instance fields of a game type and of its game base types, found once per type
+	private static readonly Dictionary<Type, FieldInfo[]> s_dictFields = new Dictionary<Type, FieldInfo[]>();
+
+	private static FieldInfo[] fields(Type _type)
+	{
+		FieldInfo[] arFields;
+		if (!s_dictFields.TryGetValue(_type, out arFields))
+		{
+			List<FieldInfo> listFields = new List<FieldInfo>();
+			for (Type t = _type; t != null && t.Assembly == s_asmGame; t = t.BaseType)
+				listFields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+			arFields = listFields.ToArray();
+			s_dictFields[_type] = arFields;
+		}
+		return arFields;
 	}
 
 	// ---- which fields the code reads and which it sets (outside constructors), by their metadata tokens ----
@@ -348,19 +362,15 @@ public static class Filler
 	{
 		List<Animation> listAnim = new List<Animation>();
 		List<AnimationClip> listClips = new List<AnimationClip>();
-		for (Type t = _obj.GetType(); t != null && t.Assembly == s_asmGame; t = t.BaseType)
+		foreach (FieldInfo fi in fields(_obj.GetType()))
 		{
-			FieldInfo[] arFields = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			for (int i = 0; i < arFields.Length; i++)
-			{
-				object value = arFields[i].GetValue(_obj);
-				if (value is Animation)
-					listAnim.Add((Animation)value);
-				else if (value is AnimationClip)
-					listClips.Add((AnimationClip)value);
-				else if (value is AnimationClip[])
-					listClips.AddRange((AnimationClip[])value);
-			}
+			object value = fi.GetValue(_obj);
+			if (value is Animation)
+				listAnim.Add((Animation)value);
+			else if (value is AnimationClip)
+				listClips.Add((AnimationClip)value);
+			else if (value is AnimationClip[])
+				listClips.AddRange((AnimationClip[])value);
 		}
 		Animation animOwn = _owner.GetComponent<Animation>();
 		if (animOwn != null && !listAnim.Contains(animOwn))

@@ -35,7 +35,7 @@ public static partial class Program
 	{
 		EngineHost.DataPath = _strData;
 		Scenes.register();
-		EngineHost.LoadLevel(Scenes.c_strFirstScene);
+		EngineHost.LoadLevel(GameHandler.c_strStartScene);
 	}
 
 	// one typed command; false when the run ends
@@ -84,9 +84,13 @@ public static partial class Program
 			Console.WriteLine(state());
 			break;
 		case "friends":
+			Console.WriteLine(friends());
+			break;
 		case "labels":
+			Console.WriteLine(labels(strArg));
+			break;
 		case "popup":
-			social(parts[0], strArg);
+			popup(strArg);
 			break;
 		case "quit":
 			return false;

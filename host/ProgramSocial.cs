@@ -13,21 +13,6 @@ using Object = UnityEngine.Object;
 
 public static partial class Program
 {
-	private static void social(string _strCommand, string _strArg)
-	{
-		switch (_strCommand) {
-		case "friends":
-			Console.WriteLine(friends());
-			break;
-		case "labels":
-			Console.WriteLine(labels(_strArg));
-			break;
-		case "popup":
-			popup(_strArg);
-			break;
-		}
-	}
-
 	public static string friends()
 	{
 		string str = "friend scores:";

@@ -8,8 +8,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public const string c_strFirstScene = "start_scene";
-
 	public static void register()
 	{
 		EngineHost.RegisterScene(GameHandler.c_strStartScene, buildStartScene);
@@ -17,7 +15,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene(GameHandler.c_strGUIScene, buildGuiScene);
 		EngineHost.RegisterScene(GameHandler.c_strMainScene, buildMainScene);
 		EngineHost.RegisterScene(GameHandler.c_strGraphicScene, buildGraphicScene);
-		EngineHost.RegisterScene(GameHandler.c_strFirstLevel, buildLevelMusic);
+		EngineHost.RegisterScene(GameHandler.c_strFirstLevel, buildLevel);
 		registerTools();
 		Assets.register();
 	}
@@ -115,7 +113,6 @@ public static partial class Scenes
 		menuShop.m_goShopItemBarrel = shopItemBarrel();
 		MenuBarrel menuBarrel = add<MenuBarrel>(goRoot, "MenuBarrel");
 		menuBarrel.m_BarrelShop = Assets.shopCategory(menuBarrel.gameObject, ShopItemHandler.Category.Barrels);
-		menuBarrel.m_goShopItemBarrel = menuShop.m_goShopItemBarrel;
 		add<MenuPopupMessage>(goRoot, "MenuPopupMessage");
 		add<MenuPopupGameOver>(goRoot, "MenuPopupGameOver");
 		add<MenuPopupItemBuy>(goRoot, "MenuPopupItemBuy");
@@ -166,15 +163,15 @@ public static partial class Scenes
 		camMove.m_transAnchorBarrel = anchorBarrel.transform;
 		camMove.m_transAnchorChar = anchorChar.transform;
 		camMove.m_gobjCamBarrelTut = add<Camera>(camMove.gameObject, "CamBarrelTut").gameObject;
-		GameObject goFacebook = add<FacebookParenting>(null, "FacebookParenting").gameObject;
-		socialMain(goFacebook.GetComponent<FacebookParenting>());
+		FacebookParenting facebook = add<FacebookParenting>(null, "FacebookParenting");
+		socialMain(facebook);
 		GameObject goRefresh = add<RefreshButtonParenting>(null, "RefreshButtonParenting").gameObject;
 		GameObject goBarrelShop = add<BarrelShopParenting>(null, "BarrelShopParenting").gameObject;
 		GameObject goFriendScores = add<FriendScoreParenting>(null, "FriendScoreParenting").gameObject;
 		MiMusic music = add<MiMusic>(null, "Music");
 		music.m_MusicTrackMusic = Assets.musicTrack(music.gameObject);
 		music.m_bAtStart = true;
-		Filler.fill(camMove.gameObject, anchorBarrel.gameObject, anchorChar.gameObject, goFacebook, goRefresh, goBarrelShop, goFriendScores, music.gameObject);
+		Filler.fill(camMove.gameObject, anchorBarrel.gameObject, anchorChar.gameObject, facebook.gameObject, goRefresh, goBarrelShop, goFriendScores, music.gameObject);
 	}
 
 	// loaded once by SegmentPreLoader and kept: the areas and the background layer of the levels

@@ -5,9 +5,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// a level: the segment preloader (the kept one makes a SegmentLoader, which builds the area from the segments),
-	// the player, the game camera, the score, the music, and the intro camera whose animation (two seconds; a tap skips
-	// it, but not in the tutorial) ends in CmdStartGame (it starts the music, puts the player into the start barrel and
-	// starts the level)
+	// the player, the game camera, the score, the music with its layers, and the intro camera whose animation (two
+	// seconds; a tap skips it, but not in the tutorial) ends in CmdStartGame (it starts the music, puts the player into
+	// the start barrel and starts the level)
 	private static void buildLevel()
 	{
 		SegmentPreLoader preLoader = add<SegmentPreLoader>(null, "SegmentPreLoader");
@@ -33,6 +33,11 @@ public static partial class Scenes
 		startGame.m_transCamera = cameraGame.transform;
 		startGame.m_triggerGameStart = music;
 		intro.m_miCommandAfterAnim = startGame;
+		// the music has two layers, the run's and the power mode's (PlayerSounds.powerModeLoop fades between them),
+		// started with the level
+		CmdStartLayerMusic layers = add<CmdStartLayerMusic>(music.gameObject, "StartLayerMusic");
+		layers.m_bAtStart = true;
+		layers.m_arAcLayer = new AudioClip[] { Resources.Load<AudioClip>("Music/Run"), Resources.Load<AudioClip>("Music/PowerMode") };
 		Filler.fill(preLoader.gameObject, player.gameObject, cameraGame.gameObject, score.gameObject, music.gameObject,
 			intro.gameObject, startGame.gameObject);
 	}

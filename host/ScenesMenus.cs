@@ -2,8 +2,8 @@
 // files would hold it: the title logo's clips (idle loops, a click plays once), the options' yes / no sprites, the
 // message label of the popups that show one, the credits popup's scroll view (a clipped panel that CreditsScroll
 // moves, holding the labels CreditsBuilder makes from the "credits" text, as the editor made them into the scene,
-// and the popup's back as its finish message), the objects each menu tutorial highlights, and a level's music
-// layers. Also what `state` adds for these menus and sounds.
+// and the popup's back as its finish message) and the objects each menu tutorial highlights. Also what `state` adds
+// for these menus and sounds.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -39,10 +39,7 @@ public static partial class Scenes
 		// the popups whose text is their message label
 		foreach (MenuPopup popup in new MenuPopup[] { _goRoot.GetComponentInChildren<MenuPopupMessage>(), _goRoot.GetComponentInChildren<MenuPopupIAPInfo>(),
 			_goRoot.GetComponentInChildren<MenuPopupFBInfo>() })
-		{
-			if (popup.m_uiLabelMessage == null)
-				popup.m_uiLabelMessage = add<UILabel>(popup.gameObject, "Message");
-		}
+			popup.m_uiLabelMessage = add<UILabel>(popup.gameObject, "Message");
 
 		credits(_goRoot.GetComponentInChildren<MenuPopupCredits>());
 		tutorials(_goRoot);
@@ -110,20 +107,6 @@ public static partial class Scenes
 			if (dictHighlight.TryGetValue(element.m_eTutText, out trans))
 				element.m_arTransHighlight = new Transform[] { trans };
 		}
-	}
-
-	// ---- level ----
-
-	// a level's music has two layers, the run's and the power mode's (PlayerSounds.powerModeLoop fades between them),
-	// started with the level
-	private static void buildLevelMusic()
-	{
-		buildLevel();
-		MiMusic music = Object.FindObjectsOfType<MiMusic>()[0];
-		CmdStartLayerMusic layers = add<CmdStartLayerMusic>(music.gameObject, "StartLayerMusic");
-		layers.m_bAtStart = true;
-		layers.m_arAcLayer = new AudioClip[] { Resources.Load<AudioClip>("Music/Run"), Resources.Load<AudioClip>("Music/PowerMode") };
-		Filler.fill(layers.gameObject);
 	}
 
 	// ---- state ----

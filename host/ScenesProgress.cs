@@ -79,24 +79,17 @@ public static partial class Scenes
 
 	private static void progress(GameObject _goRoot)
 	{
-		itemValues(_goRoot.GetComponentInChildren<ShopItemHandler>());
-
 		// the tutorial popup's four labels (one per side it anchors to), which every level-up and chest tutorial shows
 		MenuPopupTutorial menuTutorial = _goRoot.GetComponentInChildren<MenuPopupTutorial>();
-		if (menuTutorial.m_uiLabel == null)
-		{
-			menuTutorial.m_uiLabel = new UILabel[4];
-			for (int i = 0; i < menuTutorial.m_uiLabel.Length; i++)
-				menuTutorial.m_uiLabel[i] = add<UILabel>(menuTutorial.gameObject, "Label" + i);
-		}
+		menuTutorial.m_uiLabel = new UILabel[4];
+		for (int i = 0; i < menuTutorial.m_uiLabel.Length; i++)
+			menuTutorial.m_uiLabel[i] = add<UILabel>(menuTutorial.gameObject, "Label" + i);
 
 		// where the tutorial popup places its arrows (kept with the menus, as the popup keeps it from its start; the
 		// arrows go under its depth object), and the arrows of the barrel menu's tutorials: at the barrel they point
 		// to, the refresh one at the refresh button
-		if (menuTutorial.m_transDepth == null)
-			menuTutorial.m_transDepth = child(menuTutorial.gameObject, "Depth");
-		if (_goRoot.GetComponentInChildren<GUIPosHelperAnchorBottomLeftMainMenu>() == null)
-			add<GUIPosHelperAnchorBottomLeftMainMenu>(_goRoot, "GUIPosHelperAnchorBottomLeftMainMenu");
+		menuTutorial.m_transDepth = child(menuTutorial.gameObject, "Depth");
+		add<GUIPosHelperAnchorBottomLeftMainMenu>(_goRoot, "GUIPosHelperAnchorBottomLeftMainMenu");
 		Tutorial tutorial = _goRoot.GetComponentInChildren<Tutorial>();
 		foreach (TutorialElement element in tutorial.m_Tutorials)
 		{
@@ -127,23 +120,27 @@ public static partial class Scenes
 		MenuMain menuMain = _goRoot.GetComponentInChildren<MenuMain>();
 		MenuAreaUpgrade menuAreaUpgrade = add<MenuAreaUpgrade>(menuMain.gameObject, "MenuUpgrade");
 		menuMain.m_goMenuUpgrade = menuAreaUpgrade.gameObject;
-		AreaUpgradeOffer offer = menuAreaUpgrade.gameObject.AddComponent<AreaUpgradeOffer>();
-		AreaUpgrade areaUpgrade = new AreaUpgrade();
-		areaUpgrade.m_arIPricePearls = new int[] { 50, 150, 400 };
-		areaUpgrade.m_arIPricePremium = new int[] { 10, 20, 40 };
-		areaUpgrade.m_arIUpgradeTime = new int[] { 600, 1800, 3600 };
-		offer.m_arAreaUpgrades = new AreaUpgrade[] { areaUpgrade };
-		menuAreaUpgrade.m_areaUpgradeOffer = offer;
+		menuAreaUpgrade.m_areaUpgradeOffer = areaUpgradeOffer(menuAreaUpgrade.gameObject);
 		menuAreaUpgrade.m_goAreaUpgrade = Assets.prefab("AreaUpgrade", typeof(AreaUpgradeObject));
 		menuAreaUpgrade.m_uiPanelScrollArea = add<UIPanel>(menuAreaUpgrade.gameObject, "ScrollArea");
 		menuAreaUpgrade.m_goAreaGrid = add<UIGrid>(menuAreaUpgrade.m_uiPanelScrollArea.gameObject, "Grid").gameObject;
 		menuAreaUpgrade.m_goDragCollider = child(menuAreaUpgrade.gameObject, "DragCollider").gameObject;
 	}
 
+	// the areas' upgrades (the main menu's, the Simulator's): three levels, each dearer and longer than the last
+	private static AreaUpgradeOffer areaUpgradeOffer(GameObject _go)
+	{
+		AreaUpgradeOffer offer = _go.AddComponent<AreaUpgradeOffer>();
+		AreaUpgrade areaUpgrade = new AreaUpgrade();
+		areaUpgrade.m_arIPricePearls = new int[] { 50, 150, 400 };
+		areaUpgrade.m_arIPricePremium = new int[] { 10, 20, 40 };
+		areaUpgrade.m_arIUpgradeTime = new int[] { 600, 1800, 3600 };
+		offer.m_arAreaUpgrades = new AreaUpgrade[] { areaUpgrade };
+		return offer;
+	}
+
 	private static void arrow(TutorialElement _element, Transform _transTarget)
 	{
-		if (_element.m_arArrowOffset.Length > 0)
-			return;
 		_element.m_arTransArrow = _transTarget != null ? new Transform[] { _transTarget } : new Transform[0];
 		_element.m_arArrowOffset = new Vector3[] { Vector3.zero };
 		_element.m_arArrowRotation = new Vector3[] { Vector3.zero };
@@ -163,22 +160,9 @@ public static partial class Scenes
 		duration(_handler, ShopItem.ItemID.ConsumableKickstartSmall);
 	}
 
-	private static ShopItem shopItem(ShopItemHandler _handler, ShopItem.ItemID _eItem)
-	{
-		foreach (ShopOffer offer in _handler.m_arShopOffers)
-		{
-			foreach (ShopItem item in offer.m_arShopItems)
-			{
-				if (item.m_eItemID == _eItem)
-					return item;
-			}
-		}
-		return null;
-	}
-
 	private static void value(ShopItemHandler _handler, ShopItem.ItemID _eItem, float _fValue)
 	{
-		ShopItem item = shopItem(_handler, _eItem);
+		ShopItem item = _handler.siGetShopItem(_eItem);
 		item.m_fValue = _fValue;
 		item.m_fValuePremiumApp = _fValue;
 	}
@@ -187,7 +171,7 @@ public static partial class Scenes
 	private static void duration(ShopItemHandler _handler, ShopItem.ItemID _eItem)
 	{
 		string str = _eItem.ToString();
-		shopItem(_handler, _eItem).m_iDurationInMinutes = str.EndsWith("Small") ? 15 : str.EndsWith("Medium") ? 30 : 60;
+		_handler.siGetShopItem(_eItem).m_iDurationInMinutes = str.EndsWith("Small") ? 15 : str.EndsWith("Medium") ? 30 : 60;
 	}
 
 	// ---- level ----
@@ -230,8 +214,8 @@ public static partial class Scenes
 			if (Assets.category(e) != ShopItemHandler.Category.Barrels || _gs.m_listShopItemAmountLists[(int)e] > 0)
 				continue;
 			int iTiles = 0;
-			for (int j = 0; j < 4; j++)
-				iTiles += _gs.m_listShopItemAmountLists[(int)System.Enum.Parse(typeof(ShopItem.ItemID), e + "Tile0" + j)] > 0 ? 1 : 0;
+			foreach (ShopItem.ItemID eTile in Assets.tiles(e))
+				iTiles += _gs.m_listShopItemAmountLists[(int)eTile] > 0 ? 1 : 0;
 			if (iTiles > 0)
 				str += ", " + e + " " + iTiles + "/4";
 		}

@@ -48,6 +48,8 @@ public static partial class Scenes
 				item.m_arIncludedItems = new ShopItem.ItemID[] { ShopItem.ItemID.CharacterHippo, ShopItem.ItemID.CharacterMonkey,
 					ShopItem.ItemID.CharacterBundleHippoMonkeyChestReward };
 		}
+		// the drops' and boosters' values: ScenesProgress
+		itemValues(_handler);
 	}
 
 	// a random barrel tile is drawn from every barrel (none is rare)

@@ -40,8 +40,7 @@ public static partial class Scenes
 
 		// a received gift, the experience for a sent tile
 		MenuPopupItem menuItem = _goRoot.GetComponentInChildren<MenuPopupItem>();
-		if (menuItem.m_gobjShowItem == null)
-			menuItem.m_gobjShowItem = Assets.prefab("LevelUpItem", typeof(LevelUpItem));
+		menuItem.m_gobjShowItem = Assets.prefab("LevelUpItem", typeof(LevelUpItem));
 	}
 
 	// a grid whose rows go down

@@ -7,7 +7,6 @@
 //   DeactivatePostEffects toggling their main camera's image effects, DisplayLoadedLevel's GUIText and SetTargetFPS;
 // - debug_scene: the debug objects that work on the running game (its singletons, its level, its characters):
 //   RewardTester, FindingNoah and DomHelper.
-// Also the characters' skin: a SkinnedMeshRenderer on "player_<name>_00", which FindingNoah looks for.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,12 +37,7 @@ public static partial class Scenes
 		simulator.m_v3Distance = new Vector3(100f, 50f, 400f);
 		// pearls per area: min, base, max
 		simulator.m_lPearlCountPerArea = new List<Vector3> { new Vector3(10f, 5f, 20f), new Vector3(15f, 10f, 30f), new Vector3(20f, 15f, 40f) };
-		simulator.m_AreaUpgradeOffer = simulator.gameObject.AddComponent<AreaUpgradeOffer>();
-		AreaUpgrade areaUpgrade = new AreaUpgrade();
-		areaUpgrade.m_arIPricePearls = new int[] { 50, 150, 400 };
-		areaUpgrade.m_arIPricePremium = new int[] { 10, 20, 40 };
-		areaUpgrade.m_arIUpgradeTime = new int[] { 600, 1800, 3600 };
-		simulator.m_AreaUpgradeOffer.m_arAreaUpgrades = new AreaUpgrade[] { areaUpgrade };
+		simulator.m_AreaUpgradeOffer = areaUpgradeOffer(simulator.gameObject);
 		Filler.fill(simulator.gameObject);
 	}
 
@@ -118,12 +112,5 @@ public static partial class Scenes
 	private static string onOff(Behaviour _behaviour)
 	{
 		return _behaviour == null ? "none" : _behaviour.enabled ? "on" : "off";
-	}
-
-	// a character's skinned mesh, named as in its model ("CharacterFinny": "player_finny_00")
-	public static SkinnedMeshRenderer characterSkin(GameObject _goCharacter, string _strName)
-	{
-		string strName = _strName.StartsWith("Character") ? _strName.Substring("Character".Length) : _strName;
-		return add<SkinnedMeshRenderer>(_goCharacter, "player_" + strName.ToLowerInvariant() + "_00");
 	}
 }
