@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and the enums
-// PlayMode, QueueMode, AnimationBlendMode, AnimationCullingType. Nothing moves: a playing state's time advances by
+// PlayMode, QueueMode, AnimationCullingType. Nothing moves: a playing state's time advances by
 // Time.deltaTime * speed each frame; a clip that does not loop ends when its time reaches its length (a blank clip has
 // length 0, so it ends on the next frame), firing its AnimationEvents by SendMessage as their time is passed.
 using System;
@@ -21,12 +21,6 @@ namespace UnityEngine
 		PlayNow = 2
 	}
 
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1
-	}
-
 	public enum AnimationCullingType
 	{
 		AlwaysAnimate = 0,
@@ -43,7 +37,6 @@ namespace UnityEngine
 		public float floatParameter;
 		public string stringParameter = "";
 		public Object objectReferenceParameter;
-		public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
 
 		internal AnimationState m_animationState;
 
@@ -57,7 +50,6 @@ namespace UnityEngine
 		private List<AnimationEvent> m_listEvents = new List<AnimationEvent>();
 
 		public WrapMode wrapMode = WrapMode.Default;
-		public float frameRate = 60f;
 
 		// seconds; 0 for a blank placeholder unless set
 		public float length { get { return m_fLength; } set { m_fLength = value; } }
@@ -65,7 +57,6 @@ namespace UnityEngine
 		public AnimationEvent[] events
 		{
 			get { return m_listEvents.ToArray(); }
-			set { m_listEvents = new List<AnimationEvent>(value != null ? value : new AnimationEvent[0]); }
 		}
 
 		public void AddEvent(AnimationEvent evt)
@@ -77,7 +68,6 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		internal Animation m_animation;
 		internal AnimationClip m_clip;
 		internal string m_strName;
 		internal int m_iStartFrame = -1;
@@ -88,17 +78,9 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float weight;
 		public int layer;
-		public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
 
 		public string name { get { return m_strName; } set { m_strName = value; } }
-		public AnimationClip clip { get { return m_clip; } }
 		public float length { get { return m_clip != null ? m_clip.length : 0f; } }
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 
 		public WrapMode wrapMode
 		{
@@ -124,7 +106,6 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
 		public AnimationCullingType cullingType = AnimationCullingType.BasedOnRenderers;
-		public bool animatePhysics;
 
 		private AnimationClip m_clip;
 		private List<AnimationState> m_listStates = new List<AnimationState>();
@@ -185,7 +166,6 @@ namespace UnityEngine
 			if (state == null)
 			{
 				state = new AnimationState();
-				state.m_animation = this;
 				state.m_strName = newName;
 				m_listStates.Add(state);
 			}
@@ -199,21 +179,10 @@ namespace UnityEngine
 			m_listQueued.RemoveAll(s => ReferenceEquals(s.m_clip, clip));
 		}
 
-		public void RemoveClip(string clipName)
-		{
-			m_listStates.RemoveAll(s => s.m_strName == clipName);
-			m_listQueued.RemoveAll(s => s.m_strName == clipName);
-		}
-
 		public AnimationClip GetClip(string name)
 		{
 			AnimationState state = getState(name);
 			return state != null ? state.m_clip : null;
-		}
-
-		public int GetClipCount()
-		{
-			return m_listStates.Count;
 		}
 
 		public bool Play()
@@ -263,20 +232,6 @@ namespace UnityEngine
 			Play(animation, mode);
 		}
 
-		public void Blend(string animation)
-		{
-			Blend(animation, 1f, 0.3f);
-		}
-
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState state = getState(animation);
-			if (state == null)
-				return;
-			state.weight = targetWeight;
-			state.enabled = true;
-		}
-
 		public AnimationState PlayQueued(string animation)
 		{
 			return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
@@ -307,16 +262,6 @@ namespace UnityEngine
 			return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 		}
 
-		public AnimationState CrossFadeQueued(string animation, float fadeLength)
-		{
-			return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-		}
-
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-		{
-			return PlayQueued(animation, queue, PlayMode.StopSameLayer);
-		}
-
 		public void Stop()
 		{
 			m_listQueued.Clear();
@@ -325,33 +270,6 @@ namespace UnityEngine
 				m_listStates[i].m_bEnabled = false;
 				m_listStates[i].time = 0f;
 			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = getState(name);
-			if (state == null)
-				return;
-			state.m_bEnabled = false;
-			state.time = 0f;
-		}
-
-		public void Rewind()
-		{
-			for (int i = 0; i < m_listStates.Count; i++)
-				m_listStates[i].time = 0f;
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState state = getState(name);
-			if (state != null)
-				state.time = 0f;
-		}
-
-		// poses nothing
-		public void Sample()
-		{
 		}
 
 		public IEnumerator GetEnumerator()
@@ -496,15 +414,9 @@ namespace UnityEngine
 			MonoBehaviour[] arBehaviours = gameObject.GetComponents<MonoBehaviour>();
 			for (int i = 0; i < arBehaviours.Length; i++)
 			{
-				for (Type t = arBehaviours[i].GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					MethodInfo[] arMethods = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					for (int j = 0; j < arMethods.Length; j++)
-					{
-						if (arMethods[j].Name == strName && arMethods[j].GetParameters().Length <= 1)
-							return arMethods[j];
-					}
-				}
+				MethodInfo[] arMethods = Engine.findMethods(arBehaviours[i].GetType(), strName);
+				if (arMethods.Length > 0)
+					return arMethods[0];
 			}
 			return null;
 		}

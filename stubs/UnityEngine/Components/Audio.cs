@@ -22,22 +22,9 @@ namespace UnityEngine
 	{
 		private float m_fLength;
 		public int frequency = 44100;
-		public int channels = 1;
 
 		// seconds; 0 for a blank placeholder unless set
 		public float length { get { return m_fLength; } set { m_fLength = value; } }
-
-		public int samples { get { return (int)(m_fLength * frequency); } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			AudioClip ac = new AudioClip();
-			ac.name = name;
-			ac.channels = channels;
-			ac.frequency = frequency;
-			ac.m_fLength = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-			return ac;
-		}
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -46,7 +33,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public bool ignoreListenerVolume;
 		public bool ignoreListenerPause;
@@ -60,12 +46,6 @@ namespace UnityEngine
 		private List<float> m_listOneShots = new List<float>();
 
 		public bool isPlaying { get { return (m_bPlaying && !m_bPaused) || m_listOneShots.Count > 0; } }
-
-		public float time
-		{
-			get { return m_fTime; }
-			set { m_fTime = value; }
-		}
 
 		public int timeSamples
 		{

@@ -100,9 +100,5 @@ namespace UnityEngine
 		public static void BeginVertical()
 		{
 		}
-
-		public static void EndVertical()
-		{
-		}
 	}
 }

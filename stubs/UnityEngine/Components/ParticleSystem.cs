@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's (Shuriken) ParticleSystem and ParticleSystemSimulationSpace. Nothing is drawn: the system
+// Stand-in for Unity 4's (Shuriken) ParticleSystem. Nothing is drawn: the system
 // holds its values, plays for its duration in game time (Time.deltaTime * playbackSpeed) and then stops unless it
 // loops; it counts its particles (emitted at emissionRate while playing, each living startLifetime seconds).
 using System;
@@ -6,29 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ParticleSystemSimulationSpace
-	{
-		Local = 0,
-		World = 1
-	}
-
 	public sealed class ParticleSystem : Component
 	{
 		public float duration = 5f;
 		public bool loop = true;
 		public bool playOnAwake = true;
-		public float startDelay;
 		public float startLifetime = 5f;
-		public float startSpeed = 5f;
-		public float startSize = 1f;
-		public float startRotation;
-		public Color startColor = Color.white;
 		public float emissionRate = 10f;
 		public bool enableEmission = true;
 		public float playbackSpeed = 1f;
-		public float gravityModifier;
 		public int maxParticles = 1000;
-		public ParticleSystemSimulationSpace simulationSpace = ParticleSystemSimulationSpace.Local;
 
 		private bool m_bPlaying;
 		private bool m_bPaused;
@@ -38,16 +25,7 @@ namespace UnityEngine
 		// remaining life of each particle
 		private List<float> m_listParticles = new List<float>();
 
-		public bool isPlaying { get { return m_bPlaying && !m_bPaused; } }
-		public bool isPaused { get { return m_bPaused; } }
-		public bool isStopped { get { return !m_bPlaying && !m_bPaused; } }
 		public int particleCount { get { return m_listParticles.Count; } }
-
-		public float time
-		{
-			get { return m_fTime; }
-			set { m_fTime = value; }
-		}
 
 		public void Play()
 		{
@@ -67,11 +45,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren)
 		{
 			forEach(withChildren, ps => ps.stop());
-		}
-
-		public void Pause()
-		{
-			Pause(true);
 		}
 
 		public void Pause(bool withChildren)
@@ -108,16 +81,6 @@ namespace UnityEngine
 		}
 
 		// advances the system by t seconds (from the start if restart) and leaves it paused
-		public void Simulate(float t)
-		{
-			Simulate(t, true, true);
-		}
-
-		public void Simulate(float t, bool withChildren)
-		{
-			Simulate(t, withChildren, true);
-		}
-
 		public void Simulate(float t, bool withChildren, bool restart)
 		{
 			forEach(withChildren, ps =>

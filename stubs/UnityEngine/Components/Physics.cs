@@ -18,16 +18,13 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
 		internal float m_Distance;
 		internal Collider m_Collider;
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 	}
 
 	public class Collider : Component
@@ -75,23 +72,21 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float t;
-			Vector3 normal;
-			if (!intersectRay(ray, out t, out normal) || t > distance)
+			if (!intersectRay(ray, out t) || t > distance)
 				return false;
 			hitInfo.m_Point = ray.origin + ray.direction * t;
-			hitInfo.m_Normal = normal;
 			hitInfo.m_Distance = t;
 			hitInfo.m_Collider = this;
 			return true;
 		}
 
 		// ray against the shape; default: the oriented local box
-		internal virtual bool intersectRay(Ray ray, out float distance, out Vector3 normal)
+		internal virtual bool intersectRay(Ray ray, out float distance)
 		{
 			Vector3 center;
 			Vector3 halfSize;
 			localBox(out center, out halfSize);
-			return Physics.rayBox(ray, transform, center, halfSize, out distance, out normal);
+			return Physics.rayBox(ray, transform, center, halfSize, out distance);
 		}
 	}
 
@@ -115,9 +110,9 @@ namespace UnityEngine
 			return new Bounds(worldCenter, new Vector3(r * 2f, r * 2f, r * 2f));
 		}
 
-		internal override bool intersectRay(Ray ray, out float distance, out Vector3 normal)
+		internal override bool intersectRay(Ray ray, out float distance)
 		{
-			return Physics.raySphere(ray, worldCenter, worldRadius, out distance, out normal);
+			return Physics.raySphere(ray, worldCenter, worldRadius, out distance);
 		}
 	}
 
@@ -166,11 +161,6 @@ namespace UnityEngine
 
 		// force and acceleration applied at the next step
 		internal Vector3 m_v3Acceleration = Vector3.zero;
-
-		public void AddForce(Vector3 force)
-		{
-			AddForce(force, ForceMode.Force);
-		}
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -229,10 +219,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return raycast(ray, out hitInfo, distance, layerMask, null);
@@ -272,12 +258,11 @@ namespace UnityEngine
 		internal static List<Collider> liveColliders()
 		{
 			List<Collider> list = new List<Collider>();
-			Object[] all = Object.FindObjectsOfType(typeof(Collider));
+			Collider[] all = Object.FindObjectsOfType<Collider>();
 			for (int i = 0; i < all.Length; i++)
 			{
-				Collider c = all[i] as Collider;
-				if (c != null && c.enabled && c.gameObject.activeInHierarchy)
-					list.Add(c);
+				if (all[i].enabled)
+					list.Add(all[i]);
 			}
 			return list;
 		}
@@ -286,13 +271,9 @@ namespace UnityEngine
 		internal static void Simulate()
 		{
 			float dt = Time.deltaTime;
-			Object[] bodies = Object.FindObjectsOfType(typeof(Rigidbody));
+			Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
 			for (int i = 0; i < bodies.Length; i++)
-			{
-				Rigidbody rb = bodies[i] as Rigidbody;
-				if (rb != null && rb.gameObject.activeInHierarchy)
-					rb.step(dt);
-			}
+				bodies[i].step(dt);
 
 			List<Collider> cols = liveColliders();
 			cols.Sort((x, y) => x.GetInstanceID().CompareTo(y.GetInstanceID()));
@@ -385,15 +366,13 @@ namespace UnityEngine
 				if (ignore != null && ReferenceEquals(c.attachedRigidbody, ignore))
 					continue;
 				float t;
-				Vector3 n;
-				if (!c.intersectRay(ray, out t, out n) || t > fBest)
+				if (!c.intersectRay(ray, out t) || t > fBest)
 					continue;
 				if (bHit && t == fBest)
 					continue;
 				bHit = true;
 				fBest = t;
 				hitInfo.m_Point = ray.origin + ray.direction * t;
-				hitInfo.m_Normal = n;
 				hitInfo.m_Distance = t;
 				hitInfo.m_Collider = c;
 			}
@@ -407,14 +386,9 @@ namespace UnityEngine
 			return Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z)));
 		}
 
-		internal static Vector3 mul(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		}
-
 		internal static Vector3 worldPoint(Transform t, Vector3 local)
 		{
-			return t.position + t.rotation * mul(local, t.lossyScale);
+			return t.position + t.rotation * Vector3.Scale(local, t.lossyScale);
 		}
 
 		// world point to the local space of the transform (scale included)
@@ -425,9 +399,7 @@ namespace UnityEngine
 
 		internal static Vector3 localVector(Transform t, Vector3 world)
 		{
-			Vector3 v = Quaternion.Inverse(t.rotation) * world;
-			Vector3 s = t.lossyScale;
-			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
+			return Transform.divide(Quaternion.Inverse(t.rotation) * world, t.lossyScale);
 		}
 
 		internal static Bounds worldBounds(Transform t, Vector3 center, Vector3 halfSize)
@@ -441,7 +413,7 @@ namespace UnityEngine
 				Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
 				Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
 				Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-			return new Bounds(worldPoint(t, center), ext * 2f);
+			return new Bounds(t.position + q * Vector3.Scale(center, s), ext * 2f);
 		}
 
 		private static bool boundsOverlap(Bounds a, Bounds b)
@@ -478,7 +450,7 @@ namespace UnityEngine
 			Vector3 c = s.worldCenter;
 			Vector3 local = localPoint(t, c) - b.center;
 			Vector3 h = b.size * 0.5f;
-			Vector3 clamped = new Vector3(clamp(local.x, -Math.Abs(h.x), Math.Abs(h.x)), clamp(local.y, -Math.Abs(h.y), Math.Abs(h.y)), clamp(local.z, -Math.Abs(h.z), Math.Abs(h.z)));
+			Vector3 clamped = new Vector3(Mathf.Clamp(local.x, -Math.Abs(h.x), Math.Abs(h.x)), Mathf.Clamp(local.y, -Math.Abs(h.y), Math.Abs(h.y)), Mathf.Clamp(local.z, -Math.Abs(h.z), Math.Abs(h.z)));
 			Vector3 closest = worldPoint(t, clamped + b.center);
 			float r = s.worldRadius;
 			return (closest - c).sqrMagnitude <= r * r;
@@ -501,21 +473,15 @@ namespace UnityEngine
 			Vector3 c = s.worldCenter;
 			Vector3 seg = p1 - p0;
 			float fLen2 = seg.sqrMagnitude;
-			float u = fLen2 > 0f ? clamp(Vector3.Dot(c - p0, seg) / fLen2, 0f, 1f) : 0f;
+			float u = fLen2 > 0f ? Mathf.Clamp01(Vector3.Dot(c - p0, seg) / fLen2) : 0f;
 			Vector3 closest = p0 + seg * u;
 			float fr = r + s.worldRadius;
 			return (closest - c).sqrMagnitude <= fr * fr;
 		}
 
-		private static float clamp(float v, float min, float max)
-		{
-			return v < min ? min : (v > max ? max : v);
-		}
-
-		internal static bool raySphere(Ray ray, Vector3 center, float radius, out float distance, out Vector3 normal)
+		internal static bool raySphere(Ray ray, Vector3 center, float radius, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 d = ray.direction;
 			Vector3 m = ray.origin - center;
 			float b = Vector3.Dot(m, d);
@@ -529,22 +495,17 @@ namespace UnityEngine
 			if (t < 0f)
 				t = 0f;
 			distance = t;
-			Vector3 p = ray.origin + d * t;
-			normal = (p - center).normalized;
 			return true;
 		}
 
 		// ray against an oriented box given in the transform's local space
-		internal static bool rayBox(Ray ray, Transform t, Vector3 center, Vector3 halfSize, out float distance, out Vector3 normal)
+		internal static bool rayBox(Ray ray, Transform t, Vector3 center, Vector3 halfSize, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 o = localPoint(t, ray.origin) - center;
 			Vector3 d = localVector(t, ray.direction);
 			float tMin = 0f;
 			float tMax = float.PositiveInfinity;
-			int iAxis = -1;
-			float fSign = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				float oi = i == 0 ? o.x : (i == 1 ? o.y : o.z);
@@ -565,26 +526,13 @@ namespace UnityEngine
 					t2 = tmp;
 				}
 				if (t1 > tMin)
-				{
 					tMin = t1;
-					iAxis = i;
-					fSign = di > 0f ? -1f : 1f;
-				}
 				if (t2 < tMax)
 					tMax = t2;
 				if (tMin > tMax)
 					return false;
 			}
 			distance = tMin;
-			if (iAxis < 0)
-			{
-				normal = -ray.direction.normalized;
-				return true;
-			}
-			Vector3 ln = iAxis == 0 ? new Vector3(fSign, 0f, 0f) : (iAxis == 1 ? new Vector3(0f, fSign, 0f) : new Vector3(0f, 0f, fSign));
-			Vector3 sc = t.lossyScale;
-			ln = new Vector3(sc.x != 0f ? ln.x / sc.x : 0f, sc.y != 0f ? ln.y / sc.y : 0f, sc.z != 0f ? ln.z / sc.z : 0f);
-			normal = (t.rotation * ln).normalized;
 			return true;
 		}
 	}

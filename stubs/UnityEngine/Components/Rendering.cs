@@ -13,8 +13,6 @@ namespace UnityEngine
 		private bool m_bEnabled = true;
 		public bool enabled { get { return m_bEnabled; } set { m_bEnabled = value; } }
 
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		public int sortingOrder;
 		public int lightmapIndex = -1;
 
@@ -50,11 +48,6 @@ namespace UnityEngine
 				if (m_arSharedMaterials == null)
 					m_arSharedMaterials = new Material[] { new Material(Shader.Find("Diffuse")) };
 				return m_arSharedMaterials;
-			}
-			set
-			{
-				m_arSharedMaterials = value != null ? (Material[])value.Clone() : new Material[0];
-				m_bInstanced = false;
 			}
 		}
 
@@ -113,15 +106,16 @@ namespace UnityEngine
 		internal static void UpdateVisibility()
 		{
 			Camera cam = Camera.main;
+			// the camera's pose, taken once for all renderers
+			Quaternion qToCam = cam != null ? Quaternion.Inverse(cam.transform.rotation) : Quaternion.identity;
+			Vector3 v3Cam = cam != null ? cam.transform.position : Vector3.zero;
 			HashSet<Renderer> setNow = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
 			List<Renderer> listBecame = new List<Renderer>();
-			Object[] all = Object.FindObjectsOfType(typeof(Renderer));
+			Renderer[] all = Object.FindObjectsOfType<Renderer>();
 			for (int i = 0; i < all.Length; i++)
 			{
-				Renderer r = all[i] as Renderer;
-				if (r == null || !r.enabled || !r.gameObject.activeInHierarchy)
-					continue;
-				if (cam == null || !inView(cam, r.bounds))
+				Renderer r = all[i];
+				if (!r.enabled || cam == null || !inView(cam, qToCam, v3Cam, r.bounds))
 					continue;
 				setNow.Add(r);
 				if (!s_setVisible.Contains(r))
@@ -151,24 +145,25 @@ namespace UnityEngine
 		}
 
 		// the bounds' centre or one of its corners lies inside the camera's view
-		private static bool inView(Camera cam, Bounds b)
+		private static bool inView(Camera cam, Quaternion qToCam, Vector3 v3Cam, Bounds b)
 		{
 			Vector3 c = b.center;
 			Vector3 e = b.extents;
-			if (pointInView(cam, c))
+			if (pointInView(cam, qToCam, v3Cam, c))
 				return true;
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 p = new Vector3(c.x + ((i & 1) != 0 ? e.x : -e.x), c.y + ((i & 2) != 0 ? e.y : -e.y), c.z + ((i & 4) != 0 ? e.z : -e.z));
-				if (pointInView(cam, p))
+				if (pointInView(cam, qToCam, v3Cam, p))
 					return true;
 			}
 			return false;
 		}
 
-		private static bool pointInView(Camera cam, Vector3 p)
+		// what WorldToViewportPoint gives, from the camera's pose taken once a frame
+		private static bool pointInView(Camera cam, Quaternion qToCam, Vector3 v3Cam, Vector3 p)
 		{
-			Vector3 v = cam.WorldToViewportPoint(p);
+			Vector3 v = cam.localToViewport(qToCam * (p - v3Cam));
 			return v.z >= cam.nearClipPlane && v.z <= cam.farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 		}
 	}
@@ -187,8 +182,6 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public bool useWorldSpace = true;
-
 		private Vector3[] m_arPositions = new Vector3[0];
 
 		public void SetVertexCount(int count)
@@ -210,15 +203,11 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public bool autodestruct;
 	}
 
 	public class Shader : Object
 	{
 		private static Dictionary<string, Shader> s_dictShaders = new Dictionary<string, Shader>();
-		private static HashSet<string> s_setKeywords = new HashSet<string>();
 
 		// a shader of that name (the same one for the same name)
 		public static Shader Find(string name)
@@ -235,24 +224,13 @@ namespace UnityEngine
 			return shader;
 		}
 
-		internal static void reset()
-		{
-			s_setKeywords.Clear();
-		}
-
+		// nothing is drawn: a keyword changes nothing
 		public static void EnableKeyword(string keyword)
 		{
-			s_setKeywords.Add(keyword);
 		}
 
 		public static void DisableKeyword(string keyword)
 		{
-			s_setKeywords.Remove(keyword);
-		}
-
-		public static bool IsKeywordEnabled(string keyword)
-		{
-			return s_setKeywords.Contains(keyword);
 		}
 	}
 
@@ -296,11 +274,6 @@ namespace UnityEngine
 			set { SetTexture("_MainTex", value); }
 		}
 
-		public bool HasProperty(string propertyName)
-		{
-			return m_dictProps.ContainsKey(propertyName);
-		}
-
 		public void SetColor(string propertyName, Color color)
 		{
 			m_dictProps[propertyName] = color;
@@ -325,22 +298,6 @@ namespace UnityEngine
 		public void SetVector(string propertyName, Vector4 vector)
 		{
 			m_dictProps[propertyName] = vector;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			object o;
-			if (m_dictProps.TryGetValue(propertyName, out o))
-			{
-				if (o is Vector4)
-					return (Vector4)o;
-				if (o is Color)
-				{
-					Color c = (Color)o;
-					return new Vector4(c.r, c.g, c.b, c.a);
-				}
-			}
-			return Vector4.zero;
 		}
 
 		public void SetFloat(string propertyName, float value)
@@ -398,13 +355,11 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public float intensity = 0.5f;
 		public float shadowStrength = 1f;
-		public float range = 10f;
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public class GUIElement : Behaviour
@@ -414,13 +369,11 @@ namespace UnityEngine
 	public class GUIText : GUIElement
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapFar;
-		public Texture2D lightmapNear;
 	}
 
 	public sealed class LightmapSettings

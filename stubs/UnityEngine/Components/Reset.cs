@@ -1,5 +1,5 @@
 // Not Unity API: puts the engine state held by the components' stand-ins (trigger pairs, visible renderers, a queued
-// GUI click, shader keywords, listener, audio and quality settings, lightmaps, gravity) back to its start, for
+// GUI click, listener, audio and quality settings, lightmaps, gravity) back to its start, for
 // EngineHost.Reset.
 namespace UnityEngine
 {
@@ -10,7 +10,6 @@ namespace UnityEngine
 			Physics.reset();
 			Renderer.reset();
 			GUI.reset();
-			Shader.reset();
 			LightmapSettings.lightmaps = null;
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;

@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's QualitySettings (with the BlendWeights and AnisotropicFiltering enums): it holds the values
-// the game sets; the quality levels are Unity's default six.
+// the game sets; nothing is drawn, so a quality level changes nothing.
 using System;
 
 namespace UnityEngine
@@ -20,10 +20,6 @@ namespace UnityEngine
 
 	public sealed class QualitySettings
 	{
-		private static int s_iLevel = 5;
-
-		public static string[] names { get { return new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-
 		public static float shadowDistance = 150f;
 		public static BlendWeights blendWeights = BlendWeights.FourBones;
 		public static int pixelLightCount = 4;
@@ -36,7 +32,6 @@ namespace UnityEngine
 
 		internal static void reset()
 		{
-			s_iLevel = 5;
 			shadowDistance = 150f;
 			blendWeights = BlendWeights.FourBones;
 			pixelLightCount = 4;
@@ -48,14 +43,8 @@ namespace UnityEngine
 			lodBias = 2f;
 		}
 
-		public static int GetQualityLevel()
-		{
-			return s_iLevel;
-		}
-
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
 		{
-			s_iLevel = Math.Max(0, Math.Min(index, names.Length - 1));
 		}
 	}
 }

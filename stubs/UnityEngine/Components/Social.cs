@@ -5,13 +5,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
@@ -22,8 +16,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		private bool m_bAuthenticated;
 
-		public string userName { get { return "Player"; } }
-		public string id { get { return "local-player"; } }
 		public bool authenticated { get { return m_bAuthenticated; } }
 
 		public void Authenticate(Action<bool> callback)

@@ -95,11 +95,6 @@ namespace UnityEngine
 			Input.setMouse(screenPosition, down);
 		}
 
-		public static void SetKey(KeyCode key, bool down)
-		{
-			Input.setKey(key, down);
-		}
-
 		// a virtual button of the input manager (Input.GetButton / GetButtonDown by name), like a key
 		public static void SetButton(string name, bool down)
 		{
@@ -110,12 +105,6 @@ namespace UnityEngine
 		public static void ClickGui(string label)
 		{
 			GUI.QueueClick(label);
-		}
-
-		// how many scene builds happened
-		public static int LoadedLevelCount
-		{
-			get { return Engine.s_iLoadedLevelCount; }
 		}
 	}
 }

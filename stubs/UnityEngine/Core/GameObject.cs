@@ -166,19 +166,13 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			return Engine.findGameObject(name);
+			return Engine.findGameObject(delegate (GameObject go) { return go.m_strName == name; });
 		}
 
 		// the first active object with the tag
 		public static GameObject FindWithTag(string tag)
 		{
-			GameObject[] all = Engine.s_listObjects.ToArray();
-			for (int i = 0; i < all.Length; i++)
-			{
-				if (!all[i].m_bDestroyed && all[i].m_strTag == tag && all[i].activeInHierarchy)
-					return all[i];
-			}
-			return null;
+			return Engine.findGameObject(delegate (GameObject go) { return go.m_strTag == tag; });
 		}
 
 		// ---- primitives ----

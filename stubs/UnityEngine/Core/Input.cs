@@ -1,7 +1,7 @@
-// Stand-in for Unity 4's Input and KeyCode. The host feeds it (EngineHost.SetMouse / SetKey): each change takes
-// effect at the start of the next frame, so GetMouseButtonDown / Up and GetKeyDown are true for exactly one frame.
+// Stand-in for Unity 4's Input and KeyCode. The host feeds it (EngineHost.SetMouse / SetButton): each change takes
+// effect at the start of the next frame, so GetMouseButtonDown / Up and GetButtonDown are true for exactly one frame.
 // Mouse button 0 follows the host's finger; "Fire1" is mouse button 0; any other virtual button (e.g. "Jump") is fed
-// by name (EngineHost.SetButton) like a key; axes read 0.
+// by name (EngineHost.SetButton), and so is a key, under its KeyCode name (e.g. "F1"); axes read 0.
 using System;
 using System.Collections.Generic;
 
@@ -24,15 +24,11 @@ namespace UnityEngine
 		}
 
 		private static Queue<MouseState> s_queueMouse = new Queue<MouseState>();
-		private static List<KeyValuePair<KeyCode, bool>> s_listKeyEvents = new List<KeyValuePair<KeyCode, bool>>();
 
 		private static Vector3 s_v3MousePosition;
 		private static bool s_bMouse;
 		private static bool s_bMouseDown;
 		private static bool s_bMouseUp;
-
-		private static HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
-		private static HashSet<KeyCode> s_setKeysDown = new HashSet<KeyCode>();
 
 		private static List<KeyValuePair<string, bool>> s_listButtonEvents = new List<KeyValuePair<string, bool>>();
 		private static HashSet<string> s_setButtons = new HashSet<string>();
@@ -64,7 +60,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return s_setKeysDown.Contains(key);
+			return s_setButtonsDown.Contains(key.ToString());
 		}
 
 		public static bool GetButton(string buttonName)
@@ -92,17 +88,12 @@ namespace UnityEngine
 			s_queueMouse.Enqueue(state);
 		}
 
-		internal static void setKey(KeyCode key, bool down)
-		{
-			s_listKeyEvents.Add(new KeyValuePair<KeyCode, bool>(key, down));
-		}
-
 		internal static void setButton(string buttonName, bool down)
 		{
 			s_listButtonEvents.Add(new KeyValuePair<string, bool>(buttonName, down));
 		}
 
-		// the input of this frame: the next fed mouse state and, per key, the next fed key change
+		// the input of this frame: the next fed mouse state and, per button, the next fed button change
 		internal static void beginFrame()
 		{
 			bool bWas = s_bMouse;
@@ -115,27 +106,6 @@ namespace UnityEngine
 			s_bMouseDown = !bWas && s_bMouse;
 			s_bMouseUp = bWas && !s_bMouse;
 
-			s_setKeysDown.Clear();
-			HashSet<KeyCode> setChanged = new HashSet<KeyCode>();
-			for (int i = 0; i < s_listKeyEvents.Count; i++)
-			{
-				KeyCode key = s_listKeyEvents[i].Key;
-				if (setChanged.Contains(key))
-					continue;
-				setChanged.Add(key);
-				bool bDown = s_listKeyEvents[i].Value;
-				s_listKeyEvents.RemoveAt(i);
-				i--;
-				if (bDown && !s_setKeys.Contains(key))
-				{
-					s_setKeys.Add(key);
-					s_setKeysDown.Add(key);
-				}
-				else if (!bDown)
-					s_setKeys.Remove(key);
-			}
-
-			// the next fed change of each virtual button
 			s_setButtonsDown.Clear();
 			HashSet<string> setButtonsChanged = new HashSet<string>();
 			for (int i = 0; i < s_listButtonEvents.Count; i++)
@@ -156,13 +126,10 @@ namespace UnityEngine
 		internal static void reset()
 		{
 			s_queueMouse.Clear();
-			s_listKeyEvents.Clear();
 			s_v3MousePosition = Vector3.zero;
 			s_bMouse = false;
 			s_bMouseDown = false;
 			s_bMouseUp = false;
-			s_setKeys.Clear();
-			s_setKeysDown.Clear();
 			s_listButtonEvents.Clear();
 			s_setButtons.Clear();
 			s_setButtonsDown.Clear();

@@ -92,12 +92,13 @@ namespace UnityEngine
 		{
 			Vector3 v = (object)m_transParent == null ? position : m_transParent.InverseTransformPoint(position);
 			v = Quaternion.Inverse(m_qLocalRotation) * (v - m_v3LocalPosition);
-			return new Vector3(divide(v.x, m_v3LocalScale.x), divide(v.y, m_v3LocalScale.y), divide(v.z, m_v3LocalScale.z));
+			return divide(v, m_v3LocalScale);
 		}
 
-		private static float divide(float a, float b)
+		// a / b per axis, 0 where b is 0
+		internal static Vector3 divide(Vector3 a, Vector3 b)
 		{
-			return b != 0f ? a / b : 0f;
+			return new Vector3(b.x != 0f ? a.x / b.x : 0f, b.y != 0f ? a.y / b.y : 0f, b.z != 0f ? a.z / b.z : 0f);
 		}
 
 		// ---- turning ----
@@ -147,7 +148,7 @@ namespace UnityEngine
 				position = v3Pos;
 				rotation = qRot;
 				Vector3 v3ParentScale = (object)value != null ? value.lossyScale : Vector3.one;
-				m_v3LocalScale = new Vector3(divide(v3Scale.x, v3ParentScale.x), divide(v3Scale.y, v3ParentScale.y), divide(v3Scale.z, v3ParentScale.z));
+				m_v3LocalScale = divide(v3Scale, v3ParentScale);
 
 				Engine.applyActivation(list, arBefore);
 			}

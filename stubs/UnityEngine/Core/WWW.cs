@@ -1,72 +1,51 @@
 // Stand-in for Unity 4's WWW and WWWForm. There is no network here: a file:// address reads the file (its texture is
-// a blank Texture2D of the size in the PNG / JPG header), any other address ends at once with `error` set, as a
-// device without a connection would; what is no image gives Unity's 8x8 question-mark texture (blank here).
-// A coroutine that yields a WWW resumes the next frame.
+// a blank Texture2D of the size in the PNG / JPG header), any other address ends at once with nothing, as on a
+// device without a connection (a form's fields go nowhere); what is no image gives Unity's 8x8 question-mark texture
+// (blank here). A coroutine that yields a WWW resumes the next frame.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
 	public sealed class WWWForm
 	{
-		internal List<KeyValuePair<string, string>> m_listFields = new List<KeyValuePair<string, string>>();
-
 		public void AddField(string fieldName, string value)
 		{
-			m_listFields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 	}
 
 	public sealed class WWW
 	{
-		private string m_strUrl;
 		private byte[] m_arBytes;
-		private string m_strError;
 
 		public WWW(string url)
 		{
-			m_strUrl = url;
-			load();
+			load(url);
 		}
 
 		public WWW(string url, WWWForm form)
 		{
-			m_strUrl = url;
-			load();
+			load(url);
 		}
 
-		private void load()
+		// the bytes of a file:// address that can be read
+		private void load(string strUrl)
 		{
 			Uri uri;
-			if (!Uri.TryCreate(m_strUrl, UriKind.Absolute, out uri))
-			{
-				m_strError = "Malformed URL";
+			if (!Uri.TryCreate(strUrl, UriKind.Absolute, out uri) || !uri.IsFile)
 				return;
-			}
-			if (uri.IsFile)
+			try
 			{
-				try
-				{
-					m_arBytes = File.ReadAllBytes(uri.LocalPath);
-				}
-				catch (Exception)
-				{
-					m_strError = "Couldn't open file " + uri.LocalPath;
-				}
-				return;
+				m_arBytes = File.ReadAllBytes(uri.LocalPath);
 			}
-			m_strError = "Could not resolve host: " + uri.Host;
+			catch (Exception)
+			{
+			}
 		}
 
 		public bool isDone
 		{
 			get { return true; }
-		}
-
-		public string error
-		{
-			get { return m_strError; }
 		}
 
 		public Texture2D texture
