@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games Services for Unity: PlayGamesPlatform (InitializeInstance, DebugLogEnabled, Activate).
 // There is no Play Games service: the signed-in player is the engine's Social.localUser (a local player), and the
-// game's own CloudSaveAndroid keeps its saved games as files in the data folder. Activate only records and logs.
+// game's own CloudSaveAndroid keeps its saved games as files in the data folder. Activate only logs.
 
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -13,9 +13,6 @@ namespace GooglePlayGames
 
 		public static bool DebugLogEnabled { get; set; }
 
-		// true once Activate was called
-		public static bool Activated { get; private set; }
-
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			s_configuration = configuration;
@@ -23,7 +20,6 @@ namespace GooglePlayGames
 
 		public static void Activate()
 		{
-			Activated = true;
 			if (DebugLogEnabled)
 			{
 				Debug.Log("PlayGamesPlatform: activated (saved games " + (s_configuration != null && s_configuration.IsSavedGamesEnabled ? "on" : "off") + ")");

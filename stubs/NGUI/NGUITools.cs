@@ -2,6 +2,7 @@
 // calls (and the few the other NGUI stand-ins share).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class NGUITools
@@ -57,19 +58,8 @@ public static class NGUITools
 			if (t.gameObject.activeSelf)
 				list.Add(t);
 		}
-		Transform[] ar = list.ToArray();
-		int[] arIndex = new int[ar.Length];
-		for (int i = 0; i < arIndex.Length; ++i)
-			arIndex[i] = i;
-		Array.Sort(arIndex, (a, b) =>
-		{
-			int iCmp = string.CompareOrdinal(ar[a].name, ar[b].name);
-			return iCmp != 0 ? iCmp : a.CompareTo(b);
-		});
-		Transform[] arSorted = new Transform[ar.Length];
-		for (int i = 0; i < arIndex.Length; ++i)
-			arSorted[i] = ar[arIndex[i]];
-		return arSorted;
+		// OrderBy is stable
+		return list.OrderBy(t => t.name, StringComparer.Ordinal).ToArray();
 	}
 }
 

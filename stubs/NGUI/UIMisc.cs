@@ -51,16 +51,10 @@ public class UIAnchor : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-	// the screen height the UI is laid out for (0: the screen's own)
-	public int manualHeight = 0;
-
-	// UI units per screen pixel under the object's root
+	// UI units per screen pixel under the object's root: 1, the UI is laid out for the screen's own height
 	public static float GetPixelSizeAdjustment(GameObject go)
 	{
-		UIRoot root = NGUITools.FindInParents<UIRoot>(go);
-		if (root == null || root.manualHeight <= 0 || Screen.height <= 0)
-			return 1f;
-		return (float)root.manualHeight / Screen.height;
+		return 1f;
 	}
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the NGUI 3.x UI library (Tasharen): the tweens UITweener and TweenAlpha, with only the members the game
 // calls. A playing tween moves its factor from 0 to 1 (PlayForward) or back to 0 (PlayReverse) over `duration` seconds
-// of real time (or of game time when ignoreTimeScale is off), applies its value each frame, and on reaching the end
+// of real time (so also while the game is paused), applies its value each frame, and on reaching the end
 // disables itself, sends `callWhenFinished` to `eventReceiver` and calls `onFinished`.
 using UnityEngine;
 
@@ -9,7 +9,6 @@ public abstract class UITweener : MonoBehaviour
 	public delegate void OnFinished(UITweener tween);
 
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public OnFinished onFinished;
@@ -56,7 +55,7 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float fNow = Time.realtimeSinceStartup;
-		float fDelta = ignoreTimeScale ? fNow - mLastRealtime : Time.deltaTime;
+		float fDelta = fNow - mLastRealtime;
 		mLastRealtime = fNow;
 
 		float fStep = duration > 0f ? fDelta / duration : 1f;

@@ -1,5 +1,5 @@
 // Stand-in for the UniRate plug-in (asks the player to rate the app in the store). No store page is opened:
-// the prompt is recorded (PromptCount) and logged.
+// the prompt is logged.
 
 using UnityEngine;
 
@@ -19,12 +19,8 @@ public class UniRate
 		}
 	}
 
-	// how often the rating prompt was asked for
-	public int PromptCount { get; private set; }
-
 	public void PromptIfNetworkAvailable()
 	{
-		PromptCount++;
 		Debug.Log("UniRate: rating prompt asked");
 	}
 }

@@ -41,23 +41,6 @@ namespace UnityEngine
 			get { return m_listKeys.Count; }
 		}
 
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		// index of the new key, or -1 when a key at that time exists
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_listKeys.Count && m_listKeys[i].time < key.time)
-				i++;
-			if (i < m_listKeys.Count && m_listKeys[i].time == key.time)
-				return -1;
-			m_listKeys.Insert(i, key);
-			return i;
-		}
-
 		public float Evaluate(float time)
 		{
 			int iCount = m_listKeys.Count;

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public struct Mathf
 	{
-		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = 0.0174532924f;
 		public const float Rad2Deg = 57.29578f;
@@ -13,8 +12,6 @@ namespace UnityEngine
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
@@ -27,54 +24,8 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float fMin = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] < fMin)
-					fMin = values[i];
-			return fMin;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int iMin = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] < iMin)
-					iMin = values[i];
-			return iMin;
-		}
-
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float fMax = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] > fMax)
-					fMax = values[i];
-			return fMax;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int iMax = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] > iMax)
-					iMax = values[i];
-			return iMax;
-		}
-
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
@@ -115,14 +66,6 @@ namespace UnityEngine
 			return from + (to - from) * Clamp01(t);
 		}
 
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float fDelta = Repeat(b - a, 360f);
-			if (fDelta > 180f)
-				fDelta -= 360f;
-			return a + fDelta * Clamp01(t);
-		}
-
 		public static float InverseLerp(float from, float to, float value)
 		{
 			if (from == to)
@@ -130,29 +73,9 @@ namespace UnityEngine
 			return Clamp01((value - from) / (to - from));
 		}
 
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta)
-				return target;
-			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
-
 		public static float Repeat(float t, float length)
 		{
 			return t - Floor(t / length) * length;
-		}
-
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
 		}
 
 		public static float DeltaAngle(float current, float target)
@@ -161,11 +84,6 @@ namespace UnityEngine
 			if (fDelta > 180f)
 				fDelta -= 360f;
 			return fDelta;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		}
 	}
 }

@@ -22,32 +22,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public Vector3 eulerAngles
@@ -87,12 +61,6 @@ namespace UnityEngine
 			return new Quaternion(-rotation.x / fSqr, -rotation.y / fSqr, -rotation.z / fSqr, rotation.w / fSqr);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float fDot = Math.Abs(Dot(a, b));
-			return (float)Math.Acos(Math.Min(fDot, 1f)) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -117,14 +85,6 @@ namespace UnityEngine
 				fB = (float)(Math.Sin(t * dTheta) / dSin);
 			}
 			return normalize(new Quaternion(from.x * fA + to.x * fB, from.y * fA + to.y * fB, from.z * fA + to.z * fB, from.w * fA + to.w * fB));
-		}
-
-		public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(from, to) < 0f)
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-			return normalize(new Quaternion(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t));
 		}
 
 		public static Quaternion LookRotation(Vector3 forward)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Random (Unity 4): the engine's random numbers, backed by System.Random. It starts from a
-// fixed seed so that runs repeat; the engine may reseed it with Reset.
+// fixed seed so that runs repeat; setting seed starts it anew.
 using System;
 
 namespace UnityEngine
@@ -11,16 +11,14 @@ namespace UnityEngine
 		private static int s_iSeed = c_iStartSeed;
 		private static System.Random s_rnd = new System.Random(c_iStartSeed);
 
-		internal static void Reset(int seed)
-		{
-			s_iSeed = seed;
-			s_rnd = new System.Random(seed);
-		}
-
 		public static int seed
 		{
 			get { return s_iSeed; }
-			set { Reset(value); }
+			set
+			{
+				s_iSeed = value;
+				s_rnd = new System.Random(value);
+			}
 		}
 
 		// 0..1, both ends included
@@ -52,30 +50,6 @@ namespace UnityEngine
 				double dAngle = s_rnd.NextDouble() * 2.0 * Math.PI;
 				double dRadius = Math.Sqrt(value);
 				return new Vector2((float)(Math.Cos(dAngle) * dRadius), (float)(Math.Sin(dAngle) * dRadius));
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v3;
-				do
-					v3 = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (v3.sqrMagnitude > 1f);
-				return v3;
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				Vector3 v3;
-				do
-					v3 = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (v3.sqrMagnitude > 1f || v3.sqrMagnitude < 1E-06f);
-				return v3.normalized;
 			}
 		}
 

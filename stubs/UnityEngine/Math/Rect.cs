@@ -34,17 +34,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float xMin
-		{
-			get { return m_XMin; }
-			set
-			{
-				float fXMax = xMax;
-				m_XMin = value;
-				m_Width = fXMax - m_XMin;
-			}
-		}
-
 		public float yMin
 		{
 			get { return m_YMin; }
@@ -56,26 +45,10 @@ namespace UnityEngine
 			}
 		}
 
-		public float xMax
-		{
-			get { return m_Width + m_XMin; }
-			set { m_Width = value - m_XMin; }
-		}
-
 		public float yMax
 		{
 			get { return m_Height + m_YMin; }
 			set { m_Height = value - m_YMin; }
-		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		}
 
 		public static bool operator ==(Rect lhs, Rect rhs)
