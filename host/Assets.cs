@@ -15,14 +15,13 @@ public static partial class Assets
 
 	public static void register()
 	{
-		// the language files (src/Resources/Localization, copied beside the host) and the credits
-		string strFolder = Path.Combine(AppContext.BaseDirectory, "Resources", "Localization");
+		// the game's text files (src/Resources, copied beside the host) by their path there: the language files, the credits
+		string strFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		if (Directory.Exists(strFolder))
 		{
-			foreach (string strFile in Directory.GetFiles(strFolder, "*.txt"))
-				text("Localization/" + Path.GetFileNameWithoutExtension(strFile), File.ReadAllText(strFile));
+			foreach (string strFile in Directory.GetFiles(strFolder, "*.txt", SearchOption.AllDirectories))
+				text(Path.ChangeExtension(Path.GetRelativePath(strFolder, strFile), null).Replace(Path.DirectorySeparatorChar, '/'), File.ReadAllText(strFile));
 		}
-		text("credits", "#Noah\n\n+Game\nThe team\n\n+Music\nThe composer\n\n-Thanks for playing\n");
 
 		registerBarrelSfx();
 		registerLevel();

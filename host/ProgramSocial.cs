@@ -5,7 +5,8 @@
 //   its rows);
 // - `popup TYPE [ITEM]`: shows a popup whose opener is not in the first commit, as that opener would, over the current
 //   menu: MenuPopupNoFBLogin (nothing shows it),
-//   MenuPopupSendBarrelTile with a barrel ITEM (its tiles to send; ShopItemObjectBarrel.onSelectFB shows "soon").
+//   MenuPopupSendBarrelTile with a barrel ITEM (its tiles to send; ShopItemObjectBarrel.onSelectFB shows "soon"),
+//   MenuWorldMap (no opener, no menu state: the current menu's state is kept).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -68,8 +69,11 @@ public static partial class Program
 			menuHandler.m_menuPopupSendBarrelTile.showPopupSendBarrel(MenuHandler.State.MenuPopupSendBarrelTile, MenuBase.MenuTransition.Forward, menuCurrent,
 				shopItem, ShopItemHandler.instance.getBarrelTileTex(shopItem.m_arDependentItems[0], ref v4Tile));
 			break;
+		case "MenuWorldMap":
+			menuHandler.GetComponentsInChildren<MenuWorldMap>(true)[0].showMenu(MenuHandler.CurrentState, MenuBase.MenuTransition.Forward, menuCurrent);
+			break;
 		default:
-			Console.WriteLine("usage: popup MenuPopupNoFBLogin | MenuPopupSendBarrelTile BARREL");
+			Console.WriteLine("usage: popup MenuPopupNoFBLogin | MenuPopupSendBarrelTile BARREL | MenuWorldMap");
 			break;
 		}
 	}

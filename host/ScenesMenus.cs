@@ -38,7 +38,7 @@ public static partial class Scenes
 
 		// the popups whose text is their message label
 		foreach (MenuPopup popup in new MenuPopup[] { _goRoot.GetComponentInChildren<MenuPopupMessage>(), _goRoot.GetComponentInChildren<MenuPopupIAPInfo>(),
-			_goRoot.GetComponentInChildren<MenuPopupFBInfo>() })
+			_goRoot.GetComponentInChildren<MenuPopupFBInfo>(), _goRoot.GetComponentInChildren<MenuPopupMoney>(), _goRoot.GetComponentInChildren<MenuPopupRefreshBarrels>() })
 			popup.m_uiLabelMessage = add<UILabel>(popup.gameObject, "Message");
 
 		credits(_goRoot.GetComponentInChildren<MenuPopupCredits>());

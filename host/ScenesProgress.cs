@@ -2,9 +2,8 @@
 // hands out (the tutorial chests first, then the slot chests by chance) and the item lists they draw from (the
 // barrels are ScenesShop's), the values of the items a chest or the item bar holds (drops, boosters), the item bar's
 // slots, the level-up popup's item, and the area upgrades: MenuAreaUpgrade with its offer as the main menu's upgrade
-// object (MenuMain.m_goMenuUpgrade). Nothing in the code shows MenuWorldMap (no menu state, no MenuHandler field, no
-// caller): it is not placed; its enable only calls MenuAreaUpgrade.recreateUpgradeSelection, a public method a
-// button can call.
+// object (MenuMain.m_goMenuUpgrade), and MenuWorldMap, whose enable builds them (no menu state, no MenuHandler field
+// and no opener in the code: the host's `popup MenuWorldMap` shows it over the main menu).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -125,6 +124,7 @@ public static partial class Scenes
 		menuAreaUpgrade.m_uiPanelScrollArea = add<UIPanel>(menuAreaUpgrade.gameObject, "ScrollArea");
 		menuAreaUpgrade.m_goAreaGrid = add<UIGrid>(menuAreaUpgrade.m_uiPanelScrollArea.gameObject, "Grid").gameObject;
 		menuAreaUpgrade.m_goDragCollider = child(menuAreaUpgrade.gameObject, "DragCollider").gameObject;
+		add<MenuWorldMap>(_goRoot, "MenuWorldMap");
 	}
 
 	// the areas' upgrades (the main menu's, the Simulator's): three levels, each dearer and longer than the last

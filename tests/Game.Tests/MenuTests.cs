@@ -139,33 +139,36 @@ public class MenuTests : System.IDisposable
 		Assert.Empty(m_listExceptions);
 	}
 
-	// the credits popup holds a label per line of the credits text; it scrolls up by itself past its last line, then
-	// its finish message closes it back to the title menu with the logo grown again
+	// the credits popup holds a label per line of the shipped credits text; it scrolls up by itself past its last
+	// line, then its finish message closes it back to the title menu with the logo grown again; so a second time
 	[Fact]
 	public void creditsScrollToTheirEndAndCloseBackToTheTitle()
 	{
 		start(false);
-		press("MenuStart onSelectCredits");
-		EngineHost.Step(2);
-		Assert.Equal(MenuHandler.State.MenuPopupCredits, MenuHandler.CurrentState);
-		Transform transScroll = MenuHandler.instance.m_menuPopupCredits.m_transScrollView;
-		List<string> listLines = new List<string>();
-		foreach (UILabel label in transScroll.GetComponentsInChildren<UILabel>())
-			listLines.Add(label.text);
-		Assert.Equal(new string[] { "Noah", "Game", "The team", "Music", "The composer", "Thanks for playing" }, listLines);
-
-		float fStartY = transScroll.localPosition.y;
-		float fEndY = NGUIMath.CalculateRelativeWidgetBounds(transScroll).size.y;
-		float fMaxY = fStartY;
-		for (int i = 0; i < 60 * 30 && MenuHandler.CurrentState != MenuHandler.State.MenuStart; i++)
+		for (int iOpen = 0; iOpen < 2; iOpen++)
 		{
-			EngineHost.Step(1);
-			fMaxY = Mathf.Max(fMaxY, transScroll.localPosition.y);
+			press("MenuStart onSelectCredits");
+			EngineHost.Step(2);
+			Assert.Equal(MenuHandler.State.MenuPopupCredits, MenuHandler.CurrentState);
+			Transform transScroll = MenuHandler.instance.m_menuPopupCredits.m_transScrollView;
+			List<string> listLines = new List<string>();
+			foreach (UILabel label in transScroll.GetComponentsInChildren<UILabel>())
+				listLines.Add(label.text);
+			Assert.Equal(new string[] { "Noah", "Game", "The team", "Music", "The composer", "Thanks for playing" }, listLines);
+
+			float fStartY = transScroll.localPosition.y;
+			float fEndY = NGUIMath.CalculateRelativeWidgetBounds(transScroll).size.y;
+			float fMaxY = fStartY;
+			for (int i = 0; i < 60 * 30 && MenuHandler.CurrentState != MenuHandler.State.MenuStart; i++)
+			{
+				EngineHost.Step(1);
+				fMaxY = Mathf.Max(fMaxY, transScroll.localPosition.y);
+			}
+			Assert.Equal(MenuHandler.State.MenuStart, MenuHandler.CurrentState);
+			Assert.True(fMaxY > fEndY);
+			EngineHost.Step(60);
+			Assert.Equal(1f, MenuHandler.instance.m_menuStart.m_transLogo.localScale.x);
 		}
-		Assert.Equal(MenuHandler.State.MenuStart, MenuHandler.CurrentState);
-		Assert.True(fMaxY > fEndY);
-		EngineHost.Step(60);
-		Assert.Equal(1f, MenuHandler.instance.m_menuStart.m_transLogo.localScale.x);
 		Assert.Empty(m_listExceptions);
 	}
 

@@ -135,7 +135,9 @@ public class ProgressTests : IDisposable
 		toMainMenu();
 		ItemBarSlot slot = ItemBar.instance.m_arSlots[0];
 		Assert.Equal(ItemBarSlot.State.available, slot.eCurrentState);
-		press("ItemBarSlot activate", "MenuPopupItemBar onSelectYes");
+		press("ItemBarSlot activate");
+		Assert.Equal(Localization.instance.Get("label_booster_question_activate"), MenuHandler.instance.m_menuPopupItemBar.m_uiLabelQuestion.text);
+		press("MenuPopupItemBar onSelectYes");
 		GameState gs = saved();
 		Assert.True(gs.m_bXPBoosterActive);
 		Assert.InRange((DateTime.UtcNow - gs.m_lItemBarItemsTime[0]).TotalSeconds, 0, 60);
@@ -230,15 +232,16 @@ public class ProgressTests : IDisposable
 		Assert.True(gs.m_bXPBoostDailyBarrel);
 	}
 
-	// the first area reached: its upgrade bought with pearls runs 10 minutes, kept in the save; a player back after
-	// them finds it done (level 1); the next, bought with pearls, is skipped for a premium; the next is bought with
-	// premium at once; with too few pearls the money popup says so. The level is what SegmentLoader reads.
+	// the first area reached, on the world map: its upgrade bought with pearls runs 10 minutes, kept in the save; a
+	// player back after them finds it done (level 1); the next, bought with pearls, is skipped for a premium; the next
+	// is bought with premium at once; with too few pearls the money popup says so. The level is what SegmentLoader
+	// reads. The world map's buttons reset the run's highscore and lead to the change-flag popup.
 	[Fact]
 	public void areaUpgradeBoughtWithPearlsFinishesWhenItsTimeHasPassed()
 	{
-		start(delegate (GameState _gs) { allTutorialsSeen(_gs); _gs.m_listIAreas.Add(0); _gs.m_iPearls = 300; _gs.m_iPremium = 50; });
+		start(delegate (GameState _gs) { allTutorialsSeen(_gs); _gs.m_listIAreas.Add(0); _gs.m_iPearls = 300; _gs.m_iPremium = 50; _gs.m_iHighscore = 500; });
 		toMainMenu();
-		run("press MenuAreaUpgrade recreateUpgradeSelection", "frames 40", "press AreaUpgradeObject onSelectUpgrade", "frames 10");
+		run("popup MenuWorldMap", "frames 40", "press AreaUpgradeObject onSelectUpgrade", "frames 10");
 		Assert.Equal(MenuHandler.State.MenuPopupUpgradeBuy, MenuHandler.CurrentState);
 		press("MenuPopupUpgradeBuy onSelectPearls");
 		GameState gs = saved();
@@ -250,7 +253,7 @@ public class ProgressTests : IDisposable
 
 		restart(delegate (GameState _gs) { _gs.m_listDUpgradingTotalSeconds[0] -= 600; });
 		toMainMenu();
-		press("MenuAreaUpgrade recreateUpgradeSelection");
+		run("popup MenuWorldMap", "frames 40");
 		Assert.Equal(1, saved().iAreaLevel(0));
 		Assert.False(saved().m_listBIsUpgrading[0]);
 
@@ -265,6 +268,12 @@ public class ProgressTests : IDisposable
 		Assert.Equal(9, saved().m_iPremium);
 		press("AreaUpgradeObject onSelectUpgrade", "MenuPopupUpgradeBuy onSelectPearls");
 		Assert.Equal(MenuHandler.State.MenuPopupMoney, MenuHandler.CurrentState);
+		Assert.Equal("Not enough Pearls!", MenuHandler.instance.m_menuPopupMoney.m_uiLabelMessage.text);
 		Assert.Equal(100, GameState.Instance.m_iPearls);
+
+		press("MenuPopupMoney onSelectBack", "MenuWorldMap onSelectResetRun");
+		Assert.Equal(0, GameState.Instance.m_iHighscore);
+		press("MenuWorldMap onSelectFlag", "MenuPopupFlag onSelectChangeFlag");
+		Assert.Equal(MenuHandler.State.MenuPopupChangeFlag, MenuHandler.CurrentState);
 	}
 }

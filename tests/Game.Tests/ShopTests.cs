@@ -81,21 +81,29 @@ public class ShopTests
 		Assert.Empty(m_listExceptions);
 	}
 
-	// a random tile package grants as many tiles as it says (those shown), once, for its price
+	// random tile packages (1 and 3 tiles) grant as many tiles as they say (those shown), once, for their price, and
+	// the save keeps them
 	[Fact]
-	public void randomTilePackageGrantsItsTilesOnce()
+	public void randomTilePackagesGrantTheirTilesOnceAndSaveThem()
 	{
 		startAtMainMenu(delegate (GameState _gs) { _gs.m_listTutorials.AddRange(new LocaText.Str[] { LocaText.Str.tut_barrel_upgrade, LocaText.Str.tut_barrel_new }); });
 		run("press MenuMain onSelectBarrels", "frames 60", "press MenuBarrel onSelectShop", "frames 60");
-		ShopItem package = ShopItemHandler.instance.siGetShopItem(ShopItem.ItemID.RandomBarrelTilePackage01);
-		run("press " + shopItem<ShopItemObject>(ShopItem.ItemID.RandomBarrelTilePackage01) + " onSelectBuy", "frames 30");
-		run("press MenuPopupItemBuy onSelectYes", "wait 10");
+		int iPrice = 0;
+		foreach (ShopItem.ItemID ePackage in new ShopItem.ItemID[] { ShopItem.ItemID.RandomBarrelTilePackage00, ShopItem.ItemID.RandomBarrelTilePackage01 })
+		{
+			iPrice += ShopItemHandler.instance.siGetShopItem(ePackage).m_iPricePremium;
+			run("press " + shopItem<ShopItemObject>(ePackage) + " onSelectBuy", "frames 30");
+			run("press MenuPopupItemBuy onSelectYes", "wait 10");
+			Assert.Equal(MenuHandler.State.MenuShop, MenuHandler.CurrentState);
+		}
 
-		Assert.Equal(MenuHandler.State.MenuShop, MenuHandler.CurrentState);
 		ShopItem[] arTiles = ShopItemHandler.instance.soGetShopOffer(ShopItemHandler.Category.BarrelTiles).m_arShopItems;
-		Assert.Equal((int)package.fValue, arTiles.Sum(delegate (ShopItem _tile) { return amount(GameState.Instance, _tile.m_eItemID); }));
-		Assert.Equal(50 - package.m_iPricePremium, saved().m_iPremium);
-		Assert.Equal(1, amount(saved(), ShopItem.ItemID.RandomBarrelTilePackage01));
+		Func<GameState, int> tiles = delegate (GameState _gs) { return arTiles.Sum(delegate (ShopItem _tile) { return amount(_gs, _tile.m_eItemID); }); };
+		Assert.Equal(4, tiles(GameState.Instance));
+		GameState gs = saved();
+		Assert.Equal(4, tiles(gs));
+		Assert.Equal(50 - iPrice, gs.m_iPremium);
+		Assert.Equal(1, amount(gs, ShopItem.ItemID.RandomBarrelTilePackage01));
 		Assert.Empty(m_listExceptions);
 	}
 
@@ -112,14 +120,19 @@ public class ShopTests
 			foreach (ShopItem.ItemID eItem in new ShopItem.ItemID[] { ShopItem.ItemID.CharacterLeah, ShopItem.ItemID.BarrelCannonTile00,
 				ShopItem.ItemID.BarrelCannonTile01, ShopItem.ItemID.BarrelCannonTile02, ShopItem.ItemID.BarrelCannonTile03 })
 				_gs.m_listShopItemAmountLists[(int)eItem] = 1;
-			_gs.m_listTutorials.AddRange(new LocaText.Str[] { LocaText.Str.tut_barrel_upgrade, LocaText.Str.tut_characters, LocaText.Str.tut_energy_00 });
+			_gs.m_listTutorials.AddRange(new LocaText.Str[] { LocaText.Str.tut_barrel_upgrade, LocaText.Str.tut_barrel_new, LocaText.Str.tut_characters, LocaText.Str.tut_energy_00 });
 		});
 		run("press MenuMain onSelectPlay", "frames 150");
 		Assert.All(Object.FindObjectsOfType(typeof(Barrel)), delegate (Object _bar) { Assert.StartsWith("BarrelForest", ((Barrel)_bar).m_barrelVis.name); });
 		run("press MenuInGame onSelectPause", "frames 30", "press MenuOptions onSelectWorldMap", "frames 30", "press MenuPopupMessage onSelectYes", "frames 150");
 		Assert.Equal(MenuHandler.State.MenuMain, MenuHandler.CurrentState);
+		Assert.False(AudioListener.pause);
 
 		run("press MenuMain onSelectShop", "frames 60");
+		// the Barrels page lists every barrel, with its name
+		Object[] arShown = Object.FindObjectsOfType(typeof(ShopItemObjectBarrel));
+		Assert.Equal(ShopItemHandler.instance.soGetShopOffer(ShopItemHandler.Category.Barrels).m_arShopItems.Length, arShown.Length);
+		Assert.All(arShown, delegate (Object _obj) { Assert.NotEmpty(((ShopItemObjectBarrel)_obj).m_uiLabelName.text); });
 		run("press " + shopItem<ShopItemObjectBarrel>(ShopItem.ItemID.BarrelCannon) + " onSelectUse", "frames 30");
 		run("press MenuPopupShop onSelectClose", "frames 60", "press MenuMain onSelectCharacters", "frames 60");
 		run("press " + shopItem<ShopItemObject>(ShopItem.ItemID.CharacterLeah) + " onSelectBuy", "frames 30");

@@ -85,7 +85,7 @@ public class MenuPopupItemBar : MenuPopup
                 {
                     m_uiLabelTime.text = m_itemBarSlot.tsTimeRemaining.Minutes.ToString("00") + ":" + m_itemBarSlot.tsTimeRemaining.Seconds.ToString("00");
                 }
-                else if (m_itemBarSlot.eCurrentState == ItemBarSlot.State.available || m_itemBarSlot.eCurrentState == ItemBarSlot.State.done)
+                else if (m_itemBarSlot.eCurrentState == ItemBarSlot.State.done)
                 {
                     m_uiLabelTime.gameObject.SetActive(false);
                     m_uiLabelQuestion.gameObject.SetActive(true);

@@ -5,7 +5,7 @@ public class CPUTest : MiSingletonLazy<CPUTest> {
 	private float m_fTestValue = 42.0f;
 
 	public delegate void TestFinished(float fFramerate);
-	public event TestFinished			OnTestFinished;
+	public event TestFinished			OnTestFinished = delegate { };
 
 	public void startTest(int _iTestruns, int _iMathTests) {
 		StartCoroutine(calculateFunctions(_iTestruns, _iMathTests));

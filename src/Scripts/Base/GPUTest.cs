@@ -4,7 +4,7 @@ using System.Collections;
 public class GPUTest : MiSingletonLazy<GPUTest> {
 
 	public delegate void TestFinished(float fFramerate);
-	public event TestFinished			OnTestFinished;
+	public event TestFinished			OnTestFinished = delegate { };
 
 	private GameObject 		m_goSpawnParent;
 

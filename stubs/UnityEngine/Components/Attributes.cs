@@ -1,5 +1,7 @@
 // Stand-in for the Unity 4 attributes the game's scripts carry (SerializeField, HideInInspector, RequireComponent,
-// ContextMenu): plain markers, with no effect here.
+// ContextMenu): plain markers. The engine stand-in honours RequireComponent (AddComponent first adds a required
+// component the object lacks); the host's filler reads SerializeField and HideInInspector as the inspector would;
+// ContextMenu has no effect.
 using System;
 
 namespace UnityEngine

@@ -105,6 +105,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     private void loadMainMenu()
     {
+        AudioListener.pause = false;
         NoahPlayer.instance.trackingGameOver(true);
         hideMenu(MenuBase.MenuTransition.Backward);
         Announcer.instance.hide();

@@ -205,6 +205,7 @@ public class CreditsScroll : MiBehaviour
         m_uiPanelScrollArea.clipRange = m_v4ScrollClipRange;
         m_transThis.localPosition = m_v3StartPosition;
         m_v3ScrollPosition = m_v3StartPosition;
+		m_bFinished = false;
     }
 	
 	private void onFinish()

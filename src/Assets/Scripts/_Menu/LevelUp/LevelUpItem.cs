@@ -95,7 +95,7 @@ public class LevelUpItem : MiBehaviour
 			m_wcWaitForNextItem.start(this, activateForClick, m_fWaitTime, MiTime.TimeMode.deltaTime);
 			return;
 		}
-		MenuPopupShop.instance.buyItem(m_ShopItem, 1, false);
+		MenuPopupShop.instance.buyItem(m_ShopItem, 1, true);
 		ItemBar.instance.doItem(m_ShopItem, true);
 		m_iCount = iOwnBarrelTiles(ShopItemHandler.instance.siGetBarrelItemForBarrelPiece(m_ShopItem.m_eItemID));
 		if (m_iCount == 4)

@@ -178,6 +178,12 @@ public class MenuPopupShop : MenuPopup
 			if (_eCategory == ShopItemHandler.Category.Barrels)
 			{
 				gameObject = NGUITools.AddChild(m_goGrid, m_goShopItemBarrel);
+				if (GameState.Instance.m_lDailyActiveBarrel.Count <= i)
+				{
+					GameState.Instance.m_lDailyActiveBarrel.Add(new DailyActiveBarrel());
+					GameState.Instance.m_lDailyActiveBarrel[i].m_eItemID = shopOffer.m_arShopItems[i].m_eItemID;
+				}
+				gameObject.GetComponent<ShopItemObjectBarrel>().dailyActiveBarrel = GameState.Instance.m_lDailyActiveBarrel[i];
 			}
 			else
 			{
