@@ -48,10 +48,18 @@ public static partial class Program
 		Vector3 v3Finger = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 		switch (parts[0]) {
 		case "frames":
-			EngineHost.Step(int.Parse(strArg, CultureInfo.InvariantCulture));
+			int iFrames;
+			if (int.TryParse(strArg, NumberStyles.Integer, CultureInfo.InvariantCulture, out iFrames))
+				EngineHost.Step(iFrames);
+			else
+				Console.WriteLine("usage: frames N");
 			break;
 		case "wait":
-			EngineHost.StepSeconds(float.Parse(strArg, CultureInfo.InvariantCulture));
+			float fSeconds;
+			if (float.TryParse(strArg, NumberStyles.Float, CultureInfo.InvariantCulture, out fSeconds))
+				EngineHost.StepSeconds(fSeconds);
+			else
+				Console.WriteLine("usage: wait SECONDS");
 			break;
 		case "tap":
 			finger(v3Finger, true);
@@ -121,7 +129,10 @@ public static partial class Program
 		int iIndex = 0;
 		int iHash = strType.IndexOf('#');
 		if (iHash >= 0) {
-			iIndex = int.Parse(strType.Substring(iHash + 1), CultureInfo.InvariantCulture);
+			if (!int.TryParse(strType.Substring(iHash + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out iIndex)) {
+				Console.WriteLine("usage: press TYPE[#N] METHOD");
+				return;
+			}
 			strType = strType.Substring(0, iHash);
 		}
 		Type type = typeof(GameHandler).Assembly.GetType(strType) ?? typeof(UIButton).Assembly.GetType(strType);

@@ -287,8 +287,8 @@ public class ItemBarSlot : MiBehaviour
         if (m_eTempState != m_eCurrentState)
         {
             m_eTempState = m_eCurrentState;
-            MiSingleton<ItemBar>.instance.refreshGameStateList();
             refreshVisuals();
+            MiSingleton<ItemBar>.instance.refreshGameStateList();
         }
     }
 

@@ -147,8 +147,9 @@ public class Reward : MiBehaviour {
         Debug.Log("barrels missing pieces " + lIncompleteBarrels.Count);
 
         int iIndexOfIncompleteBarrel = 0;
+        int iCountIncompleteBarrels = lIncompleteBarrels.Count;
 
-        while (iIndexOfIncompleteBarrel < lIncompleteBarrels.Count && iIndexOfIncompleteBarrel < _iAmount) {
+        while (iIndexOfIncompleteBarrel < iCountIncompleteBarrels && iIndexOfIncompleteBarrel < _iAmount) {
 
             iIndexOfIncompleteBarrel++;
 

@@ -65,6 +65,7 @@ public class Announcer : MonoBehaviour
 		else
 		{
 			StopAllCoroutines();
+			m_tweenOut.stop();
 		}
 		m_uiLabelMessage.text = _strMessage;
 		m_tweenIn.play();

@@ -247,6 +247,27 @@ public class LoadingAndCameraTests
 		Assert.Equal(0, generator.createArea(true).m_iAreaID);
 	}
 
+	// loading by distance (not at the griffin game), on the title menu of a returning player: the start loads the
+	// first play segment; further on, the queued segments within reach come in the track's order, each where the one
+	// before ends: the second play segment at 80, then the area end at 160
+	[Fact]
+	public void segmentsLoadedByDistanceFollowTheTrackInOrder()
+	{
+		List<string> listExceptions = new List<string>();
+		string strData = GameRun.newDataFolder("segments");
+		GameRun.writeSave(strData, delegate (GameState _gs) { _gs.m_bTutorial = false; });
+		GameRun.startHost(strData, listExceptions);
+		EngineHost.Step(120);
+		SegmentLoader prefab = Assets.segmentLoader();
+		prefab.m_bLoadAtGriffinElement = false;
+		Object.Instantiate(prefab.gameObject);
+		EngineHost.Step(2);
+		SegmentLoader.instance.checkForSegmentCreation(120f);
+		Assert.Equal(new string[] { "Segment00(Clone) 0", "Segment00(Clone) 80", "SegmentAreaEnd(Clone) 160" },
+			Object.FindObjectsOfType<Segment>().OrderBy(seg => seg.transform.position.x).Select(seg => seg.name + " " + seg.transform.position.x).ToArray());
+		Assert.Empty(listExceptions);
+	}
+
 	// updateSegments moves the five backgrounds on by one width each time the player passes the next one
 	[Fact]
 	public void backgroundsMoveOnWhenThePlayerPassesTheNextWidth()

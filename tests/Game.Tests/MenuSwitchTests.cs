@@ -134,5 +134,33 @@ public class MenuSwitchTests
 		Assert.True(menuInGame.gameObject.activeSelf);
 		EngineHost.StepSeconds(0.6f);
 		Assert.False(menuInGame.gameObject.activeSelf);
+
+		// backwards (back from a menu over it, back to its parent) the same fades
+		menuInGame.showMenu(MenuHandler.State.InGame, MenuBase.MenuTransition.Backward);
+		EngineHost.StepSeconds(1.1f);
+		Assert.Equal(MenuHandler.State.InGame, MenuHandler.CurrentState);
+		Assert.Equal(MenuBase.MenuState.Active, menuInGame.CurrentMenuState);
+		menuInGame.hideMenu(MenuBase.MenuTransition.Backward);
+		EngineHost.StepSeconds(1.1f);
+		Assert.False(menuInGame.gameObject.activeSelf);
+	}
+
+	// an overlay active from the start (the top bar) holds no action of its own: a background click on it does
+	// nothing; one shown on it runs its action, and hiding that one keeps the bar shown
+	[Fact]
+	public void overlayActiveOnStartRunsOnlyTheActionsShownOnIt()
+	{
+		startAtTitle();
+		MenuTopBar topBar = Object.FindObjectsOfType<MenuTopBar>()[0];
+		Assert.Equal(MenuOverlay.OverlayState.Active, topBar.CurrentOverlayState);
+		int iBack = 0;
+		topBar.onSelectNo();
+		topBar.showOverlay(delegate { iBack++; }, true);
+		topBar.onSelectNo();
+		Assert.Equal(1, iBack);
+		topBar.hideOverlay();
+		Assert.Equal(MenuOverlay.OverlayState.Active, topBar.CurrentOverlayState);
+		topBar.onSelectNo();
+		Assert.Equal(1, iBack);
 	}
 }

@@ -151,6 +151,9 @@ public class MenuTests : System.IDisposable
 			EngineHost.Step(2);
 			Assert.Equal(MenuHandler.State.MenuPopupCredits, MenuHandler.CurrentState);
 			Transform transScroll = MenuHandler.instance.m_menuPopupCredits.m_transScrollView;
+			// built again (as the editor builds them anew), the labels are replaced, not added to
+			if (iOpen == 1)
+				MenuHandler.instance.m_menuPopupCredits.m_gobjScrollArea.GetComponent<CreditsBuilder>().buildTextMeshes();
 			List<string> listLines = new List<string>();
 			foreach (UILabel label in transScroll.GetComponentsInChildren<UILabel>())
 				listLines.Add(label.text);
@@ -173,8 +176,9 @@ public class MenuTests : System.IDisposable
 	}
 
 	// the shop's characters tutorial on a returning player's first visit: its popup shows its text, the game time
-	// stands, the shop's characters are highlighted; a click closes it only after its minimum time, then time runs,
-	// the highlight goes back and the save knows it as seen: the next visit shows none
+	// stands, the shop's characters (and, given to it too, the item bar) are highlighted; a click closes it only after
+	// its minimum time, then time runs, each highlight goes back to its own parent and the save knows it as seen: the
+	// next visit shows none
 	[Fact]
 	public void aTutorialShowsOncePausingTimeUntilClickedAfterItsMinimumTime()
 	{
@@ -182,17 +186,22 @@ public class MenuTests : System.IDisposable
 		press("MenuStart onSelectStart");
 		EngineHost.StepSeconds(3f);
 		Assert.Equal(MenuHandler.State.MenuMain, MenuHandler.CurrentState);
+		TutorialElement element = Tutorial.instance.GetTutorial(LocaText.Str.tut_characters);
+		Transform transItemBar = ItemBar.instance.transform;
+		Transform transItemBarParent = transItemBar.parent;
+		element.m_arTransHighlight = new Transform[] { element.m_arTransHighlight[0], transItemBar };
 		press("MenuMain onSelectCharacters");
 		EngineHost.Step(1);
 
 		Tutorial tutorial = Tutorial.instance;
-		TutorialElement element = tutorial.GetTutorial(LocaText.Str.tut_characters);
 		Assert.Equal(Tutorial.State.on, tutorial.eState);
+		Assert.Same(MenuHandler.instance.m_menuPopupTutorial, MenuHandler.instance.getMenuBaseByState(MenuHandler.State.MenuPopupDailyTutorial));
 		Assert.Same(element, tutorial.teCurrent);
 		Assert.Equal(Localization.instance.Get("tut_characters"), MenuHandler.instance.m_menuPopupTutorial.m_uiLabel[0].text);
 		Transform transHighlight = element.m_arTransHighlight[0];
 		Transform transParent = MenuHandler.instance.m_menuShop.transform;
 		Assert.Same(tutorial.m_transOverlay, transHighlight.parent);
+		Assert.Same(tutorial.m_transOverlay, transItemBar.parent);
 		float fTime = Time.time;
 		EngineHost.StepSeconds(0.5f);
 		Assert.Equal(0f, Time.timeScale);
@@ -207,6 +216,7 @@ public class MenuTests : System.IDisposable
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Time.time > fTime);
 		Assert.Same(transParent, transHighlight.parent);
+		Assert.Same(transItemBarParent, transItemBar.parent);
 		Assert.True(element.m_bSeen);
 		Assert.Contains(LocaText.Str.tut_characters, GameState.Instance.m_listTutorials);
 

@@ -203,6 +203,48 @@ public class ProgressTests : IDisposable
 		Assert.Equal(0, GameState.Instance.m_iPremium);
 	}
 
+	// the premium tutorial with no barrel of two or three tiles: the barrel menu opens without the upgrade tutorial
+	// (it has no barrel to show), which a later visit with such a barrel shows
+	[Fact]
+	public void upgradeTutorialWaitsForABarrelToUpgrade()
+	{
+		start(delegate (GameState _gs) { barrels(_gs, 0); _gs.m_bPremiumTutorial = true; });
+		toMainMenu();
+		run("press MenuMain onSelectBarrels", "frames 45");
+		Assert.Equal(MenuHandler.State.MenuBarrel, MenuHandler.CurrentState);
+		Assert.Equal(Tutorial.State.off, Tutorial.instance.eState);
+		Assert.False(Tutorial.instance.GetTutorial(LocaText.Str.tut_barrel_upgrade).m_bSeen);
+
+		restart(delegate (GameState _gs) { barrels(_gs, 0, ShopItem.ItemID.BarrelCannonTile00, ShopItem.ItemID.BarrelCannonTile01); });
+		toMainMenu();
+		run("press MenuMain onSelectBarrels", "frames 45");
+		tutorial(LocaText.Str.tut_barrel_upgrade);
+	}
+
+	// the chest's click animation follows the share of the clicks needed: up to a third the first, up to two thirds
+	// the second, then the third
+	[Fact]
+	public void chestClickAnimationFollowsTheShareOfClicksNeeded()
+	{
+		start(delegate (GameState _gs) { });
+		ChestVis chestVis = MenuHandler.instance.m_menuPopupLevelUp.m_chestVis;
+		chestVis.m_Animation = chestVis.gameObject.AddComponent<Animation>();
+		AnimationClip[] arClips = { new AnimationClip(), new AnimationClip(), new AnimationClip() };
+		for (int i = 0; i < arClips.Length; i++)
+		{
+			arClips[i].name = "chest_click0" + i;
+			chestVis.m_Animation.AddClip(arClips[i], arClips[i].name);
+		}
+		chestVis.m_acChestClick00 = arClips[0];
+		chestVis.m_acChestClick01 = arClips[1];
+		chestVis.m_acChestClick02 = arClips[2];
+		for (int iCount = 1; iCount < 4; iCount++)
+		{
+			chestVis.playClickAnimation(iCount, 4);
+			Assert.True(chestVis.m_Animation.IsPlaying(arClips[iCount - 1].name));
+		}
+	}
+
 	// two daily barrels used today, the refresh tutorial not seen: it shows, its refresh is free and makes every daily
 	// barrel ready; then Play (the premium app plays at once) takes the equipped barrel's daily boost: the score's
 	// bonus is on and the barrel used up for 12 hours; a player back after them finds it ready again

@@ -243,4 +243,24 @@ public class RunTests : IDisposable
 		Assert.True(menuScore.m_gobjBarrelBonus.activeSelf);
 		Assert.Empty(m_listExceptions);
 	}
+
+	// a new announcement while the last one scales out: the scaling out stops, the new one scales in and stays
+	[Fact]
+	public void aNewAnnouncementStopsTheLastOnesScalingOut()
+	{
+		start(delegate { });
+		Announcer announcer = Announcer.instance;
+		announcer.displayAnnouncer("200 m", 0.5f);
+		run("wait 1.6");
+		Assert.Equal(MiTween.State.runIn, announcer.m_tweenOut.eState);
+		announcer.displayAnnouncer("400 m", 2f);
+		Assert.Equal(MiTween.State.off, announcer.m_tweenOut.eState);
+		run("wait 0.3");
+		float fScale = announcer.transform.localScale.x;
+		run("wait 0.3");
+		Assert.True(announcer.transform.localScale.x > fScale);
+		run("wait 0.5");
+		Assert.Equal(Vector3.one, announcer.transform.localScale);
+		Assert.Empty(m_listExceptions);
+	}
 }

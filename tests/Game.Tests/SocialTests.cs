@@ -54,6 +54,7 @@ public class SocialTests : IDisposable
 	{
 		FB.Logout();
 		FB.DataFile = null;
+		FBRequest.s_delegateReceiveHiddenGiftAction = null;
 	}
 
 	// the data file as the stand-in wrote it back
@@ -96,6 +97,10 @@ public class SocialTests : IDisposable
 		run("wait 7");
 		Assert.Equal(new List<string> { "1. Ben 3.400", "2. Anna 3.000", "3. Cleo 800" }, scoreRows());
 		Assert.Equal(PlayerLevel.State.done, PlayerLevel.m_eCurrState);
+		// a friend list as Facebook's callback hands it on: the friends who play are taken out, the rest kept to invite
+		UserHandler.instance.updateNonAppUsers(new List<NoahUser> { new NoahUser { m_strUserID = "1005", m_strName = "Eve" },
+			new NoahUser { m_strUserID = "1003", m_strName = "Cleo" } });
+		Assert.Equal(new List<string> { "Eve" }, UserHandler.instance.lNonAppUsers.ConvertAll(user => user.m_strName));
 
 		run("press MenuMain onSelectBack", "frames 30", "press MenuStart onSelectOptions", "frames 30", "press MenuOptions onSelectLogout", "frames 10");
 		Assert.False(FB.IsLoggedIn);
@@ -126,6 +131,21 @@ public class SocialTests : IDisposable
 		Assert.Empty(m_listExceptions);
 	}
 
+	// with more rows than three (Fay above Anna, so Cleo is Anna's neighbour) the player's row still starts below the
+	// friends it passes and climbs to its place
+	[Fact]
+	public void thePlayersRowStartsBelowEachFriendItPasses()
+	{
+		Dictionary<string, object> data = (Dictionary<string, object>)Json.Deserialize(c_strFacebook);
+		((List<object>)data["friends"]).Add(new Dictionary<string, object> { { "id", "1006" }, { "name", "Fay" }, { "score", 3200 } });
+		start(Json.Serialize(data));
+		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "frames 5");
+		Assert.Equal(new List<string> { "1. Ben 3.400", "2. Fay 3.200", "4. Cleo 800", "3. Anna 3.000" }, scoreRows());
+		run("wait 7");
+		Assert.Equal(new List<string> { "1. Ben 3.400", "2. Fay 3.200", "3. Anna 3.000", "4. Cleo 800" }, scoreRows());
+		Assert.Empty(m_listExceptions);
+	}
+
 	// ---- requests ----
 
 	// Ben's gift is listed; accepting it deletes the request on Facebook and grants its tile
@@ -145,24 +165,43 @@ public class SocialTests : IDisposable
 	}
 
 	// what the request list rests on (login on the main menu, through MenuPopupNoFBLogin): requests of another app and
-	// invites are not listed, a hidden gift is accepted and deleted at once, a help request is listed and accepting it
-	// sends a gift back to its sender
+	// invites are not listed, a hidden gift is handed with its item to the hidden-gift action and, given, deleted at
+	// once, a help request is listed and accepting it sends a gift back to its sender
 	[Fact]
 	public void requestsOfTheAppAreListedAndAHelpRequestSendsAGiftBack()
 	{
 		Dictionary<string, object> data = (Dictionary<string, object>)Json.Deserialize(c_strFacebook);
-		data["apprequests"] = new List<object> { request("601", 2, "999"), request("602", 4, null), request("603", 1, null), request("604", 3, null) };
+		Dictionary<string, object> hiddenGift = request("604", 3, null);
+		hiddenGift["data"] = "\"requesttype\":3,\"itemid\":" + (int)c_eTile;
+		data["apprequests"] = new List<object> { request("601", 2, "999"), request("602", 4, null), request("603", 1, null), hiddenGift };
 		start(Json.Serialize(data));
-		run("press MenuStart onSelectStart", "wait 3", "popup MenuPopupNoFBLogin", "frames 30", "press MenuPopupNoFBLogin fbLogin", "frames 30");
+		run("press MenuStart onSelectStart", "wait 3");
+		// in place of FBMenu's own hidden-gift action, which takes none
+		List<ShopItem.ItemID> listHiddenGifts = new List<ShopItem.ItemID>();
+		FBRequest.s_delegateReceiveHiddenGiftAction = delegate (ShopItem.ItemID _eItemID) { listHiddenGifts.Add(_eItemID); return true; };
+		run("popup MenuPopupNoFBLogin", "frames 30", "press MenuPopupNoFBLogin fbLogin", "frames 30");
 		Assert.Equal(MenuHandler.State.MenuMain, MenuHandler.CurrentState);
 		Assert.Equal(new List<string> { "REQUESTFORHELP Cleo" }, FBHandler.instance.m_fbRequests.ConvertAll(r => r.requestType + " " + r.strSenderName));
+		Assert.Equal(new List<ShopItem.ItemID> { c_eTile }, listHiddenGifts);
 		Assert.Equal(3, ((List<object>)facebook()["apprequests"]).Count);
 
+		FBRequest requestHelp = FBHandler.instance.m_fbRequests[0];
 		run("press MenuTopBar onSelectMessages", "frames 30", "press FBRequestObject onSelectOk", "frames 30");
 		Dictionary<string, object> sent = (Dictionary<string, object>)((List<object>)facebook()["sent_requests"])[0];
 		Assert.Equal(new List<object> { "1003" }, sent["to"]);
 		Assert.Equal("\"requesttype\":2,\"itemid\":144", sent["data"]);
 		Assert.Equal(2, ((List<object>)facebook()["apprequests"]).Count);
+
+		// signed out (the options' logout action), a gift for that request with an item signs in first and then goes to
+		// its sender with the item
+		FBHandler.instance.action(FBHandler.FBAction.LOGOUT);
+		run("frames 10");
+		Assert.False(FB.IsLoggedIn);
+		FBHandler.instance.action(FBHandler.FBAction.GIFT, requestHelp, string.Empty, 0, null, c_eTile);
+		Assert.True(FB.IsLoggedIn);
+		sent = (Dictionary<string, object>)((List<object>)facebook()["sent_requests"])[1];
+		Assert.Equal(new List<object> { "1003" }, sent["to"]);
+		Assert.Equal("\"requesttype\":2,\"itemid\":" + (int)c_eTile, sent["data"]);
 		Assert.Empty(m_listExceptions);
 	}
 
@@ -229,6 +268,22 @@ public class SocialTests : IDisposable
 		// the 100 experience fill the first level (the host's settings)
 		Assert.Equal(1, UserHandler.instance.playerUser.m_iLevel);
 		Assert.Equal(0f, UserHandler.instance.playerUser.m_fExperience);
+		Assert.Empty(m_listExceptions);
+	}
+
+	// the friend picker in its invite mode (the friends asked of Facebook; Eve does not play): choosing a friend sends
+	// the invite and its answer closes the info popup, back to the picker
+	[Fact]
+	public void anInviteFromTheFriendPickerClosesTheInfoPopupOnItsAnswer()
+	{
+		start(c_strFacebook);
+		run("press MenuStart onSelectFB", "frames 30", "press MenuStart onSelectStart", "wait 3");
+		FBHandler.instance.action(FBHandler.FBAction.FRIENDLIST);
+		MenuHandler.instance.m_menuPopupFBFriendSelector.showPopupFriendSelector(MenuHandler.State.MenuPopupFBFriendSelector, MenuBase.MenuTransition.Forward,
+			MenuHandler.instance.m_menuMain, MenuPopupFBFriendSelector.Type.inviteFriends, ShopItem.ItemID.COUNT, 0);
+		run("wait 2", "press FriendUserObject onClickOk", "frames 30");
+		Assert.Equal("Invite your friends", ((Dictionary<string, object>)((List<object>)facebook()["sent_requests"])[0])["title"]);
+		Assert.Equal(MenuHandler.State.MenuPopupFBFriendSelector, MenuHandler.CurrentState);
 		Assert.Empty(m_listExceptions);
 	}
 

@@ -31,6 +31,8 @@ public class StartTests : System.IDisposable
 		Assert.Equal(MenuHandler.State.MenuStart, MenuHandler.CurrentState);
 		Assert.Equal(MenuBase.MenuState.Active, MenuHandler.instance.m_menuStart.CurrentMenuState);
 		Assert.Equal(GameHandler.c_strMainScene, Application.loadedLevelName);
+		// the start scene's objects became root objects, each with its own children
+		Assert.Same(UserHandler.instance.transform, UserHandler.instance.m_xpSettings.transform.parent);
 		Assert.Empty(m_listExceptions);
 	}
 }

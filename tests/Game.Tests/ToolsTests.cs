@@ -29,12 +29,7 @@ public class ToolsTests
 		Assert.Equal(simulator.m_iRuns, data.m_lUpgrades.Count);
 
 		Vector3 v3Distance = simulator.m_v3Distance;
-		float fMinPerArea = float.MaxValue, fMaxPerArea = 0f;
-		foreach (Vector3 v3 in simulator.m_lPearlCountPerArea)
-		{
-			fMinPerArea = Mathf.Min(fMinPerArea, v3.x + v3.y);
-			fMaxPerArea = Mathf.Max(fMaxPerArea, v3.y + v3.z);
-		}
+		List<Vector3> listAreas = simulator.m_lPearlCountPerArea;
 		float fMoney = 0f;
 		for (int i = 0; i < data.m_lRuns.Count; i++)
 		{
@@ -46,8 +41,15 @@ public class ToolsTests
 			// the area counts from 1 (the distance was rounded after)
 			Assert.InRange(run.m_iArea, Mathf.FloorToInt((run.m_fDistance - 0.5f) / simulator.m_fAreaWidth) + 1,
 				Mathf.FloorToInt((run.m_fDistance + 0.5f) / simulator.m_fAreaWidth) + 1);
-			float fAreas = run.m_fDistance / simulator.m_fAreaWidth;
-			Assert.InRange(run.m_fPearls, Mathf.Floor(fAreas * fMinPerArea - fMinPerArea), Mathf.Ceil(fAreas * fMaxPerArea + fMaxPerArea));
+			// each area its own pearls (min + base to base + max), the area the run ends in by the part flown through
+			float fAreas = run.m_fDistance / simulator.m_fAreaWidth, fMin = 0f, fMax = 0f;
+			for (int iArea = 0; iArea < fAreas; iArea++)
+			{
+				Vector3 v3 = listAreas[Mathf.Min(iArea, listAreas.Count - 1)] * Mathf.Min(fAreas - iArea, 1f);
+				fMin += v3.x + v3.y;
+				fMax += v3.y + v3.z;
+			}
+			Assert.InRange(run.m_fPearls, Mathf.Floor(fMin), Mathf.Ceil(fMax));
 			fMoney += run.m_fPearls;
 			Assert.Equal(fMoney, run.m_fMoney);
 		}

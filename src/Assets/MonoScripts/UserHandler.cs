@@ -79,6 +79,7 @@ public class UserHandler
 				if(m_lUserList[j].m_strUserID == _lNoahUser[i].m_strUserID)
 				{
 					_lNoahUser.RemoveAt(i);
+					break;
 				}
 			}
 		}

@@ -26,6 +26,7 @@ public class CheckPerfectRun : MiBehaviour
 	{
 		m_player = NoahPlayer.instance;
 		m_fLastDistance = Vector2.Distance(MiMath.v2XY(m_player.trans.position), MiMath.v2XY(m_transThis.position));
+		m_v3LastPos = m_player.trans.position;
 		
 		enabled = true;
 	}

@@ -184,7 +184,7 @@ public class Collectable : MiBehaviour
 				
 				m_transThis.localPosition = v3NewPos;
 				
-				if( Vector3.Distance(v3PosPlayer, m_transThis.position) < c_fMinDisToUI)
+				if( Vector3.Distance(v3PosPlayer, m_transThis.localPosition) < c_fMinDisToUI)
 					break;
 					
 				yield return null;
@@ -198,7 +198,7 @@ public class Collectable : MiBehaviour
 				break;
 			}
 	
-		if(Time.time > s_fLastParticleTime + c_fMinParticleTime)
+		if(MenuHandler.instance != null && Time.time > s_fLastParticleTime + c_fMinParticleTime)
 		{
 			s_fLastParticleTime = Time.time;
 	

@@ -58,9 +58,9 @@ public class ColorHex : MonoBehaviour
  
     public static string RGBToHex(Color _color)
     {
-		float _fR1 = _color.r*255;
-		float _fG1 = _color.g*255;
-		float _fB1 = _color.b*255;
+		float _fR1 = Mathf.Round(_color.r*255);
+		float _fG1 = Mathf.Round(_color.g*255);
+		float _fB1 = Mathf.Round(_color.b*255);
 		
 		string hex1 = GetHex(Mathf.Floor(_fR1/16));
 		string hex2 = GetHex(Mathf.Round(_fR1%16));

@@ -48,7 +48,7 @@ public class CoroCount : MonoBehaviour
         while (m_fTimeCurrent < m_fTimeMax)
         {
             m_fTimeCurrent += Time.deltaTime;
-            m_fPercent = m_fTimeCurrent / m_fTimeMax;
+            m_fPercent = Mathf.Min(m_fTimeCurrent / m_fTimeMax, 1.0f);
             m_fValueCurrent = _fValueStart + Mathf.FloorToInt(m_fDifference * m_fPercent);
             _OnCountUpdate(m_fValueCurrent);
             yield return null;

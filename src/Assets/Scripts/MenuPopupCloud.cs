@@ -54,6 +54,7 @@ public class MenuPopupCloud : MenuPopup
             GooglePlayGames.PlayGamesPlatform.InitializeInstance(config);
             GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
             GooglePlayGames.PlayGamesPlatform.Activate();
+            m_bFirstCallback = false;
         }
 
         synchCloud();

@@ -15,6 +15,7 @@ public class MenuPopupCompleteBarrel : MenuPopup
     public UILabel m_uiLabelText;
     public UIButton m_uiButtonCancel;
     private ShopItem.ItemID m_eItemID;
+    private Material m_matShader;
 
     public void showPopupCompleteBarrel(MenuHandler.State _eNextState, MenuBase.MenuTransition _eMenuTransition, MenuBase _parentMenu, Vector4 _v4Barrel, Texture _texBarrel, string _strMessage = "", System.Action _actionOnNo = null, System.Action _actionOnYes = null, ShopItem.ItemID _eItemID = ShopItem.ItemID.COUNT, ShopItem _shopItem = null)
     {
@@ -84,6 +85,11 @@ public class MenuPopupCompleteBarrel : MenuPopup
     private void setBarrelState(Vector4 _v4)
     {
         Material matShader = new Material(m_uiTextureBarrel.material);
+        if (m_matShader != null)
+        {
+            Destroy(m_matShader);
+        }
+        m_matShader = matShader;
         m_uiTextureBarrel.material = matShader;
         matShader.SetVector("_Selection", _v4);
         if (m_uiTextureBarrel.drawCall)

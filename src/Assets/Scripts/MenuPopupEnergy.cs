@@ -76,7 +76,7 @@ public class MenuPopupEnergy : MenuPopupUpgrade {
             {
                 if (MenuHandler.CurrentState != MenuHandler.State.MenuPopupShopPremium)
                 {
-                    MenuHandler.instance.m_menuPopupShopPremium.showPopup(MenuHandler.State.MenuShop, MenuBase.MenuTransition.Forward, this);
+                    MenuHandler.instance.m_menuPopupShopPremium.showPopup(MenuHandler.State.MenuPopupShopPremium, MenuBase.MenuTransition.Forward, this);
                 }
             }
         }

@@ -292,7 +292,7 @@ public class MenuPopupFBFriendSelector : MenuPopup
 
     private void sendInvite(Facebook.FacebookDelegate _fbDelegate)
     {
-        FBHandler.instance.action(FBHandler.FBAction.INVITE, null, string.Empty, 0, null, ShopItem.ItemID.COUNT, null);
+        FBHandler.instance.action(FBHandler.FBAction.INVITE, null, string.Empty, 0, null, ShopItem.ItemID.COUNT, _fbDelegate);
     }
 
     #region SendGift

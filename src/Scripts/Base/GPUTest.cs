@@ -34,6 +34,7 @@ public class GPUTest : MiSingletonLazy<GPUTest> {
 	// then the result of divison by framecount = framerate per second
 	//--------------------------------------------------------------------------------------------------------
 	public IEnumerator createObjects(int _iTestframes, int _iSphereAmount) {
+		GameObject goSpawnParent = m_goSpawnParent;
 		yield return null;
 
 		float fStartingTime = Time.time;
@@ -42,7 +43,7 @@ public class GPUTest : MiSingletonLazy<GPUTest> {
 		for (int j = 0; j < _iSphereAmount; ++j) {
 			GameObject go					= GameObject.CreatePrimitive(PrimitiveType.Sphere);
 			go.transform.localPosition 		= m_v3SpawnPos;
-			go.transform.parent				= m_goSpawnParent.transform;
+			go.transform.parent				= goSpawnParent.transform;
 			go.renderer.material.color		= new Color(Random.value, Random.value, Random.value);
 		}
 		yield return null;
@@ -62,7 +63,7 @@ public class GPUTest : MiSingletonLazy<GPUTest> {
 			m_iActTestrun++;
 		}
 
-		Destroy(m_goSpawnParent);
+		Destroy(goSpawnParent);
 
 		OnTestFinished.Invoke(fFramerate);
 	}

@@ -77,7 +77,8 @@ public class StartGameHandler : MonoBehaviour {
 		m_goStartSceneParent.SetActive(true);
 		Transform[] allTransforms = m_goStartSceneParent.GetComponentsInChildren<Transform>();
 		for (int ii = 0; ii < allTransforms.Length; ii++) {
-			allTransforms[ii].parent = null;
+			if (allTransforms[ii].parent == m_goStartSceneParent.transform)
+				allTransforms[ii].parent = null;
 		}
 		Destroy(gameObject, 0.5f);
 	}

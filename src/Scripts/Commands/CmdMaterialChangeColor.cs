@@ -12,7 +12,7 @@ public class CmdMaterialChangeColor : MiCommand
 	public override void trigger( float _fOffset = 0)
 	{
 		Material mat = m_render.material;
-		Color targetColor = Color.white;
+		Color targetColor = m_color;
 
 		if ( m_bLerp)
 		{
@@ -36,7 +36,7 @@ public class CmdMaterialChangeColor : MiCommand
 			float fEvaValue = 0.0f;
 			if (m_animCurveColorLerp.length == 0)
 			{
-				fEvaValue = fCurrTime;
+				fEvaValue = fCurrTime / m_fLerpTime;
 			}
 			else
 			{

@@ -89,7 +89,7 @@ public class CoroLerp
 		}
 	}
 
-	private float m_fValueLerp;
+	protected float m_fValueLerp;
 	private float m_fValueCurve;
 	private CoroLerp.ReRunValues 				m_ReRunValues;
 	protected float	m_fSpeed 					= 1;

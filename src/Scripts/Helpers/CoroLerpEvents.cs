@@ -102,18 +102,22 @@ internal class CoroLerpEvents : CoroLerp
 
 		m_iLastEventIndex = 0;
 		
-		while (fTime < fLength && m_eState == CoroLerp.State.running)
+		while ((fTime < fLength && m_eState == CoroLerp.State.running) || m_eState == CoroLerp.State.pause)
 		{
-			fTime += MiTime.fDeltaTime( _eTimeMode) * m_fSpeed;
-			float fValue = MiMath.LerpNoClamp( _fStartValue, _fTargetValue, _animCurve.Evaluate( fTime));
-			_actionSetValue( fValue);
-
-			if ( m_iLastEventIndex < _listEventsByTimeSorted.Count)
+			if ( m_eState != CoroLerp.State.pause)
 			{
-				if ( fTime >= _listEventsByTimeSorted[m_iLastEventIndex].m_fTime)
+				fTime += MiTime.fDeltaTime( _eTimeMode) * m_fSpeed;
+				float fValue = MiMath.LerpNoClamp( _fStartValue, _fTargetValue, _animCurve.Evaluate( fTime));
+				m_fValueLerp = fValue;
+				_actionSetValue( fValue);
+
+				if ( m_iLastEventIndex < _listEventsByTimeSorted.Count)
 				{
-					_listEventsByTimeSorted[m_iLastEventIndex].m_action( fValue);
-					m_iLastEventIndex++;
+					if ( fTime >= _listEventsByTimeSorted[m_iLastEventIndex].m_fTime)
+					{
+						_listEventsByTimeSorted[m_iLastEventIndex].m_action( fValue);
+						m_iLastEventIndex++;
+					}
 				}
 			}
 		

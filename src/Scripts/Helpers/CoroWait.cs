@@ -91,7 +91,7 @@ internal class CoroWait
 		m_bRunning = false;
 		m_bPaused = false;
 
-		if (!m_bStopOutside)
+		if (!m_bStopOutside && m_delCall != null)
 		{
 			m_delCall();
 		}

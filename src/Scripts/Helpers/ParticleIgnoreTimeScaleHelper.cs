@@ -16,6 +16,8 @@ public class ParticleIgnoreTimeScaleHelper : MiBehaviour
 
 	public void playParticle()
 	{
+		m_bStopAfterThisRun = false;
+		m_psParticleSystem.enableEmission = true;
 		m_fLastTime = Time.realtimeSinceStartup;
 		StartCoroutine( playParticleCoro());
 	}
@@ -47,6 +49,11 @@ public class ParticleIgnoreTimeScaleHelper : MiBehaviour
 	public void stopParticle()
 	{
 		m_bStopAfterThisRun = true;
+		if ( m_psParticleSystem.loop)
+		{
+			// a looping system emits on: its run ends when it emits no more and its last particle has died
+			m_psParticleSystem.enableEmission = false;
+		}
 	}
 
 	public void pauseParticle()

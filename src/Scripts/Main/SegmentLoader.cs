@@ -279,9 +279,9 @@ public class SegmentLoader : MonoBehaviour {
         {
             if(m_lSegmentPositions[i] <= fMaxPos)
             {
-                segmentArea.m_lAreaID.Add(m_lAreaID[i]);
-                segmentArea.m_lDirection.Add(m_lSegmentDirections[i]);
-                segmentArea.m_lSegments.Add(m_lRemainingSegmentsToSpawn[i]);
+                segmentArea.m_lAreaID.Insert(0, m_lAreaID[i]);
+                segmentArea.m_lDirection.Insert(0, m_lSegmentDirections[i]);
+                segmentArea.m_lSegments.Insert(0, m_lRemainingSegmentsToSpawn[i]);
                 m_lRemainingSegmentsToSpawn.RemoveAt(i);
                 m_lSegmentPositions.RemoveAt(i);
                 m_lSegmentDirections.RemoveAt(i);
@@ -567,7 +567,7 @@ public class SegmentLoader : MonoBehaviour {
         
 
         // check if next segment in array to avoid repetition
-        iSegmentID = getSegmentID(iRandomnly, iSegmentID, iSearchTries);
+        iSegmentID = getSegmentID(spCurrentSegmentPool, iRandomnly, iSegmentID, iSearchTries);
 
         _fSegmentWidth = calcSegmentWidth(iSegmentID, _eDirection);
 
@@ -678,13 +678,13 @@ public class SegmentLoader : MonoBehaviour {
     }
 
     //checks if new segment is the same as the last to avoid double segments
-    private int getSegmentID(int _iRandom, int _iSegmentID, int _iSearchTries)
+    private int getSegmentID(SegmentPool _spPool, int _iRandom, int _iSegmentID, int _iSearchTries)
     {
         int iBreak = _iSearchTries;
         while (m_lUsedPoolSegments.Contains(_iSegmentID) && iBreak > 0)
         {
-            _iRandom = (_iRandom + 1) % m_SegmentPoolCurrent.m_arIntSegments.Length;
-            _iSegmentID = m_SegmentPoolCurrent.m_arIntSegments[_iRandom];
+            _iRandom = (_iRandom + 1) % _spPool.m_arIntSegments.Length;
+            _iSegmentID = _spPool.m_arIntSegments[_iRandom];
             iBreak--;
         }
         if(iBreak == 0)
@@ -695,8 +695,8 @@ public class SegmentLoader : MonoBehaviour {
             }
             if(m_lUsedPoolSegments[m_lUsedPoolSegments.Count - 1] == _iSegmentID)
             {
-                _iRandom = (_iRandom + 1) % m_SegmentPoolCurrent.m_arIntSegments.Length;
-                _iSegmentID = m_SegmentPoolCurrent.m_arIntSegments[_iRandom];
+                _iRandom = (_iRandom + 1) % _spPool.m_arIntSegments.Length;
+                _iSegmentID = _spPool.m_arIntSegments[_iRandom];
             }
             m_lUsedPoolSegments.Clear();
         }

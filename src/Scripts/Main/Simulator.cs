@@ -85,7 +85,7 @@ public class Simulator : MonoBehaviour {
         
         if (_fAreaRest > 0)
         {
-            Vector3 _v3Pearls = v3GetPearlValues(_iAreaFull + 1);
+            Vector3 _v3Pearls = v3GetPearlValues(_iAreaFull);
             _v3Pearls *= _fAreaRest;
             float _fRandomValue = fRandomPearlCount(_v3Pearls, _fSkillValue);
             _fPearlCountRet += _fRandomValue;

@@ -138,9 +138,9 @@ public class Score : MonoBehaviour
 	public void removeScore()
 	{
 		int iRemoveScore = m_iScoreDeathPenalty;
-		if( m_iScore <= 0 )
+		if( m_iScore < iRemoveScore )
 		{
-			iRemoveScore = 0;
+			iRemoveScore = m_iScore;
 		}
 		GameState.Instance.m_iPearls -= iRemoveScore;
 		m_iScore -= iRemoveScore;
@@ -211,7 +211,7 @@ public class Score : MonoBehaviour
 			m_iScore = (int) (m_fDailyBarrelMultiplier * m_iScore);
 		}
 
-		if( m_iScore > UserHandler.instance.playerUser.m_iScore )
+		if( m_iScore > ( UserHandler.instance != null ? UserHandler.instance.playerUser.m_iScore : GameState.Instance.m_iHighscore ) )
 		{
 			GameState.Instance.m_iHighscore = m_iScore;
             Debug.Log("local highscore");

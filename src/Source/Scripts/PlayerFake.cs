@@ -174,7 +174,7 @@ public class PlayerFake : MiBehaviour
 				{	
 					m_eState		= State.drop;
 					
-					float fDeltaDropTime	= m_fAirTimeMax - m_fAirTimeCurrent;
+					float fDeltaDropTime	= m_fAirTimeCurrent - m_fAirTimeMax;
 
 					v3Forward	= v3Drop( fDeltaDropTime );
 				}

@@ -217,7 +217,7 @@ public static class MiMath {
 	}
 	/* Faster than Mathf.Round */
 	public static int iRoundToDigits(float _fValue, int _iDigits) {
-		return (int)((_fValue + 0.5 * _iDigits) / _iDigits) * _iDigits;
+		return (int)System.Math.Floor((_fValue + 0.5 * _iDigits) / _iDigits) * _iDigits;
 	}
 	/* Predicts the needed velocity vector to land on the target position.
 	 * Drop rate is 0.5 * t * t.

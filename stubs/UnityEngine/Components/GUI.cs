@@ -100,5 +100,9 @@ namespace UnityEngine
 		public static void BeginVertical()
 		{
 		}
+
+		public static void EndVertical()
+		{
+		}
 	}
 }

@@ -46,6 +46,10 @@ public class MiSingletonLazy<T> : MiBehaviour where T : MiBehaviour
     protected override void Awake()
     {
         base.Awake();
+        if(m_Instance == null)
+        {
+            m_Instance  = GetComponent<T>();
+        }
     }
     
 }

@@ -32,6 +32,9 @@ public class FBHandler
     // Our request list
     public List<FBRequest> m_fbRequests;
     private FBRequest.FBRequestType m_requestTypeCurrent;
+    private FBRequest m_requestCurrent;
+    private ShopItem.ItemID m_eItemIDCurrent = ShopItem.ItemID.COUNT;
+    private FacebookDelegate m_fbCallbackCurrent;
     private FBRequest m_requestProcessing;
 
     public static string s_strUserName;
@@ -147,7 +150,7 @@ public class FBHandler
         loginCallback(_result);
         if (FB.IsLoggedIn)
         {
-            FBRequest.sendRequest(m_requestTypeCurrent);
+            FBRequest.sendRequest(m_requestTypeCurrent, m_requestCurrent, m_eItemIDCurrent, m_fbCallbackCurrent);
             m_requestTypeCurrent = FBRequest.FBRequestType.NONE;
         }
     }
@@ -491,11 +494,17 @@ public class FBHandler
                 case FBAction.ASKFORHELP:
                         loginCallback = loginCallbackRequest; // call again after login
                         m_requestTypeCurrent = FBRequest.FBRequestType.REQUESTFORHELP;
+                        m_requestCurrent = null;
+                        m_eItemIDCurrent = ShopItem.ItemID.COUNT;
+                        m_fbCallbackCurrent = null;
                     break;
 
                 case FBAction.GIFT:
                         loginCallback = loginCallbackRequest; // call again after login
                         m_requestTypeCurrent = FBRequest.FBRequestType.GIFT;
+                        m_requestCurrent = _request;
+                        m_eItemIDCurrent = _itemID;
+                        m_fbCallbackCurrent = _fbCustomCallback;
                     break;
 
                 // none of the others will really make sense when logged out

@@ -148,7 +148,7 @@ public class FBRequest
             Debug.Log("Data: " + m_strData);
             m_requestType = getRequestType(m_strData);
 
-            if (m_requestType == FBRequestType.GIFT || m_requestType == FBRequestType.GIFT_TO_USER)
+            if (m_requestType == FBRequestType.GIFT || m_requestType == FBRequestType.GIFT_TO_USER || m_requestType == FBRequestType.HIDDENGIFT)
             {
                 m_eItemID = getItemID(m_strData);
             }
@@ -286,13 +286,13 @@ public class FBRequest
             case FBRequestType.HIDDENGIFT:
                 Debug.Log("Receiving hidden gift");
 
-                if (s_delegateReceiveGiftAction == null)
+                if (s_delegateReceiveHiddenGiftAction == null)
                 {
                     Debug.LogWarning("No action to receive hidden gifts declared");
                     return;
                 }
 
-                if (s_delegateReceiveGiftAction(m_eItemID) == true)
+                if (s_delegateReceiveHiddenGiftAction(m_eItemID) == true)
                 {
                     FBHandler.instance.action(FBHandler.FBAction.DELETEREQUEST, this);
                 }
@@ -332,7 +332,7 @@ public class FBRequest
             Debug.Log("Sending gift to author of help-request");
             strTo = new string[] { _request.m_strSenderID };
         }
-        List<string> strFilters = new List<string>() { "[\"app_users\"]" };
+        List<string> strFilters = new List<string>() { "app_users" };
         List<string> strExcludeIDs = new List<string>();
         int? nMaxRecipients = null;
 
@@ -358,7 +358,7 @@ public class FBRequest
                 strMessage += c_strReqInv;
                 strTitle = c_strReqInvTitle;
                 nMaxRecipients = null;
-                strFilters[0] = "[\"app_non_users\"]";
+                strFilters[0] = "app_non_users";
                 break;
             case FBRequestType.GIFT_TO_USER:
                 strMessage += c_strReqGift;
@@ -385,7 +385,7 @@ public class FBRequest
             FB.AppRequest(
             strMessage,
             strTo,
-            null,
+            strTo == null ? new List<object>(strFilters) : null,
             strExcludeIDs.ToArray(),
             nMaxRecipients,
             strData,//data

@@ -180,6 +180,12 @@ public class MenuBarrel : MenuAnimatedNGUI {
     }
 
     private void showTutorial() {
+        // without a barrel to show it at, the upgrade tutorial goes on as skipped
+        if(m_lastShopItemObjectBarrelTile == null) {
+            checkDoublePieces();
+            return;
+        }
+
         if(m_Tutorial.display(
                LocaText.Str.tut_barrel_upgrade,
                true,
@@ -390,7 +396,7 @@ public class MenuBarrel : MenuAnimatedNGUI {
                MenuHandler.CurrentState != MenuHandler.State.Transition &&
                m_eSpringPanelMovement != SpringPanelMovement.moving &&
                MenuHandler.CurrentState != MenuHandler.State.MenuPopupShopPremium) {
-                MenuHandler.instance.m_menuPopupShopPremium.showPopup(MenuHandler.State.MenuShop, MenuTransition.Forward, this);
+                MenuHandler.instance.m_menuPopupShopPremium.showPopup(MenuHandler.State.MenuPopupShopPremium, MenuTransition.Forward, this);
             }
         }
         else {

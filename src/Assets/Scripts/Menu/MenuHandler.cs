@@ -169,6 +169,8 @@ public class MenuHandler : MonoBehaviour {
                 return m_menuPopupChangeFlag;
             case State.MenuPopupDailyReward:
                 return m_menuPopupDailyReward;
+            case State.MenuPopupDailyTutorial:
+                return m_menuPopupTutorial;
             case State.MenuPopupLevelUp:
                 return m_menuPopupLevelUp;
             case State.MenuBarrel:

@@ -469,7 +469,7 @@ public class GameState : ISerializable
 	
 	public int iAreaLevel(int _iArea)
 	{
-		if(null != m_listIAreas && Instance.m_listIAreas.Count > _iArea)
+		if(null != m_listIAreas && m_listIAreas.Count > _iArea)
 		{
 			return m_listIAreas[_iArea];
 		}

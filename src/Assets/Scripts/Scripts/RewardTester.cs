@@ -19,7 +19,7 @@ public class RewardTester : MiBehaviour
                 testReward();
             }
         }
-        
+        GUILayout.EndVertical();
     }
 
     private void testReward()

@@ -123,8 +123,9 @@ void scaleFinished()
 	}
 	if(m_delegateLerpEnd != null)
 	{
-		m_delegateLerpEnd();
+		CoroLerp.delegateEnd delegateEnd = m_delegateLerpEnd;
 		m_delegateLerpEnd = null;
+		delegateEnd();
 	}
 }
 

@@ -142,10 +142,12 @@ public void sortList()
 	m_listIHighScores.Sort( delegate(NoahUser u1, NoahUser u2)
 	                       {
 		NoahUser.eType type = u1.m_eUserType;
+		NoahUser.eType type2 = u2.m_eUserType;
+		int iScore2 = (type2 == NoahUser.eType.facebookPlayer || type2 == NoahUser.eType.normalPlayer) ? u2.m_iOldScore : u2.m_iScore;
 		if(type == NoahUser.eType.facebookPlayer || type == NoahUser.eType.normalPlayer)
-			return u2.m_iScore.CompareTo(u1.m_iOldScore);
+			return iScore2.CompareTo(u1.m_iOldScore);
 		else
-			return u2.m_iScore.CompareTo(u1.m_iScore);
+			return iScore2.CompareTo(u1.m_iScore);
 	});
 }
 

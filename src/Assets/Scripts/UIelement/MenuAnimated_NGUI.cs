@@ -56,7 +56,7 @@ public class MenuAnimatedNGUI : MenuBase
 
             case MenuTransition.None:
                 m_animTransition[m_animClipHide.name].time = m_animTransition[m_animClipHide.name].length;
-                m_animTransition.Play(PlayMode.StopAll);
+                m_animTransition.Play(m_animClipHide.name, PlayMode.StopAll);
 
                 //---callback---
                 onHideFinished();

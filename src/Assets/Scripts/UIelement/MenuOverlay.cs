@@ -39,6 +39,8 @@ public class MenuOverlay : MiBehaviour
         {
             CurrentOverlayState = OverlayState.Active;
             m_iOverlayCounter = 1;
+            m_lActions.Add(null);
+            m_lAllowBack.Add(false);
         }
         else
         {

@@ -16,7 +16,7 @@ public class MenuTweenAlpha : MenuBase
                 break;
 
             case MenuTransition.Backward:
-                m_tweenAlpha.PlayReverse();
+                m_tweenAlpha.PlayForward();
                 StopAllCoroutines();
                 StartCoroutine(onShowFinishedCoro());
                 break;
@@ -39,7 +39,7 @@ public class MenuTweenAlpha : MenuBase
                 break;
 
             case MenuTransition.Backward:
-                m_tweenAlpha.PlayForward();
+                m_tweenAlpha.PlayReverse();
                 StopAllCoroutines();
                 StartCoroutine(onHideFinishedCoro());
                 break;

@@ -166,7 +166,8 @@ public class Tutorial : MonoBehaviour
 				if( _bMarkAsSeen)
 				{
 					m_teCurrent.m_bSeen = true;
-					GameState.Instance.m_listTutorials.Add(m_teCurrent.m_eTutText);
+					if( !GameState.Instance.m_listTutorials.Contains(m_teCurrent.m_eTutText))
+						GameState.Instance.m_listTutorials.Add(m_teCurrent.m_eTutText);
 				}
 
 				MiTime.instance.bPaused = true;

@@ -16,6 +16,6 @@ while(fTime<fFlyTime){fTime+=Time.deltaTime*m_fSpeedUI;
 Vector3 v3NewPos=Vector3.Lerp(v3StartPos,v3TargetPos,fTime);
 v3NewPos.x+=m_acFly.Evaluate(fTime);
 m_transThis.localPosition=v3NewPos;
-if(Vector3.Distance(v3TargetPos,m_transThis.position)<c_fMinDisToUI){break;}
+if(Vector3.Distance(v3TargetPos,m_transThis.localPosition)<c_fMinDisToUI){break;}
 yield return null;}m_cmdTriggerOnTarget.trigger();yield return new WaitForSeconds(1);Destroy(gameObject);}
 }

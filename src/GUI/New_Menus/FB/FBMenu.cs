@@ -19,6 +19,7 @@ public class FBMenu : MonoBehaviour
     {
         m_Instance = this;
         FBRequest.s_delegateReceiveGiftAction = receiveGift;
+        FBRequest.s_delegateReceiveHiddenGiftAction = receiveHiddenGift;
     }
 
     void OnEnable()

@@ -44,10 +44,10 @@ public class AutoResizePanel : MonoBehaviour
 	
 	private void stretchPanel()
 	{
+		m_v4ClipRegion = this.m_uiPanelThis.finalClipRegion;
+		
 		if(m_bStretchHorizontal || m_bStretchVertical)
 		{
-			m_v4ClipRegion = this.m_uiPanelThis.finalClipRegion;
-			
 			if(m_bStretchHorizontal) 
 			{
 				m_v4ClipRegion.z = Screen.width * UIRoot.GetPixelSizeAdjustment(m_goThis);

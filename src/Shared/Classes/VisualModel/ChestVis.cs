@@ -100,7 +100,7 @@ public class ChestVis : MiBehaviour
 		
 		m_cmdOnClick.trigger();
 		
-		m_fPercentage = (_iMaxCount / 100f) * _iCount;
+		m_fPercentage = _iCount / (float)_iMaxCount;
 		
 		fadeIntoClickAnimation();
 	}

@@ -31,7 +31,7 @@ public class CreditsBuilder : MonoBehaviour
 
     public void buildTextMeshes(string[] arrayStrData)
     {
-        TextMesh[] arrayChildren = m_parent.GetComponentsInChildren<TextMesh>();
+        UILabel[] arrayChildren = m_parent.GetComponentsInChildren<UILabel>();
 
         // DESTROY CHILDREN
         for (int i = 0; i < arrayChildren.Length; i++)
@@ -41,7 +41,7 @@ public class CreditsBuilder : MonoBehaviour
        
         arrayStrData[0] = arrayStrData[0].Trim();
 
-        float posY = m_parent.position.y;
+        float posY = 0.0f;
         float lastHeight = 0.0f;
 
         // CREATE CHILDREN

@@ -149,6 +149,7 @@ public class MiTween : MiCommand {
 				} else {
 					m_bUseOutCurve = false;
 					m_eState = State.runOutIgnoreUseOutCurve;
+					m_fCurrentTime = m_fStartTime + m_fCurveLength / m_fInternalSpeed - (m_fCurrentTime - m_fStartTime); // the same point, read from the curve's end
 				}
 			}
 		}
@@ -198,7 +199,7 @@ public class MiTween : MiCommand {
 
 			evaluateCurve(_fTimeSample);
 
-			if(_fTimeSample >= m_fCurveLength) {
+			if(_fTimeSample >= (m_eState == State.runOut && m_bUseOutCurve ? m_fCurveLengthOut : m_fCurveLength)) {
 				float _fAdditive = 0;
 				switch(m_eStyle) {
 					case Style.Once:
@@ -274,7 +275,7 @@ public class MiTween : MiCommand {
 
 	private float resetTimes(float _fTimeSample) {
 		m_fStartTime 	= m_fDelayBetween;
-		return m_fCurrentTime = (_fTimeSample - m_fCurveLength) / fGetSpeed();
+		return m_fCurrentTime = (_fTimeSample - (m_eState == State.runOut && m_bUseOutCurve ? m_fCurveLengthOut : m_fCurveLength)) / fGetSpeed();
     }
 
 	private void evaluateCurve(float _fTimeSample) {

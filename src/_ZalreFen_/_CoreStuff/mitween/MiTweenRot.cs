@@ -29,9 +29,9 @@ public class MiTweenRot : MiTween {
 		m_transThis.localRotation = Quaternion.Slerp(m_quatStart, m_quatEnd, _fValue);
 	}
 	protected override float fCalcSpeed(float _fSpeed, float _fCurveLength, Vector3 _v3Start, Vector3 _v3End) {
-		float _fDistance =	Mathf.DeltaAngle(_v3Start.x, _v3End.x) +
-							Mathf.DeltaAngle(_v3Start.y, _v3End.y) +
-							Mathf.DeltaAngle(_v3Start.z, _v3End.z);
+		float _fDistance =	Mathf.Abs(Mathf.DeltaAngle(_v3Start.x, _v3End.x)) +
+							Mathf.Abs(Mathf.DeltaAngle(_v3Start.y, _v3End.y)) +
+							Mathf.Abs(Mathf.DeltaAngle(_v3Start.z, _v3End.z));
 		return _fSpeed / Mathf.Abs(_fDistance) * _fCurveLength / m_fDisToRotPoint;
 	}
 

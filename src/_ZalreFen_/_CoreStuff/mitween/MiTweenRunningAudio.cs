@@ -15,6 +15,7 @@ public class MiTweenRunningAudio : MiTweenRunning {
 	public float m_fSpeed		= 1f;
 
 	private bool m_bFade		= false;
+	private float m_fVolume;
 
 	private void Awake() {
 		if (m_acFade.keys.Length > 1) {
@@ -32,11 +33,14 @@ public class MiTweenRunningAudio : MiTweenRunning {
 				m_audioSource.loop		= true;
 
 				float _fCurrentVolume = m_sfxInfo.setupAudioSource(ref m_audioSource, m_bFade);
+				m_fVolume = _fCurrentVolume;
 				m_audioSource.Play();
 
 				if (m_bFade) {
 					m_accl.start(this, m_acFade, m_audioSource.volume, _fCurrentVolume, m_dLerp, null, 1f, MiTime.TimeMode.deltaTime);
 				}
+			} else if (m_bFade) { // a fade-out may still run: fade back in instead, so that its end stops nothing
+				m_accl.start(this, m_acFade, m_audioSource.volume, m_fVolume, m_dLerp, null, 1f, MiTime.TimeMode.deltaTime);
 			}
 		} else {
 			if (m_audioSource.isPlaying) {

@@ -55,6 +55,8 @@ public class MiMusic : MiCommand {
 		
 		if( m_MusicTrackMusic.isPlaying() ) {
 			m_MusicTrackMusic.fade( false, fadeNewTrackIn );
+		} else {
+			m_MusicTrackMusic.changeTrackInstant( m_acNextMusik );
 		}
 		
 		

@@ -83,8 +83,11 @@ public static class SaveLoad
             XmlSerializer xmlser = new XmlSerializer(typeof(Type));
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.XmlResolver = null;
-            returnValue = (Type)xmlser.Deserialize( XmlReader.Create( fs, settings ) );
-            fs.Close();
+            try {
+                returnValue = (Type)xmlser.Deserialize( XmlReader.Create( fs, settings ) );
+            } finally {
+                fs.Close();
+            }
             return returnValue;
         } else {
 			Debug.LogWarning( "Stream Error when trying to load existing file: " + fileName + ".tee" );

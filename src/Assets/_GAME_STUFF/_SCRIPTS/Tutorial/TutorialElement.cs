@@ -35,7 +35,7 @@ public class TutorialElement
 	public Vector3[] m_arArrowRotation;
 	public Transform[] m_arTransHighlight;
 
-	private Transform  m_transOldParent;
+	private Transform[] m_arTransOldParent;
 
 	public float m_fMinDisplayTime = 1.0f;
 
@@ -45,18 +45,20 @@ public class TutorialElement
 	public UIAnchor.Side m_Anchor = UIAnchor.Side.Center;
  	public void highlight(bool _bHighlight, Transform _transOverlay = null)
 	{
+		if(_bHighlight)
+			m_arTransOldParent = new Transform[m_arTransHighlight.Length];
 		for(int i = 0; i < m_arTransHighlight.Length; i++)
 		{
 			Vector3 vecScale = m_arTransHighlight[i].localScale;
 			m_arTransHighlight[i].gameObject.SetActive(false);
 			if(_bHighlight)
 			{
-				m_transOldParent = m_arTransHighlight[i].parent;
+				m_arTransOldParent[i] = m_arTransHighlight[i].parent;
 				m_arTransHighlight[i].parent = _transOverlay;
 			}
 			else
 			{
-				m_arTransHighlight[i].parent = m_transOldParent;
+				m_arTransHighlight[i].parent = m_arTransOldParent[i];
 			}
 			m_arTransHighlight[i].gameObject.SetActive(true);
 			m_arTransHighlight[i].localScale = vecScale;

@@ -101,15 +101,23 @@ public class CmdAudioPlay : MiCommand
 
         if (m_sfxInfo == null)
         {
-            if (m_bPlayWithoutAudioSource)
+            if (m_audioClip)
             {
-                AudioSource.PlayClipAtPoint(m_audioClip, m_transThis.position);
+                if (m_bPlayWithoutAudioSource)
+                {
+                    AudioSource.PlayClipAtPoint(m_audioClip, m_transThis.position);
+                }
+                else
+                {
+                    m_audioSource.PlayOneShot(m_audioClip);
+                }
+                triggerAfterSound(m_audioClip);
             }
             else
             {
-                m_audioSource.PlayOneShot(m_audioClip);
+                m_bPlaying = false;
+                MiMusic.instance.duck(false, MiTime.TimeMode.deltaTimeIgnoreTimeScale);
             }
-            triggerAfterSound(m_audioClip);
         }
         else
         {
@@ -117,6 +125,11 @@ public class CmdAudioPlay : MiCommand
             if (ac != null)
             {
                 triggerAfterSound(ac);
+            }
+            else
+            {
+                m_bPlaying = false;
+                MiMusic.instance.duck(false, MiTime.TimeMode.deltaTimeIgnoreTimeScale);
             }
         }
     }

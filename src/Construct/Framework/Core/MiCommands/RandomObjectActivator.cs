@@ -32,6 +32,7 @@ public class RandomObjectActivator : MonoBehaviour {
                 if (!gobj.activeSelf)
                 {
                     DestroyImmediate(gobj);
+                    m_listObjectGroups[i].m_listObjectGroup.RemoveAt(j--);
                 }
             }
         }

@@ -27,7 +27,8 @@ public class TriggerArray : MiCommand
             m_iCurrentCommand++;
         }
 
-        m_arMiCommands[m_iCurrentCommand].trigger(_fOffset);
+        if (m_iCurrentCommand < m_arMiCommands.Length)
+            m_arMiCommands[m_iCurrentCommand].trigger(_fOffset);
     }
 
     public void resetTriggerToZero()

@@ -39,6 +39,7 @@ public class TriggerInterval : MiCommand
     IEnumerator triggerInterval(float _fOffset)
     {
         m_bRunningCoro = true;
+        int iAmount = m_iAmount;
 
         if (m_bDelayFirstCommand)
         {
@@ -54,10 +55,10 @@ public class TriggerInterval : MiCommand
             }
         }
 
-        while (m_iAmount > 0 || m_bInfinite)
+        while (iAmount > 0 || m_bInfinite)
         {
             m_miCommand.trigger(_fOffset);
-            m_iAmount--;
+            iAmount--;
 
             if (m_bRandomOffset)
             {

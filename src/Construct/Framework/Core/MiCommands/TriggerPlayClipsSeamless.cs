@@ -29,7 +29,7 @@ public class TriggerPlayClipsSeamless : MiCommand
 
         if (m_playClipsSeamlesslyNext != null)
         {
-            m_playClipsSeamlesslyNext.triggerByPlayClipsSeamlessly(dNextEventTime, fLayerLoopLength);
+            m_playClipsSeamlesslyNext.triggerByPlayClipsSeamlessly(dNextEventTime, c_fStartDelay + fLayerLoopLength);
         }
         StartCoroutine(triggerAfterSound(c_fStartDelay + fLayerLoopLength));
     }

@@ -163,6 +163,10 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 			Color	talf = m_MatLabel.color;
 			talf.a = 1.0f;		
 			m_MatLabel.color = talf;
+			if( m_uiLabelTexture.material != m_MatLabel)
+			{
+				Destroy( m_uiLabelTexture.material);
+			}
 			m_uiLabelTexture.material = new Material( m_MatLabel);
 		}
 		else
@@ -175,6 +179,10 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 			Color	talf	= m_MatLabel.color;
 			talf.a			= 0.0f;		
 			m_MatLabel.color = talf;
+			if( m_uiLabelTexture.material != m_MatLabel)
+			{
+				Destroy( m_uiLabelTexture.material);
+			}
 			m_uiLabelTexture.material = new Material( m_MatLabel);
 		}
 		

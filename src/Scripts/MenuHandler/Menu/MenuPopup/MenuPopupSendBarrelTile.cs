@@ -30,6 +30,7 @@ public class MenuPopupSendBarrelTile : MenuPopup
 
 	#region privateVars
 	private int m_iLastIndex = int.MaxValue;
+	private bool m_bMaterialsCopied = false;
 	#endregion
 
 	#region inspector vars
@@ -97,9 +98,13 @@ public class MenuPopupSendBarrelTile : MenuPopup
         for (int i = 0; i < m_uiTextureBarrel.Length; ++i)
         {
             Vector4 v4 = Vector4.zero;
-            v4[i] = 1;
+            v4[i] = _v4[i];
 
             Material newMat = new Material(m_uiTextureBarrel[i].material);
+            if (m_bMaterialsCopied)
+            {
+                Destroy(m_uiTextureBarrel[i].material);
+            }
             m_uiTextureBarrel[i].material = newMat;
             newMat.SetVector("_Selection", v4);
             newMat.SetColor("_BackColor", m_BackgroundColor);
@@ -109,6 +114,7 @@ public class MenuPopupSendBarrelTile : MenuPopup
                 m_uiTextureBarrel[i].drawCall.dynamicMaterial.SetColor("_BackColor", m_BackgroundColor);
             }            
         }
+        m_bMaterialsCopied = true;
     }
 
 	#endregion

@@ -10,9 +10,9 @@ public class FBPictureCallback : MonoBehaviour
     {
         FBHandler.logCallback(_result);
 
-        Dictionary<string, object> responseObject = (Dictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(_result.Text);
+        Dictionary<string, object> responseObject = Facebook.MiniJSON.Json.Deserialize(_result.Text) as Dictionary<string, object>;
         object value = new object();
-        if (responseObject.TryGetValue("data", out value))
+        if (responseObject != null && responseObject.TryGetValue("data", out value))
         {
             Dictionary<string, object> dataObject = (Dictionary<string, object>)value;
             if (dataObject.TryGetValue("url", out value))
