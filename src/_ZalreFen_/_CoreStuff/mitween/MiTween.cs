@@ -199,7 +199,7 @@ public class MiTween : MiCommand {
 
 			evaluateCurve(_fTimeSample);
 
-			if(_fTimeSample >= (m_eState == State.runOut && m_bUseOutCurve ? m_fCurveLengthOut : m_fCurveLength)) {
+			if(_fTimeSample >= fGetCurveLength()) {
 				float _fAdditive = 0;
 				switch(m_eStyle) {
 					case Style.Once:
@@ -265,6 +265,10 @@ public class MiTween : MiCommand {
 		}
 	}
 
+	private float fGetCurveLength() {
+		return m_eState == State.runOut && m_bUseOutCurve ? m_fCurveLengthOut : m_fCurveLength;
+	}
+
 	private void disable() {
 		m_eState = State.off;
 		enabled = false;
@@ -275,7 +279,7 @@ public class MiTween : MiCommand {
 
 	private float resetTimes(float _fTimeSample) {
 		m_fStartTime 	= m_fDelayBetween;
-		return m_fCurrentTime = (_fTimeSample - (m_eState == State.runOut && m_bUseOutCurve ? m_fCurveLengthOut : m_fCurveLength)) / fGetSpeed();
+		return m_fCurrentTime = (_fTimeSample - fGetCurveLength()) / fGetSpeed();
     }
 
 	private void evaluateCurve(float _fTimeSample) {
