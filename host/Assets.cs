@@ -62,8 +62,7 @@ public static partial class Assets
 	{
 		SfxInfo sfxInfo = new SfxInfo();
 		sfxInfo.name = _strName;
-		AudioClip clip = Resources.Load<AudioClip>(c_strSfx + _strName);
-		sfxInfo.m_arAudioClip = new AudioClip[] { clip };
+		sfxInfo.m_arAudioClip = new AudioClip[] { Resources.Load<AudioClip>(c_strSfx + _strName) };
 		return sfxInfo;
 	}
 

@@ -135,8 +135,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			List<Object> list = Engine.findObjectsOfType(type);
-			return list.ToArray();
+			return Engine.findObjectsOfType(type).ToArray();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
