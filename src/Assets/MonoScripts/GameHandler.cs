@@ -116,14 +116,14 @@ public class GameHandler
 	{
 		pauseGame();
 
-		MenuBase musCur = MenuHandler.instance.getMenuBaseByState(MenuHandler.CurrentState);
+		MenuBase menuCur = MenuHandler.instance.getMenuBaseByState(MenuHandler.CurrentState);
 
-		if(musCur != null)
+		if(menuCur != null)
 		{
 			MenuHandler.instance.m_menuPopupGameOver.showPopup(
 				MenuHandler.State.MenuPopupGameOver, 
 				MenuBase.MenuTransition.Forward, 
-				musCur,
+				menuCur,
 				string.Empty, 
 				showScore, 
 				null,

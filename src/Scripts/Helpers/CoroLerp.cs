@@ -14,7 +14,7 @@ public class CoroLerp
 	}
 
 	public delegate void	delegateEnd();
-	public delegate void 	delegateLerp(float _bValue);
+	public delegate void 	delegateLerp(float _fValue);
 	
 	private struct ReRunValues
 	{

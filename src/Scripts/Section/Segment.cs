@@ -56,7 +56,7 @@ public class Segment : MiBehaviour
 	
 	Segment                     m_segNext;
 	
-	Vector3                     m_v4WorldBounds;
+	Vector3                     m_v3WorldBounds;
 	
 	Segment                     m_segLast;
 	
@@ -107,19 +107,19 @@ public class Segment : MiBehaviour
 
     void calcWorldBounds()
     {
-        m_v4WorldBounds.x = m_transThis.position.x - c_fBoundsOffset;
-        m_v4WorldBounds.y = m_transThis.position.x + c_fBoundsOffset;
+        m_v3WorldBounds.x = m_transThis.position.x - c_fBoundsOffset;
+        m_v3WorldBounds.y = m_transThis.position.x + c_fBoundsOffset;
 
         switch (m_eLength)
         {
             case Length.small:
-                m_v4WorldBounds.y += c_fSmall;
+                m_v3WorldBounds.y += c_fSmall;
                 break;
             case Length.medium:
-                m_v4WorldBounds.y += c_fMedium;
+                m_v3WorldBounds.y += c_fMedium;
                 break;
             case Length.large:
-                m_v4WorldBounds.y += c_fLarge;
+                m_v3WorldBounds.y += c_fLarge;
                 break;
             case Length.notdefined:
                 break;
@@ -132,8 +132,8 @@ public class Segment : MiBehaviour
 		if( m_bIgnoreBounds )
 			return true;
 			
-		if( _v3Pos.x > m_v4WorldBounds.x &&
-			_v3Pos.x < m_v4WorldBounds.y )
+		if( _v3Pos.x > m_v3WorldBounds.x &&
+			_v3Pos.x < m_v3WorldBounds.y )
 			return true;
 		
 		return false;

@@ -100,15 +100,15 @@ public class Score : MonoBehaviour
 		{
 			m_matCollectable.mainTexture = m_texNormal;
 		}
-		for( int iINDice = 0; iINDice < m_listCollectable.Count; iINDice ++ )
+		for( int i = 0; i < m_listCollectable.Count; i ++ )
 		{
 			if( _bOn )
 			{
-				m_listCollectable[ iINDice ].startPowerMode( true );
+				m_listCollectable[ i ].startPowerMode( true );
 			}
 			else
 			{
-				m_listCollectable[ iINDice ].startPowerMode( false );
+				m_listCollectable[ i ].startPowerMode( false );
 			}
 		}
 	}
@@ -121,8 +121,8 @@ public class Score : MonoBehaviour
 	public void collectCollectable( int _iValue, int _iAmount, bool _bFillSpecialBar)
 	{
 		m_iCollectables ++;
-		int iINDValue = _iValue < m_collectableValues.m_arIValue.Length ? _iValue : m_collectableValues.m_arIValue.Length - 1;
-		int iScoreToAdd = m_collectableValues.m_arIValue[ iINDValue ] * _iAmount;
+		int iValueIndex = _iValue < m_collectableValues.m_arIValue.Length ? _iValue : m_collectableValues.m_arIValue.Length - 1;
+		int iScoreToAdd = m_collectableValues.m_arIValue[ iValueIndex ] * _iAmount;
 		if( SpecialBar.bSepcialMode )
 		{
 			iScoreToAdd *= 2;
