@@ -230,7 +230,7 @@ public class MenuPopupLevelUp : MenuPopup
         else
         {
             m_chestVis.showItem();
-            LevelUpItem mItem = ((GameObject)NGUITools.AddChild(m_gobjItemHolder.gameObject, m_goItem)).GetComponent<LevelUpItem>();
+            LevelUpItem mItem = NGUITools.AddChild(m_gobjItemHolder.gameObject, m_goItem).GetComponent<LevelUpItem>();
 
             ShopItem mNewItem = m_shopItemHandler.siGetShopItem(m_Chest.m_lShopItem[m_Chest.m_lShopItem.Count - 1]);
             m_Chest.m_lShopItem.RemoveAt(m_Chest.m_lShopItem.Count - 1);
