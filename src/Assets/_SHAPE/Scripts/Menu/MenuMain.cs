@@ -250,7 +250,7 @@ public class MenuMain : MenuAnimatedNGUI
 			trans.localRotation = Quaternion.identity;
 			trans.localScale = Vector3.one;
 			
-			changeLayerTo(m_goCurrentConsumable, 18);
+			changeLayerTo(m_goCurrentConsumable, (int)MiLayer.UI3DMainMenu);
 			
 			GameState.Instance.m_iConsumableOne = iConsumable;
 			
