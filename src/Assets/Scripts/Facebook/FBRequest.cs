@@ -324,7 +324,7 @@ public class FBRequest
         string strMessage = FBHandler.s_strUserName;
         string strTitle = strMessage;
 
-        string strData = (char)c_charQuoteSign + "requesttype" + (char)c_charQuoteSign + ":" + ((int)_requestType).ToString() + "," + (char)c_charQuoteSign + c_strItemID + (char)c_charQuoteSign + ":" + ((int)_shopID).ToString();
+        string strData = c_charQuoteSign + "requesttype" + c_charQuoteSign + ":" + ((int)_requestType).ToString() + "," + c_charQuoteSign + c_strItemID + c_charQuoteSign + ":" + ((int)_shopID).ToString();
 
         string[] strTo = null;
         if(_request != null)
