@@ -423,10 +423,10 @@ public class FBRequest
     {
         public override int Compare(FBRequest x, FBRequest y)
         {
-            int bValue = x.m_dateTime.CompareTo(y.m_dateTime);
+            int iValue = x.m_dateTime.CompareTo(y.m_dateTime);
 
-            if (bValue != 0)
-                return bValue;
+            if (iValue != 0)
+                return iValue;
 
             return 0;
         }

@@ -130,10 +130,10 @@ public class PlayerSounds : PlaySounds
                 playOneShotNoRepeat(m_Hit, ref m_iHit);
                 break;
             case DeathZone.Type.offscreen:
-                playOneShotNoRepeat(m_DeathOffscreen, ref m_iDeathGriffin);
+                playOneShotNoRepeat(m_DeathOffscreen, ref m_iDeathOffscreen);
                 break;
             case DeathZone.Type.griffin:
-                playOneShotNoRepeat(m_DeathGriffin, ref m_iDeathOffscreen);
+                playOneShotNoRepeat(m_DeathGriffin, ref m_iDeathGriffin);
                 break;
         }
     }
