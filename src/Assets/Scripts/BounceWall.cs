@@ -32,7 +32,7 @@ public class BounceWall : MiBehaviour
 	{
 		NoahPlayer player;
 
-		if(_col.gameObject.layer == 8)
+		if(_col.gameObject.layer == MiLayerMask.iPlayer)
 		{
 			if(m_transCamPos != null)
 				CameraGame.instance.setNewPos(m_transCamPos.position);

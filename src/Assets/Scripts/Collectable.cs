@@ -158,7 +158,7 @@ public class Collectable : MiBehaviour
 				MiSingleton<CollectableUIHandler>.instance.registerCollectable(this);
 
 			// to avoid the collectable being seen by the game camera.
-			m_transThis.gameObject.layer = 5;
+			m_transThis.gameObject.layer = (int)MiLayer.UI;
 
 			if(m_eParticleCollect != ParticleCollect.psCollect)
 				m_transThis.localScale = new Vector3(180,100,180);

@@ -14,7 +14,7 @@ public class DeathZone : MonoBehaviour
 	private void OnTriggerEnter (Collider _col)
 	// ------------------------------
 	{
-		if(_col.gameObject.layer == 8)
+		if(_col.gameObject.layer == MiLayerMask.iPlayer)
 		{
 			NoahPlayer.instance.damage(m_eType);
 			

@@ -66,7 +66,7 @@ public class MenuPopupGameOver : MenuPopup
         m_goCurrentCharacter = Instantiate(Resources.Load(_shopItem.m_strModelPath) as GameObject) as GameObject;
 
         menuMain.reparentTo(m_goCurrentCharacter.transform, m_transContinueChar);
-        menuMain.changeLayerTo(m_goCurrentCharacter, 18);
+        menuMain.changeLayerTo(m_goCurrentCharacter, (int)MiLayer.UI3DMainMenu);
 
         m_goCurrentCharacter.GetComponent<PlayerVis>().m_playerAnim.playTradeAnim();
         m_MenuHandler.m_uiSounds.chracterTrade(_shopItem.m_eItemID);

@@ -41,7 +41,7 @@ public void completeRefill(bool _bSave = true)
 {
 	if(!GameState.Instance.m_bPremiumApp)
 	{
-		GameState.Instance.m_iEnergy = 5;	// full energy
+		GameState.Instance.m_iEnergy = GameState.c_iMaxEnergy;	// full energy
 		GameState.Instance.m_dtEnergieDropTime = GameState.s_dtRefTime;			// no time
 		updateEnergie();
 		if(_bSave)
@@ -51,8 +51,8 @@ public void completeRefill(bool _bSave = true)
 
 public void addEnergie(int _iEnergie = 1, bool _bSave = true)
 {
-	GameState.Instance.m_iEnergy = Mathf.Min(GameState.Instance.m_iEnergy + _iEnergie, 5);
-	if(GameState.Instance.m_iEnergy == 5)
+	GameState.Instance.m_iEnergy = Mathf.Min(GameState.Instance.m_iEnergy + _iEnergie, GameState.c_iMaxEnergy);
+	if(GameState.Instance.m_iEnergy == GameState.c_iMaxEnergy)
 		GameState.Instance.m_dtEnergieDropTime = GameState.s_dtRefTime;
 	updateEnergie();
 	if(_bSave)
@@ -61,7 +61,7 @@ public void addEnergie(int _iEnergie = 1, bool _bSave = true)
 
 public void reduceEnergie(int _iEnergie = 1)
 {
-	if(GameState.Instance.m_iEnergy == 5)						// if its the first energy token lost, start refill timer
+	if(GameState.Instance.m_iEnergy == GameState.c_iMaxEnergy)						// if its the first energy token lost, start refill timer
 		GameState.Instance.m_dtEnergieDropTime = DateTime.UtcNow;
 	int iEnergy = GameState.Instance.m_iEnergy;						// store energy for sound
 	GameState.Instance.m_iEnergy = Mathf.Max(GameState.Instance.m_iEnergy - _iEnergie, 0);
@@ -91,7 +91,7 @@ public void updateRefillTime()
 			{
 				GameState.Instance.m_dtEnergieDropTime = GameState.Instance.m_dtEnergieDropTime.Add(s_tsTimeToRefill);
 				addEnergie(1);
-				if(GameState.Instance.m_iEnergy == 5)
+				if(GameState.Instance.m_iEnergy == GameState.c_iMaxEnergy)
 				{
 					GameState.Instance.m_dtEnergieDropTime = GameState.s_dtRefTime;
 					tsDiff = TimeSpan.Zero;

@@ -55,7 +55,7 @@ public class MenuPopupShop : MenuPopup
 		base.Awake();
 		s_instance = this;
 		m_ShopItemHandler = ShopItemHandler.instance;
-		for (int i = 0; i < 144; i++)
+		for (int i = 0; i < (int)ShopItem.ItemID.COUNT; i++)
 		{
 			if (GameState.Instance.m_listShopItemAmountLists.Count <= i)
 			{
@@ -216,7 +216,7 @@ public class MenuPopupShop : MenuPopup
 	public void resetShop()
 	{
 		GameState.Instance.m_listShopItemAmountLists.Clear();
-		for (int i = 0; i < 144; i++)
+		for (int i = 0; i < (int)ShopItem.ItemID.COUNT; i++)
 		{
 			GameState.Instance.m_listShopItemAmountLists.Add(0);
 			ShopItem shopItem = m_ShopItemHandler.siGetShopItem((ShopItem.ItemID)i);
