@@ -194,7 +194,7 @@ public class CameraGame : MiBehaviour
 		if (m_fShakeTimeLeft > 0f)
 		{
 			m_fShakeTimeLeft -= Time.deltaTime;
-			v3Shake = (Vector3)(UnityEngine.Random.insideUnitCircle * m_fShakeIntensityCurrent * Mathf.Clamp01(m_fShakeTimeLeft / m_fShakeDurationCurrent));
+			v3Shake = UnityEngine.Random.insideUnitCircle * m_fShakeIntensityCurrent * Mathf.Clamp01(m_fShakeTimeLeft / m_fShakeDurationCurrent);
 		}
 
 		m_transThis.position = m_v3Pos + v3Shake;

@@ -51,7 +51,7 @@ public class NoahUser : ISerializable
 	{
 		m_strName = (string)_info.GetValue("strName", typeof(string));
 		m_strUserID = (string)_info.GetValue("strUserID", typeof(string));
-		m_eUserType = (eType)(int)(_info.GetValue("eUserType", typeof(eType)));
+		m_eUserType = (eType)_info.GetValue("eUserType", typeof(eType));
 		m_iCurrentScore = (int)_info.GetValue("iCurrentScore", typeof(int));
 		m_iOldScore = (int)_info.GetValue("iOldScore", typeof(int));
 		m_iScore = (int)_info.GetValue("iScore", typeof(int));

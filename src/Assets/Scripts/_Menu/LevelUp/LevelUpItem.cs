@@ -100,7 +100,7 @@ public class LevelUpItem : MiBehaviour
 		m_iCount = iOwnBarrelTiles(ShopItemHandler.instance.siGetBarrelItemForBarrelPiece(m_ShopItem.m_eItemID));
 		if (m_iCount == 4)
 		{
-			if ((bool)m_cmdBarrelComplete)
+			if (m_cmdBarrelComplete)
 			{
 				m_cmdBarrelComplete.trigger();
 			}
@@ -115,7 +115,7 @@ public class LevelUpItem : MiBehaviour
 
 	private void checkIfItemHasToMove()
 	{
-		if ((bool)m_cmdMovementStart)
+		if (m_cmdMovementStart)
 		{
 			m_cmdMovementStart.trigger();
 		}
@@ -217,7 +217,7 @@ public class LevelUpItem : MiBehaviour
 				ItemBar.instance.doItem(m_ShopItem, true);
 			}
 		}
-		if ((bool)m_cmdFinished)
+		if (m_cmdFinished)
 		{
 			m_cmdFinished.trigger();
 		}
@@ -248,7 +248,7 @@ public class LevelUpItem : MiBehaviour
 		}
 		Vector4 vector = Vector4.Lerp(m_v4StartLerp, m_v4EndLerp, _fLerp);
 		m_currLerpMat.SetVector("_Selection", vector);
-		if ((bool)m_uiTexture.drawCall)
+		if (m_uiTexture.drawCall)
 		{
 			m_uiTexture.drawCall.dynamicMaterial.SetVector("_Selection", vector);
 		}
