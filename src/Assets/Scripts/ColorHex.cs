@@ -9,8 +9,7 @@ public class ColorHex : MonoBehaviour
     {
 		_fDecimal = Mathf.Clamp(_fDecimal, 0, 15);
 		string _dictHex = "0123456789abcdef";
-		string _strHexChar = string.Empty+_dictHex[(int)_fDecimal]; 
-		return _strHexChar;
+		return string.Empty+_dictHex[(int)_fDecimal];
     }
  
     //turns a hex character from 0-F into the corresponding integer value
@@ -69,8 +68,7 @@ public class ColorHex : MonoBehaviour
 		string hex5 = GetHex(Mathf.Floor(_fB1/16));
 		string hex6 = GetHex(Mathf.Round(_fB1%16));
 		
-		string _strReturnHexColor = hex1+hex2+hex3+hex4+hex5+hex6;
-		return _strReturnHexColor;
+		return hex1+hex2+hex3+hex4+hex5+hex6;
     }
  
 	public static Color HexToRGB(string _strHexColor)

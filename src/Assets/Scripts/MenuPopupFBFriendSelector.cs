@@ -298,9 +298,7 @@ public class MenuPopupFBFriendSelector : MenuPopup
     #region SendGift
     private void sendGiftSucceeded(FBResult _fbResult)
     {
-        GameState gstTemp = GameState.Instance;
-
-        gstTemp.m_listShopItemAmountLists[((int)m_ItemToSend)]--;
+        GameState.Instance.m_listShopItemAmountLists[((int)m_ItemToSend)]--;
 
         UserHandler.instance.playerUser.addXP(MenuHandler.instance.m_menuPopupSendBarrelTile.m_iRecievedEXP);
         MiSingleton<ParseCommunicator>.instance.fbShareBarrelPiece(m_ItemToSend);

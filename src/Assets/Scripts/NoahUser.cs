@@ -141,8 +141,7 @@ public class NoahUser : ISerializable
 			}
 			else if(fTempExperience >= fTotalXPToGetLevel)
 			{
-				float fTempExperience2 = fTotalXPToGetLevel - m_fExperience;
-				_fExperience -= fTempExperience2;
+				_fExperience -= fTotalXPToGetLevel - m_fExperience;
 				m_fExperience = 0;
 				m_iLevel++;
 				if(ParseCommunicator.instance)

@@ -298,8 +298,7 @@ public class ShopItem : MonoBehaviour
 
 		if(_listPosDependentItems.Count > 0)
 		{
-			ShopItem.ItemID _eReturnItemID = _listPosDependentItems[Random.Range(0, _listPosDependentItems.Count)];
-			return _eReturnItemID;
+			return _listPosDependentItems[Random.Range(0, _listPosDependentItems.Count)];
 		}
 		
 		return ShopItem.ItemID.COUNT;
