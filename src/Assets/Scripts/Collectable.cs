@@ -7,7 +7,7 @@ public class Collectable : MiBehaviour
 	private const float c_fMinDisToUI = 0.1f;
 	private const float c_fToScreenZ = 10;
 	private const float c_fMinParticleTime = 0.1f;
-	private const int c_fMinSoundFrame = 3;
+	private const int c_iMinSoundFrame = 3;
 	
 	public Collider m_col;
 	public Rigidbody m_rigid;
@@ -135,7 +135,7 @@ public class Collectable : MiBehaviour
 		// animate to pearls in UI
 		if(MenuHandler.instance != null && m_eType == Type.pearl)
 		{
-			if(Time.frameCount > s_iLastSoundFrame + c_fMinSoundFrame)
+			if(Time.frameCount > s_iLastSoundFrame + c_iMinSoundFrame)
 			{
 				s_iLastSoundFrame = Time.frameCount;
 				

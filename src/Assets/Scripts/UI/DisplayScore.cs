@@ -26,11 +26,11 @@ void Start()
 	m_cam = CameraGame.instance.m_cam;
 }
 
-public void display(Transform _transTarget, string _fValue, bool _bPerfect = true)
+public void display(Transform _transTarget, string _strValue, bool _bPerfect = true)
 {
 	m_cam =	CameraGame.instance.m_cam;
 	GameObject gobj = NGUITools.AddChild(GUIPosHelperAnchorBottomLeft.instance.gameObject,m_gobjPerfectObject);
-	gobj.GetComponent<PerfectObject>().init(_transTarget, _fValue, m_v3Offset, m_cam, _bPerfect);
+	gobj.GetComponent<PerfectObject>().init(_transTarget, _strValue, m_v3Offset, m_cam, _bPerfect);
 }
 
 }

@@ -27,7 +27,7 @@ public	int 	m_iHigschoresAbove			= 1;
 public int 	m_iHighscoresBelow			= 1;
 public const	string c_strFriendScore		= "FriendScore";
 public const string c_strPlayer = "Player";
-List<NoahUser>		m_listIHighScores			= new List<NoahUser>();
+List<NoahUser>		m_listHighScores			= new List<NoahUser>();
 List<FriendScoreObject>		m_listFriendScoreObjects	= new List<FriendScoreObject>();
 static FriendScores s_instance;
 public static FriendScores instance { get { return s_instance; } }
@@ -64,8 +64,8 @@ public void recreateHighscore()
 	
 	UserHandler.instance.sortList();
 	UserHandler.instance.updatePlacementValues();
-	List<NoahUser>		lOldHighscoreList  = new List<NoahUser>(m_listIHighScores);
-	m_listIHighScores = UserHandler.instance.getHighScoreToShow(m_iHighscoresFromTop, m_iHigschoresAbove, m_iHighscoresBelow);
+	List<NoahUser>		lOldHighscoreList  = new List<NoahUser>(m_listHighScores);
+	m_listHighScores = UserHandler.instance.getHighScoreToShow(m_iHighscoresFromTop, m_iHigschoresAbove, m_iHighscoresBelow);
 	mergeHighscoreListsAndSort(lOldHighscoreList);
 	
 	createFriendSelection();
@@ -74,9 +74,9 @@ public void recreateHighscore()
 
 public FriendScoreObject findFriendScoreObjectPlayer()
 {
-	for(int i = m_listIHighScores.Count -1; i >= 0; i--)
+	for(int i = m_listHighScores.Count -1; i >= 0; i--)
 	{
-		if(m_listIHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listIHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
+		if(m_listHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
 			return m_listFriendScoreObjects[i];
 	}
 	return null;
@@ -139,7 +139,7 @@ void springPanelFriendScoreObjectPlayerPos()
 
 public void sortList()
 {
-	m_listIHighScores.Sort( delegate(NoahUser u1, NoahUser u2)
+	m_listHighScores.Sort( delegate(NoahUser u1, NoahUser u2)
 	                       {
 		NoahUser.eType type = u1.m_eUserType;
 		NoahUser.eType type2 = u2.m_eUserType;
@@ -153,7 +153,7 @@ public void sortList()
 
 void clearHighscoreListToNormalSize()
 {
-	m_listIHighScores = UserHandler.instance.getHighScoreToShow(m_iHighscoresFromTop, m_iHigschoresAbove, m_iHighscoresBelow);
+	m_listHighScores = UserHandler.instance.getHighScoreToShow(m_iHighscoresFromTop, m_iHigschoresAbove, m_iHighscoresBelow);
 	createFriendSelection();
 }
 
@@ -161,9 +161,9 @@ void mergeHighscoreListsAndSort(List<NoahUser> _lOldHighscoreList)
 {
 	for(int i = 0; i < _lOldHighscoreList.Count; i++)
 	{
-		if(!m_listIHighScores.Contains(_lOldHighscoreList[i]))
+		if(!m_listHighScores.Contains(_lOldHighscoreList[i]))
 		{
-			m_listIHighScores.Add(_lOldHighscoreList[i]);
+			m_listHighScores.Add(_lOldHighscoreList[i]);
 		}
 	}
 	sortList();
@@ -198,7 +198,7 @@ void LateUpdate()
 
 void createFriendSelection()
 {
-	for(int i = 0; i < m_listIHighScores.Count; i++)
+	for(int i = 0; i < m_listHighScores.Count; i++)
 	{
 		GameObject goTempFriendScoreObject;
 		
@@ -216,16 +216,16 @@ void createFriendSelection()
 		}
 	
 		goTempFriendScoreObject.name = (i + 1).ToString("00") + c_strFriendScore;
-		fso.m_User = UserHandler.instance.getUser(m_listIHighScores[i].m_strUserID);
-		fso.m_uiLabelScore.text = string.Format(m_cultureInfo, "{0:n0}", m_listIHighScores[i].m_iScore);
+		fso.m_User = UserHandler.instance.getUser(m_listHighScores[i].m_strUserID);
+		fso.m_uiLabelScore.text = string.Format(m_cultureInfo, "{0:n0}", m_listHighScores[i].m_iScore);
 		if(fso.m_User != null)
 			fso.m_uiLabelName.text = fso.m_User.m_strName;
 
-		if(UserHandler.instance.getUser(m_listIHighScores[i].m_strUserID) != null)
+		if(UserHandler.instance.getUser(m_listHighScores[i].m_strUserID) != null)
 		{
-			if(UserHandler.instance.getUser(m_listIHighScores[i].m_strUserID).tProfilePicture != null)
+			if(UserHandler.instance.getUser(m_listHighScores[i].m_strUserID).tProfilePicture != null)
 			{
-				fso.m_uiTextureProfilePic.mainTexture = UserHandler.instance.getUser(m_listIHighScores[i].m_strUserID).tProfilePicture;
+				fso.m_uiTextureProfilePic.mainTexture = UserHandler.instance.getUser(m_listHighScores[i].m_strUserID).tProfilePicture;
 			}
 			else
 			{
@@ -233,14 +233,14 @@ void createFriendSelection()
 			}
 		}
 
-		fso.m_uiLabelPlace.text = (m_listIHighScores[i].m_iHighscorePlacement + 1).ToString();
+		fso.m_uiLabelPlace.text = (m_listHighScores[i].m_iHighscorePlacement + 1).ToString();
 		
 		if(m_listFriendScoreObjects.Count <= i)
 			m_listFriendScoreObjects.Add(fso);
 	}
-	if(m_listFriendScoreObjects.Count > m_listIHighScores.Count)
+	if(m_listFriendScoreObjects.Count > m_listHighScores.Count)
 	{
-		for(int i = m_listFriendScoreObjects.Count - 1; i >= m_listIHighScores.Count; i--)
+		for(int i = m_listFriendScoreObjects.Count - 1; i >= m_listHighScores.Count; i--)
 		{
 			m_listFriendScoreObjects[i].gameObject.SetActive(false);
 		}
@@ -276,15 +276,15 @@ IEnumerator movePlayerObjectToTop()
 	while(bMoveElements)
 	{
 		bool bReplaced = false;
-		for(int i = m_listIHighScores.Count -1; i >= 0; i--)
+		for(int i = m_listHighScores.Count -1; i >= 0; i--)
 		{
-			if(m_listIHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listIHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
+			if(m_listHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
 			{
-				if(i-1 >= 0 && m_listIHighScores[i-1].m_iHighscorePlacement > m_listIHighScores[i].m_iHighscorePlacement)
+				if(i-1 >= 0 && m_listHighScores[i-1].m_iHighscorePlacement > m_listHighScores[i].m_iHighscorePlacement)
 				{
-					NoahUser userTemp = m_listIHighScores[i-1];
-					m_listIHighScores[i-1] = m_listIHighScores[i];
-					m_listIHighScores[i] = userTemp;
+					NoahUser userTemp = m_listHighScores[i-1];
+					m_listHighScores[i-1] = m_listHighScores[i];
+					m_listHighScores[i] = userTemp;
 					m_listFriendScoreObjects[i].move(false);
 					FriendScoreObject fsoTemp = m_listFriendScoreObjects[i-1];
 					m_listFriendScoreObjects[i-1] = m_listFriendScoreObjects[i];
@@ -300,9 +300,9 @@ IEnumerator movePlayerObjectToTop()
 		yield return new WaitForSeconds(fTimeWait);
 		bMoveElements = bReplaced;
 	}
-	for(int i = m_listIHighScores.Count -1; i >= 0; i--)
+	for(int i = m_listHighScores.Count -1; i >= 0; i--)
 	{
-		if(m_listIHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listIHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
+		if(m_listHighScores[i].m_eUserType == NoahUser.eType.normalPlayer || m_listHighScores[i].m_eUserType == NoahUser.eType.facebookPlayer)
 		{
 			m_listFriendScoreObjects[i].scale(playerObjectScaledDown,false);
 		}
@@ -347,7 +347,7 @@ public void refreshFriendScores()
 
 public void resetFriendScores()
 {
-	m_listIHighScores.Clear();
+	m_listHighScores.Clear();
 	recreateHighscore();
 }
 

@@ -48,13 +48,13 @@ public class RefreshButtonParenting : MiBehaviour
 
         if (_bHighlight)
         {
-            Transform[] Transs = m_gobjRefresh.GetComponentsInChildren<Transform>();
+            Transform[] arTrans = m_gobjRefresh.GetComponentsInChildren<Transform>();
 
-            m_arGoAndLayer = new FreezeScreen.GoAndLayer[Transs.Length + 1];
+            m_arGoAndLayer = new FreezeScreen.GoAndLayer[arTrans.Length + 1];
 
-            for (int i = 0; i < Transs.Length; ++i)
+            for (int i = 0; i < arTrans.Length; ++i)
             {
-                m_arGoAndLayer[i] = new FreezeScreen.GoAndLayer(Transs[i].gameObject,25);
+                m_arGoAndLayer[i] = new FreezeScreen.GoAndLayer(arTrans[i].gameObject,25);
             }
         }
         else

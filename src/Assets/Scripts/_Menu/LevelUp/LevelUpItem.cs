@@ -227,16 +227,16 @@ public class LevelUpItem : MiBehaviour
 
 	private int iOwnBarrelTiles(ShopItem _shopItem)
 	{
-		GameState instance = GameState.Instance;
-		int num = 0;
+		GameState gameState = GameState.Instance;
+		int iTilesOwned = 0;
 		for (int i = 0; i < _shopItem.m_arDependentItems.Length; i++)
 		{
-			if (instance.m_listShopItemAmountLists[(int)_shopItem.m_arDependentItems[i]] > 0)
+			if (gameState.m_listShopItemAmountLists[(int)_shopItem.m_arDependentItems[i]] > 0)
 			{
-				num++;
+				iTilesOwned++;
 			}
 		}
-		return num;
+		return iTilesOwned;
 	}
 
 	private void lerpVector(float _fLerp)
@@ -246,11 +246,11 @@ public class LevelUpItem : MiBehaviour
 			m_currLerpMat = new Material(m_uiTexture.material);
 			m_uiTexture.material = m_currLerpMat;
 		}
-		Vector4 vector = Vector4.Lerp(m_v4StartLerp, m_v4EndLerp, _fLerp);
-		m_currLerpMat.SetVector("_Selection", vector);
+		Vector4 v4Selection = Vector4.Lerp(m_v4StartLerp, m_v4EndLerp, _fLerp);
+		m_currLerpMat.SetVector("_Selection", v4Selection);
 		if (m_uiTexture.drawCall)
 		{
-			m_uiTexture.drawCall.dynamicMaterial.SetVector("_Selection", vector);
+			m_uiTexture.drawCall.dynamicMaterial.SetVector("_Selection", v4Selection);
 		}
 	}
 }

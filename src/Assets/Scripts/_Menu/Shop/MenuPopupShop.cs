@@ -60,12 +60,12 @@ public class MenuPopupShop : MenuPopup
 			if (GameState.Instance.m_listShopItemAmountLists.Count <= i)
 			{
 				ShopItem shopItem = m_ShopItemHandler.siGetShopItem((ShopItem.ItemID)i);
-				int num = 0;
+				int iStartAmount = 0;
 				if (shopItem != null)
 				{
-					num = shopItem.m_iStartAmount;
+					iStartAmount = shopItem.m_iStartAmount;
 				}
-				GameState.Instance.m_listShopItemAmountLists.Add(num);
+				GameState.Instance.m_listShopItemAmountLists.Add(iStartAmount);
 			}
 			if (GameState.Instance.m_lfCurrentDependentItemMustDropLastTile.Count <= i)
 			{
@@ -170,30 +170,30 @@ public class MenuPopupShop : MenuPopup
 	{
 		ShopOffer shopOffer = m_ShopItemHandler.soGetShopOffer(_eCategory);
 		MenuShopObject shopObjectForCategory = getShopObjectForCategory(_eCategory);
-		GameObject m_goGrid = shopObjectForCategory.m_goGrid;
+		GameObject goGrid = shopObjectForCategory.m_goGrid;
 		List<ShopItemObjectBase> list = m_listShopItemObjectLists[shopObjectForCategory.m_ID];
 		for (int i = 0; i < shopOffer.m_arShopItems.Length; i++)
 		{
-			GameObject gameObject;
+			GameObject goShopItem;
 			if (_eCategory == ShopItemHandler.Category.Barrels)
 			{
-				gameObject = NGUITools.AddChild(m_goGrid, m_goShopItemBarrel);
+				goShopItem = NGUITools.AddChild(goGrid, m_goShopItemBarrel);
 				if (GameState.Instance.m_lDailyActiveBarrel.Count <= i)
 				{
 					GameState.Instance.m_lDailyActiveBarrel.Add(new DailyActiveBarrel());
 					GameState.Instance.m_lDailyActiveBarrel[i].m_eItemID = shopOffer.m_arShopItems[i].m_eItemID;
 				}
-				gameObject.GetComponent<ShopItemObjectBarrel>().dailyActiveBarrel = GameState.Instance.m_lDailyActiveBarrel[i];
+				goShopItem.GetComponent<ShopItemObjectBarrel>().dailyActiveBarrel = GameState.Instance.m_lDailyActiveBarrel[i];
 			}
 			else
 			{
-				gameObject = NGUITools.AddChild(m_goGrid, m_goShopItem);
+				goShopItem = NGUITools.AddChild(goGrid, m_goShopItem);
 			}
-			gameObject.name = (i + 1).ToString("00") + "ShopItem";
-			list.Add(gameObject.GetComponent<ShopItemObjectBase>());
+			goShopItem.name = (i + 1).ToString("00") + "ShopItem";
+			list.Add(goShopItem.GetComponent<ShopItemObjectBase>());
 			list[i].init(shopOffer.m_arShopItems[i], this);
 		}
-		m_goGrid.GetComponent<UIGrid>().Reposition();
+		goGrid.GetComponent<UIGrid>().Reposition();
 	}
 
 	public void refreshItemSelection(ShopItemHandler.Category _eCategory)

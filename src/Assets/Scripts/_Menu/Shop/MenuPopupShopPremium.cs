@@ -33,9 +33,9 @@ public class MenuPopupShopPremium : MenuPopup
 		ShopOffer shopOffer = ShopItemHandler.instance.soGetShopOffer(m_BarrelShop.m_eCategory);
 		for (int i = 0; i < shopOffer.m_arShopItems.Length; i++)
 		{
-			GameObject gameObject = NGUITools.AddChild(m_BarrelShop.m_goGrid, m_goShopItemBarrel);
-			gameObject.name = (i + 1).ToString("00") + "ShopItem";
-			m_lShopItemObjects.Add(gameObject.GetComponent<ShopItemObject>());
+			GameObject goShopItem = NGUITools.AddChild(m_BarrelShop.m_goGrid, m_goShopItemBarrel);
+			goShopItem.name = (i + 1).ToString("00") + "ShopItem";
+			m_lShopItemObjects.Add(goShopItem.GetComponent<ShopItemObject>());
 			m_lShopItemObjects[i].init(shopOffer.m_arShopItems[i], this);
 		}
 		m_BarrelShop.m_goGrid.GetComponent<UIGrid>().Reposition();
