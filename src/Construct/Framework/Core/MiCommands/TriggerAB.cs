@@ -3,7 +3,7 @@ using UnityEngine;
 public class TriggerAB : MiCommand
 {
     public MiCommand m_miCommandA;
-    public MiCommand m_miCommandAB;
+    public MiCommand m_miCommandB;
 
     private bool m_bTriggerA = true;
 
@@ -15,7 +15,7 @@ public class TriggerAB : MiCommand
         }
         else
         {
-            m_miCommandAB.trigger(_fOffset);
+            m_miCommandB.trigger(_fOffset);
         }
         m_bTriggerA = !m_bTriggerA;
     }
