@@ -46,15 +46,15 @@ public class CmdBreakRotator : BarrelReset {
 		m_miTweenRot.stop();
 		m_transThis.parent 				= null;
 
-		float 			m_fGravity 		= 0.0f;
+		float 			fGravity 		= 0.0f;
 
 		CameraGame.instance.stop();
 		for (float fTime = 0; fTime < m_fDuration; fTime += Time.deltaTime) {
-			m_transThis.position 		+= new Vector3(0.0f, m_fGravity, 0.0f) * Time.deltaTime 
+			m_transThis.position 		+= new Vector3(0.0f, fGravity, 0.0f) * Time.deltaTime 
 											- Vector3.right * Time.deltaTime * fSpeed * m_fSpeedMulti;
 			m_transThis.Rotate(v3MovementDir * Time.deltaTime);
 
-			m_fGravity 					+= Time.deltaTime * 3.0f;
+			fGravity 					+= Time.deltaTime * 3.0f;
 
 			yield return null;
 		}

@@ -248,11 +248,11 @@ public class PlayerFake : MiBehaviour
 	}
 
 	
-	public void shotFake( Barrel _bar, CheckPerfectRun _CheckPerfectRun, Vector3 _fDis )
+	public void shotFake( Barrel _bar, CheckPerfectRun _CheckPerfectRun, Vector3 _v3PerfectPos )
 	{
 		m_CheckPerfectRun	= _CheckPerfectRun;
 		m_colBarrelShotFrom	= _bar.m_sphereCol;
-		m_v3PerefectPos		= _fDis;
+		m_v3PerefectPos		= _v3PerfectPos;
 
 		shotFromBarrel( _bar.m_transPlayerPos.position, ( _bar.m_transTargetPos.position - trans.position ).normalized, Vector3.Distance( _bar.m_transPlayerPos.position, _bar.m_transTargetPos.position ), false );
 	}

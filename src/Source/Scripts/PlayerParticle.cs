@@ -40,9 +40,9 @@ public class PlayerParticle : MiBehaviour
 		m_goHitEffect.SetActive(false);
 	}
 
-	public void createDieOffsceenParticle( Camera _cam, Vector3 _3PlayerPos )
+	public void createDieOffsceenParticle( Camera _cam, Vector3 _v3PlayerPos )
 	{
-		Vector3 v3		= _cam.WorldToViewportPoint( _3PlayerPos );
+		Vector3 v3		= _cam.WorldToViewportPoint( _v3PlayerPos );
 		
 		v3				= _cam.ViewportToWorldPoint( new Vector3( v3.x, 0.0f, 15.0f ) );
 		

@@ -7,19 +7,19 @@ public class UseDetection : MonoBehaviour
 
     private void OnTriggerEnter( Collider _col )
     {
-        TriggerPlayerUse ptemp = _col.GetComponent<TriggerPlayerUse>();
-        if( ptemp != null && !this.m_listEnemys.Contains( ptemp ) )
+        TriggerPlayerUse triggerPlayerUse = _col.GetComponent<TriggerPlayerUse>();
+        if( triggerPlayerUse != null && !this.m_listEnemys.Contains( triggerPlayerUse ) )
         {
-            this.m_listEnemys.Add( ptemp );
+            this.m_listEnemys.Add( triggerPlayerUse );
         }
     }
 
     private void OnTriggerExit( Collider _col )
     {
-        TriggerPlayerUse ptemp = _col.GetComponent<TriggerPlayerUse>();
+        TriggerPlayerUse triggerPlayerUse = _col.GetComponent<TriggerPlayerUse>();
         for( int index = 0; index < this.m_listEnemys.Count; index++ )
         {
-            if( ptemp == this.m_listEnemys[ index ] )
+            if( triggerPlayerUse == this.m_listEnemys[ index ] )
             {
                 this.m_listEnemys.RemoveAt( index );
                 return;

@@ -32,17 +32,17 @@ public class ColliderInVolumeTrigger : MiCommand
 
     public override void trigger(float _fOffset = 0.0f)
     {
-        bool b = false;
+        bool bColliderInVolume = false;
         for (int i = 0; i < m_listCollidersToCheck.Count; i++)
         {
             if (m_listCollidersToCheck[i] == null) continue;
             if (m_listCollidersInVolume.Contains(m_listCollidersToCheck[i]))
             {
                 m_triggerablesForColliders[i].trigger();
-                b = true;
+                bColliderInVolume = true;
             }
         }
-        if (!b && m_triggerThisWhenNoCollision)
+        if (!bColliderInVolume && m_triggerThisWhenNoCollision)
         {
             m_triggerThisWhenNoCollision.trigger();
         }

@@ -66,21 +66,21 @@ public class SpecialBar : MiBehaviour
 	// ################################################################################
 	
 
-	public void increaseBarDelayed( float _iValue)
+	public void increaseBarDelayed( float _fValue)
 	{
 		if( !s_bSepcialMode)
 		{
-			StartCoroutine( increaseBar( _iValue));
+			StartCoroutine( increaseBar( _fValue));
 		}
 	}
 
-	IEnumerator increaseBar( float _iValue)
+	IEnumerator increaseBar( float _fValue)
 	{
 		yield return new WaitForSeconds( c_fDelay);
 
 		if( !s_bSepcialMode)
 		{
-			fFill += _iValue;
+			fFill += _fValue;
 			m_progressBar.updateProgress( m_fFill, m_fFill);
 			m_psFill.Play();
 			

@@ -160,9 +160,9 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 				m_MatLabel = m_uiLabelTexture.material;
 			}
 			
-			Color	talf = m_MatLabel.color;
-			talf.a = 1.0f;		
-			m_MatLabel.color = talf;
+			Color	colorLabel = m_MatLabel.color;
+			colorLabel.a = 1.0f;		
+			m_MatLabel.color = colorLabel;
 			if( m_uiLabelTexture.material != m_MatLabel)
 			{
 				Destroy( m_uiLabelTexture.material);
@@ -176,9 +176,9 @@ public class ShopItemObjectBarrel : ShopItemObjectBase
 				m_MatLabel = m_uiLabelTexture.material;
 			}
 			
-			Color	talf	= m_MatLabel.color;
-			talf.a			= 0.0f;		
-			m_MatLabel.color = talf;
+			Color	colorLabel	= m_MatLabel.color;
+			colorLabel.a			= 0.0f;		
+			m_MatLabel.color = colorLabel;
 			if( m_uiLabelTexture.material != m_MatLabel)
 			{
 				Destroy( m_uiLabelTexture.material);
