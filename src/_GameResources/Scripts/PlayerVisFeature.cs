@@ -15,8 +15,7 @@ public class PlayerVisFeature : MonoBehaviour
     {
         this.m_quatDash = Quaternion.Euler(this.m_v3DashRot);
         this.m_transDash = this.m_goDash.transform;
-        Transform transform = this.m_transDash;
-        this.m_quatDashStart = transform.localRotation;
+        this.m_quatDashStart = this.m_transDash.localRotation;
     }
 
     public void show(Barrel.Feature _eFeature)

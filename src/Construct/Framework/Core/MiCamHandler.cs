@@ -73,7 +73,7 @@ public class MiCamHandler : MiBehaviour
 			m_v3ShakeOffset = Vector3.zero;
 			if (m_fShakeTimeLeft > 0f)
 			{
-				m_v3ShakeOffset = (Vector3)(Random.insideUnitCircle * m_fShakeIntensity * (m_fShakeTimeLeft / m_fShakeDuration));
+				m_v3ShakeOffset = Random.insideUnitCircle * m_fShakeIntensity * (m_fShakeTimeLeft / m_fShakeDuration);
 			}
 			m_transThis.position += m_v3ShakeOffset;
 		}

@@ -100,7 +100,7 @@ public class MenuStart : MenuAnimatedNGUI
 
     private void setLanguageSprite()
     {
-        m_uiSpriteLanguage.spriteName = m_arStrLanguageSprites[(int)Localization.instance.iLangIndex];
+        m_uiSpriteLanguage.spriteName = m_arStrLanguageSprites[Localization.instance.iLangIndex];
     }
 
     //set localized text for user name

@@ -11,8 +11,6 @@ public class FBInviteObject : MonoBehaviour
     {
         m_noahUser = _noahUser;
 
-        Vector4 rBorders = new Vector4(0, 0, 0, 0);
-        
         if (m_noahUser.tProfilePicture != null)
         {
             m_uiProfileTexture.mainTexture = UserHandler.instance.getUser(m_noahUser.m_strUserID).tProfilePicture;
