@@ -11,9 +11,9 @@ public class ParticleAutoDestruct : MonoBehaviour {
 
 	private void Start() {
 		if (m_audioSource == null) {
-			InvokeRepeating(c_strCheck, 1f, 1f);
+			InvokeRepeating(c_strCheck, c_fInterval, c_fInterval);
 		} else {
-			InvokeRepeating(c_strCheckAudio, 1f, 1f);
+			InvokeRepeating(c_strCheckAudio, c_fInterval, c_fInterval);
 		}
 	}
 		private void c() {

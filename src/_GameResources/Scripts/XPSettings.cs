@@ -4,5 +4,5 @@ using System.Collections.Generic;
 public class XPSettings : MiBehaviour
 {
     public List<int> m_lExperienceToNextLevel;
-    public int m_iLevelCap = 2147483647;
+    public int m_iLevelCap = int.MaxValue;
 }

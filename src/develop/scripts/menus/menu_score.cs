@@ -202,7 +202,7 @@ public class MenuScore : MenuAnimatedNGUI
 
         menuMain.reparentTo(m_goCurrentCharacter.transform, m_transAnchorCharacter);
 
-        menuMain.changeLayerTo(m_goCurrentCharacter, 18); // layer 18 = UI3D, this shows the character above the ipad frame
+        menuMain.changeLayerTo(m_goCurrentCharacter, (int)MiLayer.UI3DMainMenu); // this shows the character above the ipad frame
 
         m_PlayerAnim = m_goCurrentCharacter.GetComponent<PlayerVis>().m_playerAnim;
         if(m_PlayerAnim != null)
