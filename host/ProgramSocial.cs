@@ -3,7 +3,7 @@
 //   the users UserHandler holds (the player marked with *, a loaded picture with its size);
 // - `labels TYPE`: the texts of the active labels under the active object with that component (a popup's message,
 //   its rows);
-// - `popup TYPE [ITEM]`: shows a popup whose opener is not in the first commit, as that opener would, over the current
+// - `popup TYPE [ITEM]`: shows a popup whose opener is not among the game's scripts, as that opener would, over the current
 //   menu: MenuPopupNoFBLogin (nothing shows it),
 //   MenuPopupSendBarrelTile with a barrel ITEM (its tiles to send; ShopItemObjectBarrel.onSelectFB shows "soon"),
 //   MenuWorldMap (no opener, no menu state: the current menu's state is kept).

@@ -2,7 +2,7 @@
 // files would hold them (worked out from the code: who loads which scene, who asks X.instance, who keeps itself
 // with DontDestroyOnLoad). Scenes are not written as files: each one is built here, the generic Filler fills the
 // fields the table leaves empty, and the engine wakes the objects once the builder returns. Explicit values stand
-// only where a job needs a specific one. Also the resources the code loads by path.
+// only where the game needs a specific one. Also the resources the code loads by path.
 using System.Collections.Generic;
 using UnityEngine;
 

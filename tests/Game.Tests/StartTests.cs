@@ -13,7 +13,7 @@ public class StartTests : System.IDisposable
 		EngineHost.LogHandler = m_logHandlerBefore;
 	}
 
-	// the start job through the host's own scene table: a fresh data folder runs the device benchmark, the save is
+	// the start through the host's own scene table: a fresh data folder runs the device benchmark, the save is
 	// written with the device group, and the run ends on the title menu with the GUI scene loaded
 	[Fact]
 	public void freshStartRunsTheBenchmarkSavesAndShowsTheTitleMenu()
