@@ -8,8 +8,8 @@ public class ColorHex : MonoBehaviour
     private static string GetHex (float _fDecimal)
     {
 		_fDecimal = Mathf.Clamp(_fDecimal, 0, 15);
-		string _dictHex = "0123456789abcdef";
-		return string.Empty+_dictHex[(int)_fDecimal];
+		string _strHexChars = "0123456789abcdef";
+		return string.Empty+_strHexChars[(int)_fDecimal];
     }
  
     //turns a hex character from 0-F into the corresponding integer value

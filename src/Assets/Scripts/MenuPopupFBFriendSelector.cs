@@ -239,11 +239,11 @@ public class MenuPopupFBFriendSelector : MenuPopup
         }
     }
 
-    public void showPopupFriendSelector(MenuHandler.State _eNextState, MenuBase.MenuTransition _eMenuTransition, MenuBase _parentMenu, Type _eType, ShopItem.ItemID _shopItem, int _iLastID, string _strMessage = "", System.Action _actionOnNo = null, System.Action _actionOnYes = null)
+    public void showPopupFriendSelector(MenuHandler.State _eNextState, MenuBase.MenuTransition _eMenuTransition, MenuBase _parentMenu, Type _eType, ShopItem.ItemID _eItemID, int _iLastID, string _strMessage = "", System.Action _actionOnNo = null, System.Action _actionOnYes = null)
     {
         m_eType = _eType;
         base.showPopup(_eNextState, _eMenuTransition, _parentMenu, _strMessage, _actionOnNo, _actionOnYes);
-        m_ItemToSend = _shopItem;
+        m_ItemToSend = _eItemID;
     }
 
     public void sendToFriend(NoahUser _noahUser)

@@ -12,9 +12,9 @@ public int[]m_arGraphicAtLevel;
 public string[]m_arLevelGraphicsName;
 public Color[]m_arColorForLabel;
 public UISprite m_uiSpriteLevelIndex;
-private CoroLerp m_lCoroLerp=new CoroLerp();
+private CoroLerp m_coroLerp=new CoroLerp();
 private void Start(){m_UserHandler=UserHandler.instance;}
-public void refreshPlayerLevelInstant(){m_lCoroLerp.stop(false);
+public void refreshPlayerLevelInstant(){m_coroLerp.stop(false);
 m_noahUserCurrent=m_UserHandler.playerUser;
 if(m_ProgressBar){m_ProgressBar.updateProgress(m_noahUserCurrent.m_fExperience/m_noahUserCurrent.fTotalXPToCompleteCurrentLevel(m_UserHandler.xpSetting,m_noahUserCurrent.m_iLevel));}
 if(m_ProgressBarCustom){m_ProgressBarCustom.updateProgress(m_noahUserCurrent.m_fExperience
@@ -22,7 +22,7 @@ if(m_ProgressBarCustom){m_ProgressBarCustom.updateProgress(m_noahUserCurrent.m_f
 updateLevelVis(m_noahUserCurrent.m_iLevel+1);}
 public void refreshPlayerLevel()
 {
-m_eCurrState=State.vis;m_lCoroLerp.stop(false);
+m_eCurrState=State.vis;m_coroLerp.stop(false);
 if(m_UserHandler)
 {
 m_noahUserCurrent=m_UserHandler.playerUser;
@@ -76,10 +76,10 @@ else{
 Tutorial.instance.display(LocaText.Str.tut_experience,true,animateToNextLevel,null,animateToNextLevel);}}
 private void animateToEndExperience(){
 MenuHandler.instance.m_uiSounds.gainEXP(true);
-m_lCoroLerp.start(this,AnimationCurve.Linear(0,0,1,1),m_noahUserCurrent.m_fVisExperience,m_noahUserCurrent.m_fExperience,visExperience,finAndSave,1,MiTime.TimeMode.deltaTime);}
+m_coroLerp.start(this,AnimationCurve.Linear(0,0,1,1),m_noahUserCurrent.m_fVisExperience,m_noahUserCurrent.m_fExperience,visExperience,finAndSave,1,MiTime.TimeMode.deltaTime);}
 private void animateToNextLevel(){
 MenuHandler.instance.m_uiSounds.gainEXP(true);
-m_lCoroLerp.start(this,AnimationCurve.Linear(0,0,1,1),m_noahUserCurrent.m_fVisExperience,m_noahUserCurrent.
+m_coroLerp.start(this,AnimationCurve.Linear(0,0,1,1),m_noahUserCurrent.m_fVisExperience,m_noahUserCurrent.
 fTotalXPToCompleteCurrentLevel(m_UserHandler.xpSetting,m_noahUserCurrent.m_iVisLevel),visExperience,visCompleteLevelFinished,1,MiTime.TimeMode.deltaTime);}
 private void visExperience(float _fValue){m_noahUserCurrent.m_fVisExperience=_fValue;
 if(m_ProgressBar){m_ProgressBar.updateProgress(_fValue/m_noahUserCurrent.fTotalXPToCompleteCurrentLevel(m_UserHandler.xpSetting,m_noahUserCurrent.m_iVisLevel));}
