@@ -15,8 +15,7 @@ public class ColorHex : MonoBehaviour
     //turns a hex character from 0-F into the corresponding integer value
     private static int HexToInt(char _hexChar )
 	{
-		string str = string.Empty + _hexChar;
-		switch (str)
+		switch (string.Empty + _hexChar)
 		{
 			case "0":
         	return 0x0000;
