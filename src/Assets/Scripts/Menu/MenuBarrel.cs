@@ -91,8 +91,8 @@ public class MenuBarrel : MenuAnimatedNGUI {
     public void checkTutPos() { 
         if(GameState.Instance.m_bPremiumTutorial) {
             for(int i = 0; i < m_lShopItemObjects.Count; i++) {
-                int k = m_lShopItemObjects[i].m_shopItem.iTilesUnlocked();
-                if(k >= 2  && k < 4) {
+                int iTilesUnlocked = m_lShopItemObjects[i].m_shopItem.iTilesUnlocked();
+                if(iTilesUnlocked >= 2  && iTilesUnlocked < 4) {
                     m_lastShopItemObjectBarrelTile = m_lShopItemObjects[i];
                     break;
                 }
@@ -373,9 +373,9 @@ public class MenuBarrel : MenuAnimatedNGUI {
             NGUITools.Destroy(m_lShopItemObjects[i].gameObject);
         }
 
-        UIGrid ui = m_BarrelShop.m_goGrid.GetComponent<UIGrid>();
-        ui.Reposition();
-        ui.repositionNow = true;
+        UIGrid uiGrid = m_BarrelShop.m_goGrid.GetComponent<UIGrid>();
+        uiGrid.Reposition();
+        uiGrid.repositionNow = true;
 
         m_lastShopItemObjectBarrelTile = null;
 

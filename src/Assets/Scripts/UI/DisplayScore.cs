@@ -29,8 +29,8 @@ void Start()
 public void display(Transform _transTarget, string _strValue, bool _bPerfect = true)
 {
 	m_cam =	CameraGame.instance.m_cam;
-	GameObject gobj = NGUITools.AddChild(GUIPosHelperAnchorBottomLeft.instance.gameObject,m_gobjPerfectObject);
-	gobj.GetComponent<PerfectObject>().init(_transTarget, _strValue, m_v3Offset, m_cam, _bPerfect);
+	GameObject gobjPerfectObject = NGUITools.AddChild(GUIPosHelperAnchorBottomLeft.instance.gameObject,m_gobjPerfectObject);
+	gobjPerfectObject.GetComponent<PerfectObject>().init(_transTarget, _strValue, m_v3Offset, m_cam, _bPerfect);
 }
 
 }

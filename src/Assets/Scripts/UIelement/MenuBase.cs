@@ -126,9 +126,9 @@ public class MenuBase : MiBehaviour
 
     public void switchMenu(MenuHandler.State _eNextState, MenuBase _currentMenu, MenuBase _parentMenu = null, MenuBase.MenuTransition _eMenuTransition = MenuBase.MenuTransition.None)
     {
-        MenuBase currentMenu = MenuHandler.instance.getMenuBaseByState(_eNextState);
-        if (currentMenu != null)
-            currentMenu.showMenu(_eNextState, _eMenuTransition, _parentMenu);
+        MenuBase nextMenu = MenuHandler.instance.getMenuBaseByState(_eNextState);
+        if (nextMenu != null)
+            nextMenu.showMenu(_eNextState, _eMenuTransition, _parentMenu);
 
         _currentMenu.hideMenu(_eMenuTransition);
     }

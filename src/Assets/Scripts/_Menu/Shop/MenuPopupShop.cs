@@ -171,7 +171,7 @@ public class MenuPopupShop : MenuPopup
 		ShopOffer shopOffer = m_ShopItemHandler.soGetShopOffer(_eCategory);
 		MenuShopObject shopObjectForCategory = getShopObjectForCategory(_eCategory);
 		GameObject goGrid = shopObjectForCategory.m_goGrid;
-		List<ShopItemObjectBase> list = m_listShopItemObjectLists[shopObjectForCategory.m_ID];
+		List<ShopItemObjectBase> lShopItemObjects = m_listShopItemObjectLists[shopObjectForCategory.m_ID];
 		for (int i = 0; i < shopOffer.m_arShopItems.Length; i++)
 		{
 			GameObject goShopItem;
@@ -190,8 +190,8 @@ public class MenuPopupShop : MenuPopup
 				goShopItem = NGUITools.AddChild(goGrid, m_goShopItem);
 			}
 			goShopItem.name = (i + 1).ToString("00") + "ShopItem";
-			list.Add(goShopItem.GetComponent<ShopItemObjectBase>());
-			list[i].init(shopOffer.m_arShopItems[i], this);
+			lShopItemObjects.Add(goShopItem.GetComponent<ShopItemObjectBase>());
+			lShopItemObjects[i].init(shopOffer.m_arShopItems[i], this);
 		}
 		goGrid.GetComponent<UIGrid>().Reposition();
 	}
@@ -199,16 +199,16 @@ public class MenuPopupShop : MenuPopup
 	public void refreshItemSelection(ShopItemHandler.Category _eCategory)
 	{
 		MenuShopObject shopObjectForCategory = getShopObjectForCategory(_eCategory);
-		List<ShopItemObjectBase> list = m_listShopItemObjectLists[shopObjectForCategory.m_ID];
+		List<ShopItemObjectBase> lShopItemObjects = m_listShopItemObjectLists[shopObjectForCategory.m_ID];
 		ShopOffer shopOffer = m_ShopItemHandler.soGetShopOffer(_eCategory);
 		shopOffer.refreshOfferProgress(GameState.Instance.m_listIAreas.Count, GameState.Instance.m_iPearls, GameState.Instance.m_iPremium);
 		for (int i = 0; i < shopOffer.m_arShopItems.Length; i++)
 		{
-			list[i].refreshItem();
+			lShopItemObjects[i].refreshItem();
 			if (_eCategory == ShopItemHandler.Category.Characters && (int)shopOffer.m_arShopItems[i].m_eItemID == GameState.Instance.m_iPlayerSkin)
 			{
-				m_ShopItemObjectSelected = (ShopItemObject)list[i];
-				list[i].selectObject();
+				m_ShopItemObjectSelected = (ShopItemObject)lShopItemObjects[i];
+				lShopItemObjects[i].selectObject();
 			}
 		}
 	}
