@@ -200,8 +200,7 @@ public class LevelUpItem : MiBehaviour
 		while (fCurrTime < m_fMoveTime)
 		{
 			fCurrTime += Time.deltaTime;
-			Vector3 v3Pos = Vector3.Lerp(v3Start, v3Target, m_acAnimMoveCurve.Evaluate(fCurrTime / m_fMoveTime));
-			m_transThis.position = v3Pos;
+			m_transThis.position = Vector3.Lerp(v3Start, v3Target, m_acAnimMoveCurve.Evaluate(fCurrTime / m_fMoveTime));
 			yield return null;
 		}
 		finished();
