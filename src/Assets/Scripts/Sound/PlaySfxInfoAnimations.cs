@@ -104,7 +104,7 @@ public class PlaySfxInfoAnimations : MonoBehaviour {
 					startPlaySequence( sfxInfo, _iIndex );
 				
 				} else {
-					iLastIndex = sfxInfo.acPlayClip( m_arAudioSource, m_arSfxInfoRuntime[ _iIndex ].m_iLastIndex, this );
+					iLastIndex = sfxInfo.iPlayClip( m_arAudioSource, m_arSfxInfoRuntime[ _iIndex ].m_iLastIndex, this );
 					float fPlayTime = Time.time + sfxInfo.m_fMinInterval + sfxInfo.m_fDelay;
 					if( iLastIndex >= 0 ) {
 						fPlayTime += sfxInfo.m_arAudioClip[ iLastIndex ].length;
@@ -116,7 +116,7 @@ public class PlaySfxInfoAnimations : MonoBehaviour {
 			if( sfxInfo.m_bSequence ) {
 				startPlaySequence( sfxInfo, _iIndex );
 			} else {
-				m_arSfxInfoRuntime[ _iIndex ] = new SfxInfoRuntime( 0f, iLastIndex = sfxInfo.acPlayClip( m_arAudioSource, m_arSfxInfoRuntime[ _iIndex ].m_iLastIndex, this ) );
+				m_arSfxInfoRuntime[ _iIndex ] = new SfxInfoRuntime( 0f, iLastIndex = sfxInfo.iPlayClip( m_arAudioSource, m_arSfxInfoRuntime[ _iIndex ].m_iLastIndex, this ) );
 			}
 		}
 		
@@ -196,7 +196,7 @@ public class PlaySfxInfoAnimations : MonoBehaviour {
 	
 		SfxInfoRuntime sfxInfoRuntime = m_arSfxInfoRuntime[_iIndex];
 		
-		int iIndex = m_sfxInfoSequence.acPlayClip( m_arAudioSource, sfxInfoRuntime.m_iLastIndex );
+		int iIndex = m_sfxInfoSequence.iPlayClip( m_arAudioSource, sfxInfoRuntime.m_iLastIndex );
 		m_arSfxInfoRuntime[ _iIndex ] = new SfxInfoRuntime( Time.time, iIndex );
 		if( iIndex >= 0 ) {
 			yield return new WaitForSeconds( m_sfxInfoSequence.m_arAudioClip[ iIndex ].length );

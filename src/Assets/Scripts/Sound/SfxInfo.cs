@@ -14,7 +14,7 @@ public class SfxInfo : ScriptableObject
 	public int			m_iAudioSource	= 0;
 
 	// plays one clip (never the last one again) on _arAudioSource[m_iAudioSource], returns its index or -1
-	public int acPlayClip(AudioSource[] _arAudioSource, int _iLastIndex, PlaySfxInfoAnimations _playSfxInfoAnimations = null)
+	public int iPlayClip(AudioSource[] _arAudioSource, int _iLastIndex, PlaySfxInfoAnimations _playSfxInfoAnimations = null)
 	{
 		int iIndex = iChooseClip(_iLastIndex);
 		if (iIndex < 0)

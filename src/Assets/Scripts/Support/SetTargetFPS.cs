@@ -5,13 +5,13 @@ public class SetTargetFPS : MonoBehaviour
     /// <summary>
     /// target fps
     /// </summary>
-    public int m_fTargetFPS = 60;
+    public int m_iTargetFPS = 60;
 
 	/// <summary>
     /// on awake change the target fps
     /// </summary>
 	void Awake()
     {
-        Application.targetFrameRate = m_fTargetFPS;
+        Application.targetFrameRate = m_iTargetFPS;
 	}
 }
