@@ -27,9 +27,9 @@ public class ProgressBarSpecial : MonoBehaviour
 		m_mat.SetVector("_Fill", new Vector4(_fFill, _fSpeed, 0f, 0f));
 	}
 
-	public void highlight(bool _bTrue)
+	public void highlight(bool _bHighlight)
 	{
-		if (_bTrue)
+		if (_bHighlight)
 		{
 			StartCoroutine(highlightDelayed());
 			return;

@@ -121,8 +121,8 @@ public class GlobalData : ISerializable {
 		}
 	}
 
-	public void changeLanguage(string _string) {
-		m_strCurrentLanguage = _string;
+	public void changeLanguage(string _strLanguage) {
+		m_strCurrentLanguage = _strLanguage;
 	}
 
 	public String CurrentLanguage {
