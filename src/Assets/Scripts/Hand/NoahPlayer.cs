@@ -497,8 +497,7 @@ public class NoahPlayer : MiBehaviour
 		    else
 		    {
 			    m_eState = State.drop;
-                float fMult = m_fAirTimeCurrent - m_fAirTimeMax;
-                v3Move = v3Drop(fMult);
+                v3Move = v3Drop(m_fAirTimeCurrent - m_fAirTimeMax);
             }
             break;
 		
