@@ -139,19 +139,19 @@ public class SegmentLoader : MonoBehaviour {
         {
             GameObject objSegment = Instantiate(Resources.Load(getAssetLocation(arIndexes[i]), typeof(GameObject))) as GameObject;            
             objSegment.SetActive(true);            
-            Segment script = objSegment.GetComponent<Segment>();
-            if (script == null)
+            Segment segment = objSegment.GetComponent<Segment>();
+            if (segment == null)
             {
                 Debug.LogError("segment not found: " + arIndexes[i] + " check if segment matches scene name");
                 break;
             }
-            script.changeBarrelSkin(Resources.Load(ShopItemHandler.instance.siGetShopItem((ShopItem.ItemID)GameState.Instance.m_iBarrelSkin, ShopItemHandler.Category.Barrels).m_strModelPath) as GameObject);
-            script.iArea = _segmentArea.m_lAreaID[i];
-            positionElement(script, _segmentArea.m_lDirection[i], i, arIndexes[i]); 
+            segment.changeBarrelSkin(Resources.Load(ShopItemHandler.instance.siGetShopItem((ShopItem.ItemID)GameState.Instance.m_iBarrelSkin, ShopItemHandler.Category.Barrels).m_strModelPath) as GameObject);
+            segment.iArea = _segmentArea.m_lAreaID[i];
+            positionElement(segment, _segmentArea.m_lDirection[i], i, arIndexes[i]); 
 
-            arSegCreated[i] = script;
+            arSegCreated[i] = segment;
 
-            m_SegmentLast = script;
+            m_SegmentLast = segment;
             m_iSegmentsSpawned ++;            
         }
     }

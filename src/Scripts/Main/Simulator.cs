@@ -8,7 +8,7 @@ public class Simulator : MonoBehaviour {
     public int m_iRuns;
     public float m_fAreaWidth = 200f;
     public AnimationCurve m_acSkillLevel;
-    public Vector3 m_v2TimePerRun;
+    public Vector3 m_v3TimePerRun;
     public Vector3 m_v3Distance;
     public List<Vector3> m_lPearlCountPerArea;
     public AreaUpgradeOffer m_AreaUpgradeOffer;

@@ -127,9 +127,9 @@ public class MenuPopupLevelUp : MenuPopup
 
             for (int i = 0; i < m_lChestMats.Count; ++i)
             {
-                Color mColor = m_lChestMats[i].color;
-                mColor.a = m_fRareAlphaValue;
-                m_lChestMats[i].color = mColor;
+                Color color = m_lChestMats[i].color;
+                color.a = m_fRareAlphaValue;
+                m_lChestMats[i].color = color;
             }
         }
         else
@@ -139,9 +139,9 @@ public class MenuPopupLevelUp : MenuPopup
 
             for (int i = 0; i < m_lChestMats.Count; ++i)
             {
-                Color mColor = m_lChestMats[i].color;
-                mColor.a = 0.0f;
-                m_lChestMats[i].color = mColor;
+                Color color = m_lChestMats[i].color;
+                color.a = 0.0f;
+                m_lChestMats[i].color = color;
             }
         }
 
@@ -230,17 +230,17 @@ public class MenuPopupLevelUp : MenuPopup
         else
         {
             m_chestVis.showItem();
-            LevelUpItem mItem = NGUITools.AddChild(m_gobjItemHolder.gameObject, m_goItem).GetComponent<LevelUpItem>();
+            LevelUpItem levelUpItem = NGUITools.AddChild(m_gobjItemHolder.gameObject, m_goItem).GetComponent<LevelUpItem>();
 
-            ShopItem mNewItem = m_shopItemHandler.siGetShopItem(m_Chest.m_lShopItem[m_Chest.m_lShopItem.Count - 1]);
+            ShopItem shopItem = m_shopItemHandler.siGetShopItem(m_Chest.m_lShopItem[m_Chest.m_lShopItem.Count - 1]);
             m_Chest.m_lShopItem.RemoveAt(m_Chest.m_lShopItem.Count - 1);
 
-			Transform mTransParticleAppear = ((GameObject)GameObject.Instantiate(m_gobjParticleItemAppear)).transform;
-			mTransParticleAppear.parent = m_gobjItemHolder.transform;
-			mTransParticleAppear.localPosition = m_v3ParticleChestOffset;
-			mTransParticleAppear.localScale = Vector3.one;
+			Transform transParticleAppear = ((GameObject)GameObject.Instantiate(m_gobjParticleItemAppear)).transform;
+			transParticleAppear.parent = m_gobjItemHolder.transform;
+			transParticleAppear.localPosition = m_v3ParticleChestOffset;
+			transParticleAppear.localScale = Vector3.one;
 
-            mItem.doItem(visShopItem, mNewItem, LevelUpItem.Mode.chestItem);
+            levelUpItem.doItem(visShopItem, shopItem, LevelUpItem.Mode.chestItem);
         }
     }
 

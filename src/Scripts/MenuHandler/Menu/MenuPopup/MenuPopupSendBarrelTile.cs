@@ -93,12 +93,12 @@ public class MenuPopupSendBarrelTile : MenuPopup
 		setBarrelState(v4Selection);
 	}
 
-    private void setBarrelState(Vector4 _v4)
+    private void setBarrelState(Vector4 _v4Selection)
     {
         for (int i = 0; i < m_uiTextureBarrel.Length; ++i)
         {
-            Vector4 v4 = Vector4.zero;
-            v4[i] = _v4[i];
+            Vector4 v4TileSelection = Vector4.zero;
+            v4TileSelection[i] = _v4Selection[i];
 
             Material newMat = new Material(m_uiTextureBarrel[i].material);
             if (m_bMaterialsCopied)
@@ -106,11 +106,11 @@ public class MenuPopupSendBarrelTile : MenuPopup
                 Destroy(m_uiTextureBarrel[i].material);
             }
             m_uiTextureBarrel[i].material = newMat;
-            newMat.SetVector("_Selection", v4);
+            newMat.SetVector("_Selection", v4TileSelection);
             newMat.SetColor("_BackColor", m_BackgroundColor);
             if (m_uiTextureBarrel[i].drawCall)
             {
-                m_uiTextureBarrel[i].drawCall.dynamicMaterial.SetVector("_Selection", v4);
+                m_uiTextureBarrel[i].drawCall.dynamicMaterial.SetVector("_Selection", v4TileSelection);
                 m_uiTextureBarrel[i].drawCall.dynamicMaterial.SetColor("_BackColor", m_BackgroundColor);
             }            
         }
