@@ -165,7 +165,6 @@ public class SegmentLoader : MonoBehaviour {
 
             if (!m_bExtraBarrel)
             {                            
-                Barrel oldEnd = _segment.m_barEnd;
                 if (_iElement != 0)
                 {
                     _segment.m_barStart.m_transStartRot.rotation = m_SegmentLast.m_barEnd.m_transStartRot.rotation;                
