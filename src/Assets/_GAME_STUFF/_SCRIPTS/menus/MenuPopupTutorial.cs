@@ -30,10 +30,10 @@ public class MenuPopupTutorial : MenuPopup
 		m_guiPosHelper = GUIPosHelperAnchorBottomLeftMainMenu.instance;
 		m_MenuHandler = MenuHandler.instance;
 
-		m_gobjHand.layer = 24;
-		m_miTweenHand.gameObject.layer = 24;
-		m_gobjHandMultiTap.layer = 24;
-		m_miTweenHandMultiTap.gameObject.layer = 24;
+		m_gobjHand.layer = (int)MiLayer.Clickable;
+		m_miTweenHand.gameObject.layer = (int)MiLayer.Clickable;
+		m_gobjHandMultiTap.layer = (int)MiLayer.Clickable;
+		m_miTweenHandMultiTap.gameObject.layer = (int)MiLayer.Clickable;
 
 	}
 
@@ -71,8 +71,8 @@ public class MenuPopupTutorial : MenuPopup
 					m_miTweenHand.Start();
 					m_gobjHand.SetActive(true);
 
-					m_gobjHand.layer = 24;
-					m_miTweenHand.gameObject.layer = 24;
+					m_gobjHand.layer = (int)MiLayer.Clickable;
+					m_miTweenHand.gameObject.layer = (int)MiLayer.Clickable;
 				}
 				else if(_tutEle.m_eTutHand == TutorialElement.TutHand.multitap)
 				{
@@ -82,8 +82,8 @@ public class MenuPopupTutorial : MenuPopup
 					m_miTweenHandMultiTap.Start();
 					m_gobjHandMultiTap.SetActive(true);
 
-					m_gobjHandMultiTap.layer = 24;
-					m_miTweenHandMultiTap.gameObject.layer = 24;
+					m_gobjHandMultiTap.layer = (int)MiLayer.Clickable;
+					m_miTweenHandMultiTap.gameObject.layer = (int)MiLayer.Clickable;
 				}
 			}
 			else
@@ -197,12 +197,12 @@ public class MenuPopupTutorial : MenuPopup
 				m_lArrows[ i ].localPosition = vecHighLightPos;
 				m_lArrows[ i ].localRotation = Quaternion.Euler(_tutEle.m_arArrowRotation[i]);
 				m_lArrows[ i ].gameObject.SetActive(true);
-				m_lArrows[ i ].gameObject.layer = 24;
+				m_lArrows[ i ].gameObject.layer = (int)MiLayer.Clickable;
 
 				Transform[] arrTrans = m_lArrows[ i ].gameObject.GetComponentsInChildren<Transform>(true);
 				for(int j = 0; j < arrTrans.Length; j++)
 				{
-					arrTrans[ j ].gameObject.layer = 24;
+					arrTrans[ j ].gameObject.layer = (int)MiLayer.Clickable;
 				}
 			}
 
@@ -227,12 +227,12 @@ public class MenuPopupTutorial : MenuPopup
 				m_lArrows[ 0 ].localPosition = vecHighLightPos;
 				m_lArrows[ 0 ].localRotation = Quaternion.Euler(_tutEle.m_arArrowRotation[0]);
 				m_lArrows[ 0 ].gameObject.SetActive(true);
-				m_lArrows[ 0 ].gameObject.layer = 24;
+				m_lArrows[ 0 ].gameObject.layer = (int)MiLayer.Clickable;
 
 				Transform[] arrTrans = m_lArrows[ 0 ].gameObject.GetComponentsInChildren<Transform>(true);
 				for(int j = 0; j < arrTrans.Length; j++)
 				{
-					arrTrans[ j ].gameObject.layer = 24;
+					arrTrans[ j ].gameObject.layer = (int)MiLayer.Clickable;
 				}
 	}
 }
