@@ -309,11 +309,11 @@ public class Barrel
 		m_bRotatingStart	= true;
 
 		float fTime			= 0f;
-		Quaternion m_quatStart  = m_transThis.localRotation;
+		Quaternion quatStart  = m_transThis.localRotation;
 		while(fTime < 1f)
 		{
 			fTime					+= Time.deltaTime * c_fRotStartSpeed;
-			m_transThis.localRotation	= Quaternion.Slerp(m_quatStart, m_quatFinal, fTime);
+			m_transThis.localRotation	= Quaternion.Slerp(quatStart, m_quatFinal, fTime);
 			yield return null;
 		}
 		

@@ -30,9 +30,9 @@ public abstract class BarrelReset
 		}
 		
 		CameraGame.instance.stopOverdrawObjects();
-		GameObject obj = Instantiate(m_goRespawnBarrel, m_v3SpawnPos, m_quatSpawn) as GameObject;
-		m_barReset = obj.GetComponent<Barrel>();
-		obj.transform.parent = m_barRef.segParent.m_goChild.transform;
+		GameObject goResetBarrel = Instantiate(m_goRespawnBarrel, m_v3SpawnPos, m_quatSpawn) as GameObject;
+		m_barReset = goResetBarrel.GetComponent<Barrel>();
+		goResetBarrel.transform.parent = m_barRef.segParent.m_goChild.transform;
 		m_barRef.copyBarrelBehaviour(ref m_barReset);
 		Destroy(m_barRef.gameObject);
 		m_bTriggered = true;

@@ -70,11 +70,11 @@ public class BarrelResetDeathZone
 		camGame.overdrawObjects(new GameObject[]{_player.m_playerVis.m_renderSkin.gameObject, m_barRef.m_barrelVis.m_render.gameObject});
 		_player.m_playerVis.playerSounds.killerTrackBarrelFly();
 
-		float m_fGravity					= -c_fStartGravity;
+		float fGravity					= -c_fStartGravity;
 		while(m_barRef.trans != null)
 		{
-			m_barRef.trans.position			+= new Vector3(0f, m_fGravity, 0f) * Time.deltaTime + v3MovementDir * Time.deltaTime;
-			m_fGravity						-= Time.deltaTime * c_fGravityIncrease;
+			m_barRef.trans.position			+= new Vector3(0f, fGravity, 0f) * Time.deltaTime + v3MovementDir * Time.deltaTime;
+			fGravity						-= Time.deltaTime * c_fGravityIncrease;
 			m_barRef.trans.Rotate(Vector3.forward, Time.deltaTime * c_fRotSpeed, Space.Self);
 			yield return null;
 		}

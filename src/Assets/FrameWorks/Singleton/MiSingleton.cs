@@ -34,9 +34,9 @@ public class MiSingletonLazy<T> : MiBehaviour where T : MiBehaviour
     public static	T	instance    {
         get {
             if( m_Instance == null ){
-                var obj	= new GameObject( typeof(T).ToString() ) ;
-                m_Instance	        = obj.AddComponent<T>() ;
-                DontDestroyOnLoad( obj ) ;
+                var goSingleton	= new GameObject( typeof(T).ToString() ) ;
+                m_Instance	        = goSingleton.AddComponent<T>() ;
+                DontDestroyOnLoad( goSingleton ) ;
             }
             
             return m_Instance ;

@@ -397,9 +397,9 @@ public class MenuMain : MenuAnimatedNGUI
 
     private void sendInviteSucceeded(FBResult _fbResult) {
         Dictionary<string, object> dict = Json.Deserialize(_fbResult.Text) as Dictionary<string, object>;
-        object testObject = new object();
-        if(dict.TryGetValue("to", out testObject)) {
-            List<object> lsResult = (List<object>) testObject;
+        object objRecipients = new object();
+        if(dict.TryGetValue("to", out objRecipients)) {
+            List<object> lsResult = (List<object>) objRecipients;
             for(int i = 0; i < lsResult.Count; i++) {
                 string strId = (string) lsResult[i];
                 if(!GameState.Instance.m_lSendedFBInvites.Contains(strId)) {
