@@ -9,7 +9,7 @@ public class MenuInGame : MenuTweenAlpha
     public UILabel m_uiLabelMultiplier = null;
     public UILabel m_uiLabelConsumableOne = null;
     public UIToWorldPos m_posPearls = null;
-    static Vector3 c_v3Pearls = Vector3.zero;
+    static Vector3 s_v3Pearls = Vector3.zero;
 
     public UILabel m_uiLabelPauseButton = null;
     public GameObject m_goButtonStart = null;
@@ -30,13 +30,13 @@ public class MenuInGame : MenuTweenAlpha
     // ***************************** P R O P E R T I E S / I N D E X **************************
 
     public static Vector3 v3Pearls {
-        get { return MenuInGame.c_v3Pearls; }
+        get { return MenuInGame.s_v3Pearls; }
     }
 
     protected override void Start()
     {
         base.Start();
-        MenuInGame.c_v3Pearls = GUIPosHelperAnchorBottomLeft.instance.viewPortToGUIPos(MenuHandler.instance.m_goUICameraFront.camera.WorldToViewportPoint(m_posPearls.trans.position));
+        MenuInGame.s_v3Pearls = GUIPosHelperAnchorBottomLeft.instance.viewPortToGUIPos(MenuHandler.instance.m_goUICameraFront.camera.WorldToViewportPoint(m_posPearls.trans.position));
     }
 
     protected override void enable() {
