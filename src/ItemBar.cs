@@ -15,8 +15,7 @@ public class ItemBar : MiSingleton<ItemBar>
         List<ShopItem.ItemID> chestContent = _chest.m_lShopItem;
         for (int i = 0; i < chestContent.Count; i++)
         {
-            ShopItem item = ShopItemHandler.instance.siGetShopItem(chestContent[i]);
-            doItem(item, false);
+            doItem(ShopItemHandler.instance.siGetShopItem(chestContent[i]), false);
         }
         refreshGameStateList();
     }

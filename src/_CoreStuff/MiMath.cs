@@ -68,9 +68,7 @@ public static class MiMath {
             }
 		}
 
-		Vector3 _v3Closet = A + _v3AB * _fDistance;
-
-		return _v3Closet;
+		return A + _v3AB * _fDistance;
 	}
 
 	/* Closest point, in a 3 dimensional space */
@@ -92,9 +90,7 @@ public static class MiMath {
 			}
 		}
 
-		Vector3 _v3Closet = A + _v3AB * _fDistance;
-
-		return _v3Closet;
+		return A + _v3AB * _fDistance;
 	}
 	
 	/* Returns the shortest distance between to edges in 3d.

@@ -28,8 +28,7 @@ public class CmdThrowObject : MiCommand
 
     public override void trigger(float _fOffset = 0.0f)
     {
-        Vector3 v3Start = m_transThis.position;
-        Vector3 v3ToThrowStart = v3Start;
+        Vector3 v3ToThrowStart = m_transThis.position;
         Vector3 v3End = m_transTarget.position;
         if (m_bPositionVariation)
         {
