@@ -632,34 +632,34 @@ public class Reward : MiBehaviour {
 
     private List<ShopItem.ItemID> getIncompleteCommonBarrels() {
 
-        List<ShopItem.ItemID> eIncompleteBarrels = new List<ShopItem.ItemID>();
+        List<ShopItem.ItemID> lIncompleteBarrels = new List<ShopItem.ItemID>();
 
         for (int i = 0; i < m_lBarrelCommon.Count; i++) {
 
             if (m_GameState.m_listShopItemAmountLists[(int)m_lBarrelCommon[i]] == 0 && m_lBarrelCommon[i] != GameState.Instance.m_TutBarrel00 && m_lBarrelCommon[i] != GameState.Instance.m_TutBarrel01) {
 
-                eIncompleteBarrels.Add(m_lBarrelCommon[i]);
+                lIncompleteBarrels.Add(m_lBarrelCommon[i]);
                 
             }
         }
 
-        return eIncompleteBarrels;
+        return lIncompleteBarrels;
     }
 
     private List<ShopItem.ItemID> getIncompleteRareBarrels() {
 
-        List<ShopItem.ItemID> eIncompleteBarrels = new List<ShopItem.ItemID>();
+        List<ShopItem.ItemID> lIncompleteBarrels = new List<ShopItem.ItemID>();
 
         for (int i = 0; i < m_lBarrelRare.Count; i++) {
 
             if (m_GameState.m_listShopItemAmountLists[(int)m_lBarrelRare[i]] == 0 && m_lBarrelRare[i] != GameState.Instance.m_TutBarrel00 && m_lBarrelRare[i] != GameState.Instance.m_TutBarrel01) {
 
-                eIncompleteBarrels.Add(m_lBarrelRare[i]);
+                lIncompleteBarrels.Add(m_lBarrelRare[i]);
 
             }
         }
 
-        return eIncompleteBarrels;
+        return lIncompleteBarrels;
     }
 
     private ShopItem getChoosenBarrel(float _fRandom) {
