@@ -16,8 +16,7 @@ public class MenuPopupDailyReward : MenuPopup
         int iNewIndex = UnityEngine.Random.Range( 0, this.m_lRewards.Count );
         ShopItem oReward = ShopItemHandler.instance.siGetShopItem( this.m_lRewards[ iNewIndex ],
                                                                    ShopItemHandler.Category.Consumables );
-        List<int> lCounts = GameState.Instance.m_listShopItemAmountLists;
-        lCounts[ (int)oReward.m_eItemID ] += 1;
+        GameState.Instance.m_listShopItemAmountLists[ (int)oReward.m_eItemID ] += 1;
 
         this.m_spriteReward.spriteName = oReward.m_strThumbnail;
 
