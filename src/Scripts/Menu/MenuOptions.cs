@@ -333,7 +333,7 @@ public class MenuOptions : MenuAnimatedNGUI
 
     private void login(Facebook.FacebookDelegate _fbDelegate)
     {
-        FBHandler.instance.action(FBHandler.FBAction.LOGIN, null, string.Empty, 0, null, global::ShopItem.ItemID.COUNT, _fbDelegate);
+        FBHandler.instance.action(FBHandler.FBAction.LOGIN, null, string.Empty, 0, null, ShopItem.ItemID.COUNT, _fbDelegate);
     }
 
     private void loginFailed(FBResult _result)
